@@ -1,0 +1,26 @@
+using UnityEngine;
+
+[System.Serializable]
+public class AR_TileInfo : ScriptableObject
+{
+    public string name;
+
+    public bool IsMission;
+
+    public GameObject tilePrefab;
+    public AR_TileElement.Info TileInfo;
+
+    /// <summary>
+    /// Builds a new Info and copies four flags into it from the AR_TileInfo on Tile.
+    /// </summary>
+    public AR_TileInfo(GameObject Tile)
+    {
+        tilePrefab = Tile;
+        TileInfo = new AR_TileElement.Info();
+        TileInfo.DataTapesActive = Tile.GetComponent<AR_TileInfo>().TileInfo.DataTapesActive;
+        TileInfo.IDActive = Tile.GetComponent<AR_TileInfo>().TileInfo.IDActive;
+        TileInfo.ObjectiveIdentified = Tile.GetComponent<AR_TileInfo>().TileInfo.ObjectiveIdentified;
+        TileInfo.ObjectiveComplete = Tile.GetComponent<AR_TileInfo>().TileInfo.ObjectiveComplete;
+    }
+
+}

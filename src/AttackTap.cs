@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Empty component with no behavior.
+/// </summary>
+public class AttackTap : MonoBehaviour
+{
+}

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+public class Attack_CommArray : MonoBehaviour
+{
+	private void Start()
+	{
+		// Overwrites the serialized reference and gives null if no CommArray is on this object.
+		_CommArray = GetComponent<CommArray>();
+	}
+
+	/// <summary>
+	/// Hides the screen animation and disables the CommArray when this component is destroyed.
+	/// </summary>
+	public void OnDestroy()
+	{
+		_ScreenAnimation.SetActive(false);
+		_CommArray.enabled = false;
+	}
+
+	[SerializeField]
+	private GameObject _ScreenAnimation;
+
+	[SerializeField]
+	private CommArray _CommArray;
+}

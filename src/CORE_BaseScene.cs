@@ -1,0 +1,10 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Declares no members, so it adds nothing to MonoBehaviour.
+/// </summary>
+public class CORE_BaseScene : MonoBehaviour
+{
+
+}

@@ -1,0 +1,26 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Drives the controller input asset: it initializes on Awake, invokes its update each frame and
+/// cleans up on disable.
+/// </summary>
+public class Core_InputServiceBase : MonoBehaviour
+{
+    public CORE_ControlerInputSOBase ControlerInput;
+    public CORE_BaseScene MyScene;
+
+    private void Awake()
+    {
+        ControlerInput.Initialize();
+    }
+    private void OnDisable()
+    {
+        ControlerInput.CleanUp();
+    }
+
+    public virtual void Update()
+    {
+        ControlerInput.Update.Invoke();
+    }
+}

@@ -1,0 +1,21 @@
+using UnityEngine;
+using ZalleRia;
+
+[CreateAssetMenu (menuName = "AI/Connectivity/Decision/CloudFirmwareDownloadNeededAIDecision")]
+public class CloudFirmwareDownloadNeededAIDecision : AI_Decision
+{
+	public override bool Decide(AI_StateController controller)
+	{    
+		if (controller is CloudFirmwareAIController)
+		{
+			return decision(controller as CloudFirmwareAIController);
+		}
+
+		return false;
+	}
+
+	bool decision(CloudFirmwareAIController controller)
+	{
+		return controller.needed;
+	}
+}

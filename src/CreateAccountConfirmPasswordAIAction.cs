@@ -1,0 +1,55 @@
+using UnityEngine;
+
+using ZalleRia;
+
+[CreateAssetMenu (menuName = "AI/Connectivity/Action/CreateAccountConfirmPasswordAIAction")]
+public class CreateAccountConfirmPasswordAIAction : AI_Action
+{    
+	public override void Act(AI_StateController controller)
+	{    
+		if (controller is CreateAccountAIController)
+		{
+			action (controller as CreateAccountAIController);
+		}
+	}
+
+	bool valid(string s)
+	{
+		return s.Length > 5;
+	}
+
+	public void action(CreateAccountAIController controller)
+	{
+		if (!controller.got_continue && controller.callback_receieved && controller.callback_id == "CONTINUE")
+		{
+			controller.got_continue = true;
+			if (!controller.compare_password())
+			{
+				controller.current_container.transitionOn ("WARNING_RIGHT");
+				controller.current_container.transitionOn ("WARNING_LEFT");
+				controller.current_container.transitionOff ("CONTINUE");
+				controller.audioplayer.Play((int) SoundEffectName.WARNING);
+				controller.textfield.props.f1 = 1.0f;
+			}
+			else
+			{
+				controller.confirm_is_valid = true;
+			}
+
+			controller.callback_receieved = false;
+		}
+		else if(!controller.got_continue && controller.textfield.props.key3.Length > 5)
+		{
+			controller.current_container.transitionOn ("CONTINUE");
+		}
+		else if(controller.got_continue && controller.compare_password())
+		{
+			controller.current_container.transitionOff ("WARNING_RIGHT");
+			controller.current_container.transitionOff ("WARNING_LEFT");
+			controller.current_container.transitionOn ("CONTINUE");
+			controller.got_continue = false;
+			controller.textfield.props.f1 = 0.0f;
+			controller.audioplayer.Play((int) SoundEffectName.MISC);
+		}
+	}
+}

@@ -1,0 +1,25 @@
+using UnityEngine.UI;
+using UnityEngine;
+using ZalleRia;
+
+[CreateAssetMenu(menuName = "AI/Connectivity/Decision/Registration/RegistrationIsRegisteredAIDecision")]
+public class RegistrationIsRegisteredAIDecision : AI_Decision
+{
+    public override bool Decide(AI_StateController controller)
+    {
+        if (controller as RegistrationAIController != null)
+        {
+            return decision(controller as RegistrationAIController);
+        }
+        return false;
+    }
+
+    /// <summary>
+    /// Registered, with the last connection not direct; registrationcheck also resets timer.
+    /// </summary>
+    private bool decision(RegistrationAIController controller)
+    {
+        bool isRegistered = controller.registrationcheck();
+        return isRegistered && !ProfileService.DirectConnected;
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace WelbeRel
+{
+	/// <summary>
+	/// Has no members of its own.
+	/// </summary>
+	public class LaserColliderEvent : MonoBehaviour
+	{
+	}
+}
