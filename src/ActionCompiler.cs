@@ -633,19 +633,6 @@ public class ActionCompilerCommand
 		GUN = 2
 	}
 
-	/// <summary>
-	/// These values are the motor IDs written into the byte stream, so they must not be renumbered.
-	/// </summary>
-	private enum MotorID
-	{
-		LEFT_ARM = 3,
-		RIGHT_ARM = 2,
-		LEFT_LEG = 5,
-		RIGHT_LEG = 4,
-		HEAD_LR = 0,
-		HEAD_UD = 1
-	}
-
 	private enum ListenTypes
 	{
 		OFF = 0,
@@ -667,4 +654,20 @@ public class ActionCompilerCommand
 		GOTO_LABEL = 1,
 		BREAK_LOOP = 2
 	}
+}
+
+/// <summary>
+/// The robot's motors. These values are the motor IDs written into the byte stream, so they must
+/// not be renumbered. RIGHT_FOREARM only turns the on-screen robot's forearm for ELBOW; motorID
+/// never writes it.
+/// </summary>
+public enum MotorID
+{
+	LEFT_ARM = 3,
+	RIGHT_ARM = 2,
+	LEFT_LEG = 5,
+	RIGHT_LEG = 4,
+	HEAD_LR = 0,
+	HEAD_UD = 1,
+	RIGHT_FOREARM = 6
 }

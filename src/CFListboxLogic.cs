@@ -123,7 +123,7 @@ public class CFListboxLogic : ConnectivityUIBase
 
     void callback(TouchCatcher.TouchState ts, GameObject g)
     {
-        if (ts == TouchCatcher.TouchState.Up)
+        if (ts == TouchCatcher.TouchState.UP)
         {
             unselectAll();
 

@@ -92,8 +92,8 @@ public static bool Hit (SectLineSegment seg0, SectLineSegment seg1) {
 	if (xHit > seg0.P1.x) return false;
 	if (xHit < seg1.P0.x) return false;
 	if (xHit > seg1.P1.x) return false;
-	float yHit = (seg0.Slope * xHit) + seg0.YIntercept;
-	HitPoint = new Vector2 (xHit, yHit);
+	float yCross = (seg0.Slope * xHit) + seg0.YIntercept;
+	HitPoint = new Vector2 (xHit, yCross);
 
 	return true;
 }

@@ -65,4 +65,13 @@ public static class MemoryUtil {
 				int iRequired = System.Text.Encoding.ASCII.GetBytes (str, 0, str.Length, buf, 0);
 				return buf;
 		}
+
+		// bitConvert gives host byte order, as the other commands sent to the robot use.
+		public static byte[] bitConvert (System.UInt16 value) {
+				return System.BitConverter.GetBytes (value);
+		}
+
+		public static byte[] bitConvert (System.UInt32 value) {
+				return System.BitConverter.GetBytes (value);
+		}
 }

@@ -557,7 +557,7 @@ public class MicroActionController : MonoBehaviour {
         
         if(myAlertIcon != null)
         {
-            alertLevel = myAlertIcon.AddAlertLevel();
+            alertLevel = myAlertIcon.AddAlertLevel(1);
         }
     }
 
@@ -565,7 +565,7 @@ public class MicroActionController : MonoBehaviour {
     {
         if (myAlertIcon != null)
         {
-            alertLevel = myAlertIcon.RemoveAlertLevel();
+            alertLevel = myAlertIcon.RemoveAlertLevel(1);
         }
     }
 

@@ -4,10 +4,12 @@ using System.Collections.Generic;
 [CreateAssetMenu(menuName = "ScriptableObject/NewMissionType")]
 public class MissionTypeSROBJ : ScriptableObject {
     /// <summary>
-    /// ClearAllEventTiles is the only value defined here.
+    /// BuildingList places the EventTiles list on the grid; TileGridManager has no rule for any
+    /// other value.
     /// </summary>
     public enum MissionType{
-        ClearAllEventTiles
+        ClearAllEventTiles,
+        BuildingList
     };
 
     /// <summary>

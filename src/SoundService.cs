@@ -1312,9 +1312,9 @@ public class SoundService : MonoBehaviour
 			// fade out the sound
 			if (si.asrc.isPlaying == true)
 			{
-				// FadeStop goes through the static instance and looks the sound up by name, so it
-				// always acts on the first entry with that name, not necessarily this one.
-				ret |= this.FadeStop(si.name, fadeDuration);
+				// fadeStop looks the sound up by name, so it always acts on the first entry with
+				// that name, not necessarily this one.
+				ret |= this.fadeStop(si.name, fadeDuration);
 			}
 		}
 

@@ -1,0 +1,4 @@
+// The GameplayActions namespace that TrueReconLogic imports.
+namespace GameplayActions
+{
+}

@@ -1,0 +1,11 @@
+/// <summary>
+/// Sound effects of the account and firmware screens; each value is the index of its clip in the
+/// audio player's clip container.
+/// </summary>
+public enum SoundEffectName
+{
+    TRANSITION,
+    WARNING,
+    LOGIN,
+    MISC
+}

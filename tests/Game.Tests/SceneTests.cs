@@ -1,0 +1,30 @@
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class SceneTests : Stage
+    {
+        [Fact]
+        public void LoadSceneSwitchesOnlyAfterTheSoundAndCoverFades()
+        {
+            SoundService sound = Make<SoundService>("SoundService");
+            GameObject host = new GameObject("SceneService");
+            host.SetActive(false);
+            host.AddComponent<SceneService>();
+            host.AddComponent<Fader>();
+            host.SetActive(true);
+            GameObject scenery = new GameObject("scenery");
+
+            SceneService.LoadScene("language");
+            FrameLoop.Step();
+            Assert.Equal("starwars", ActiveScene);
+
+            Assert.True(FrameLoop.RunUntil(() => ActiveScene == "language", 2f));
+            Assert.True(Time.realtimeSinceStartup >= 0.25f);
+            Assert.True(scenery == null);
+            Assert.False(sound == null);
+            Assert.Equal("starwars", SceneService.Previous());
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Game.Tests
+{
+    // A fresh world for each test: every object gone, the clock at zero, its own persistent-data folder.
+    public abstract class Stage : IDisposable
+    {
+        protected readonly string DataPath;
+
+        protected Stage(string firstScene = "starwars")
+        {
+            DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+            FrameLoop.Reset(firstScene, DataPath);
+        }
+
+        protected static T Make<T>(string name = null) where T : Component
+        {
+            return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
+        }
+
+        protected static string ActiveScene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
+
+        public virtual void Dispose()
+        {
+            FrameLoop.Reset("none", DataPath);
+            try { Directory.Delete(DataPath, true); } catch (IOException) { }
+        }
+    }
+}
