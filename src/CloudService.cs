@@ -47,10 +47,10 @@ public class CloudService : MonoBehaviour
         instance.nextOnlineCheck = DateTime.UtcNow;
 
         bool isApiOnline = false;
-        _apiOnline((online) =>
+        StartCoroutine(_apiOnline((online) =>
         {
             isApiOnline = online;
-        }, false);
+        }, false));
     }
 
     void Update()

@@ -138,6 +138,7 @@ namespace UnityEngine
             m_Playing = true;
             m_Paused = false;
             m_Start = Time.time + Math.Max(0f, delay);
+            Console.WriteLine("[audio] playing " + clip.name + " at volume " + volume);
         }
         public void PlayScheduled(double time) { PlayDelayed(0f); }
         public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }

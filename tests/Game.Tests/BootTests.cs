@@ -1,0 +1,24 @@
+using PlayerStandIn;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BootTests : Stage
+    {
+        [Theory]
+        [InlineData(null, "language")]
+        [InlineData("english", "connectivity")]
+        public void LogoLeadsToLanguageSetupOrConnectivity(string savedLanguage, string next)
+        {
+            if (savedLanguage != null) PlayerPrefs.SetString("Language", savedLanguage);
+            Boot.Start(new PlayerOptions { DataPath = DataPath });
+            FrameLoop.Step();
+            Assert.True(SoundService.Playing("SWTheme"));
+
+            Assert.True(Boot.Send("StarWars_Scene logo_done"));
+            Assert.True(FrameLoop.RunUntil(() => ActiveScene == next, 3f));
+            Assert.True(GameObject.Find("SoundService") != null);
+        }
+    }
+}
