@@ -8,18 +8,21 @@ public class CloudService : MonoBehaviour
 {
     public static class CSSettings
     {
-        private const string _apiBaseUrl = "https://cloud-api.example/Prod/api";
+        // Settings: the API's base URL and the firmware list's address (Firmware_Scene); the player and the
+        // tests point them at the cloud stand-in.
+        public static string ApiBaseUrl = "https://cloud-api.example/Prod/api";
+        public static string FirmwareListUrl = "https://updates.example/Firmware/LatestVersion";
 
-        public static string ReauthUrl { get { return _apiBaseUrl + "/auth/reauth"; } }
-        public static string AuthUrl { get { return _apiBaseUrl + "/auth"; } }
-        public static string ProfileUrl { get { return _apiBaseUrl + "/stormtrooper/profile"; } }
-        public static string IsApiOnlineUrl { get { return _apiBaseUrl + "/stormtrooper/apionline"; } }
-        public static string SendEmailVerificationUrl { get { return _apiBaseUrl + "/auth/SendVerificationEmail"; } }
-        public static string SendPasswordResetUrl { get { return _apiBaseUrl + "/auth/SendPasswordResetEmail"; } }
-        public static string BaseAppApiUrl { get { return _apiBaseUrl + "/stormtrooper"; } }
-        public static string BaseAuthApiUrl { get { return _apiBaseUrl + "/auth"; } }
-        public static string CreateUserUrl { get { return _apiBaseUrl + "/auth/createuser"; } }
-        public static string NodeUrl { get { return _apiBaseUrl + "/stormtrooper?node={0}"; } }
+        public static string ReauthUrl { get { return ApiBaseUrl + "/auth/reauth"; } }
+        public static string AuthUrl { get { return ApiBaseUrl + "/auth"; } }
+        public static string ProfileUrl { get { return ApiBaseUrl + "/stormtrooper/profile"; } }
+        public static string IsApiOnlineUrl { get { return ApiBaseUrl + "/stormtrooper/apionline"; } }
+        public static string SendEmailVerificationUrl { get { return ApiBaseUrl + "/auth/SendVerificationEmail"; } }
+        public static string SendPasswordResetUrl { get { return ApiBaseUrl + "/auth/SendPasswordResetEmail"; } }
+        public static string BaseAppApiUrl { get { return ApiBaseUrl + "/stormtrooper"; } }
+        public static string BaseAuthApiUrl { get { return ApiBaseUrl + "/auth"; } }
+        public static string CreateUserUrl { get { return ApiBaseUrl + "/auth/createuser"; } }
+        public static string NodeUrl { get { return ApiBaseUrl + "/stormtrooper?node={0}"; } }
 
         public static string PPAuthInfoKey { get { return "auth"; } }
         public static string PPStoredCredsKey { get { return "storedCreds"; } }

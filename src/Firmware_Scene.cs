@@ -374,7 +374,7 @@ public class Firmware_Scene : MonoBehaviour {
 
 	IEnumerator check()
 	{
-		string url = "https://updates.example/Firmware/LatestVersion";
+		string url = CloudService.CSSettings.FirmwareListUrl;
 
 		WWW www = new WWW(url);
 		

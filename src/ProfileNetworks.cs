@@ -54,6 +54,7 @@ public class ProfileNetworks
         set
         {
             JSONNode json = value;
+            this.list.Clear();
 
             for (int i = 0; i < json.Count; i++)
             {
