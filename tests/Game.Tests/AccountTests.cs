@@ -238,7 +238,110 @@ namespace Game.Tests
             Assert.Contains(kept, PlayerPrefs.GetString(CloudService.CSSettings.PPPlayerProfileKey));
         }
 
+        [Fact]
+        public void CloudFirmwareDownloadsEachListedModuleNotYetOnThePhone()
+        {
+            byte[] m4 = Firmware("m4_5.bin", 20000);
+            File.WriteAllBytes(Path.Combine(DataPath, "wifi_3.bin"), Firmware("wifi_3.bin", 100));
+            CloudFirmwareAIController firmware = CloudFirmware(cloud.FirmwareListUrl);
+
+            Assert.True(FrameLoop.RunUntil(() => firmware.done, 10f, true));
+
+            Assert.Equal("Registration", firmware.Next);
+            Assert.Equal(m4, File.ReadAllBytes(Path.Combine(DataPath, "m4_5.bin")));
+            Assert.Equal(new[] { "V5", "1" }, new[] { firmware.current_container.find("METER").props.key3, firmware.current_container.find("METER").props.f1.ToString() });
+            Assert.True(Served("GET /Firmware/m4_5.bin -> 200"));
+            Assert.False(Served("GET /Firmware/wifi_3.bin"));
+        }
+
+        [Theory]
+        [InlineData("", "CloudFirmwareFailedState")]
+        [InlineData("TK-421", "CloudFirmwareDoneAIState")]
+        public void CloudFirmwareWithoutTheListStopsOnlyAPhoneWithNoRobot(string trooperNumber, string goesTo)
+        {
+            ProfileService.TrooperNumber = trooperNumber;
+            CloudFirmwareAIController firmware = CloudFirmware(cloud.Root + "/Firmware/none");
+
+            Assert.True(FrameLoop.RunUntil(() => firmware.failed_cloud_version || firmware.failed_cloud_has_robot, 10f, true));
+            Assert.True(FrameLoop.RunUntil(() => firmware.currentState.name != "CloudFirmwareCheckState", 3.5f));
+            Assert.Equal(goesTo, firmware.currentState.name);
+        }
+
+        [Fact]
+        public void FirmwareSceneShowsTheListedVersionsAndDownloadsThemThroughItsMeters()
+        {
+            byte[] wifi = Firmware("wifi_3.bin", 100), m4 = Firmware("m4_5.bin", 20000);
+            Network();
+            Make<VideoService>();
+            Firmware_Scene scene = Inactive("Firmware_Scene").AddComponent<Firmware_Scene>();
+            scene.doneCanvas = new GameObject("done");
+            scene.backButton = BackButton();
+            scene.meters = Enumerable.Range(0, 6).Select(i => Meter()).ToArray();
+            scene.gameObject.SetActive(true);
+
+            Assert.True(FrameLoop.RunUntil(() => scene.meters[1].title_info.text == "5 : 0 : 0", 10f, true));
+            Assert.Equal("3 : 0 : 0", scene.meters[0].title_info.text);
+            Assert.Equal("0 : 0 : 0", scene.meters[2].title_info.text);
+            scene.downloadFromCloud();
+            Assert.True(FrameLoop.RunUntil(() => scene.meters[1].Progress == 100, 10f, true));
+
+            Assert.Equal(wifi, File.ReadAllBytes(Path.Combine(DataPath, "wifi_3.bin")));
+            Assert.Equal(m4, File.ReadAllBytes(Path.Combine(DataPath, "m4_5.bin")));
+            Assert.Equal("5 : 5 : 0", scene.meters[1].title_info.text);
+        }
+
         // ---- the scene data a job passes through, built with the project's own classes
+
+        byte[] Firmware(string name, int size)
+        {
+            byte[] bytes = Enumerable.Range(0, size).Select(i => (byte)(i * 7 + name.Length)).ToArray();
+            File.WriteAllBytes(Path.Combine(firmwareFolder, name), bytes);
+            return bytes;
+        }
+
+        CloudFirmwareAIController CloudFirmware(string listUrl)
+        {
+            Network();
+            CloudFirmwareModules modules = ScriptableObject.CreateInstance<CloudFirmwareModules>();
+            modules.url = listUrl;
+            modules.modules = new[] { Module("wifi", "wifi_", "Wi-Fi"), Module("m4", "m4_", "CPU") };
+            AIConnectivityState check = State("CloudFirmwareCheckState", null, ScriptableObject.CreateInstance<CloudFirmwareQueryAIAction>());
+            AIConnectivityState need = State("CloudFirmwareNeedState", null, ScriptableObject.CreateInstance<CloudFirmwareNeededAIAction>());
+            AIConnectivityState download = State("CloudFirmwareDownloadState", Ui("CloudFirmwareDownload", "METER"), ScriptableObject.CreateInstance<CloudFirmwareDownloadAIAction>());
+            Go(check, ScriptableObject.CreateInstance<CloudFirmwareQueryDoneAIDecision>(), need);
+            Go(check, ScriptableObject.CreateInstance<CloudFirmwareQueryFailedAiDecision>(), State("CloudFirmwareFailedState"));
+            Go(check, ScriptableObject.CreateInstance<CloudFirmwareQueryFailedHasRobotAIDecision>(), State("CloudFirmwareDoneAIState"));
+            Go(need, ScriptableObject.CreateInstance<CloudFirmwareDownloadNeededAIDecision>(), download);
+            Go(need, ScriptableObject.CreateInstance<CloudFirmwareAllDoneAIDecision>(), State("CloudFirmwareCompletedState"));
+            Go(download, ScriptableObject.CreateInstance<CloudFirmwareDownloadCompletedAIDecision>(), need);
+            CloudFirmwareAIController c = Controller<CloudFirmwareAIController>("CloudFirmware", check, false);
+            c.cloud = modules;
+            c.StartUpAI(null);
+            return c;
+        }
+
+        static FirmwareModule Module(string cloudName, string prefix, string locKey)
+        {
+            FirmwareModule m = ScriptableObject.CreateInstance<FirmwareModule>();
+            m.cloud_name = cloudName;
+            m.prefix = prefix;
+            m.loc_key = locKey;
+            return m;
+        }
+
+        static DownloadMeter Meter()
+        {
+            DownloadMeter m = Inactive("DownloadMeter").AddComponent<DownloadMeter>();
+            m.pip = new GameObject("pip", typeof(SpriteRenderer));
+            m.pipBackground = new GameObject("pipBackground", typeof(SpriteRenderer));
+            m.title = new GameObject("title").AddComponent<Text>();
+            m.title_info = new GameObject("title_info").AddComponent<Text>();
+            m.ok = new GameObject("ok");
+            m.cancel = new GameObject("cancel");
+            m.upArrow = new GameObject("upArrow");
+            m.gameObject.SetActive(true);
+            return m;
+        }
 
         CreateAccountAIController CreateAccount()
         {
