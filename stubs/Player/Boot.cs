@@ -15,6 +15,8 @@ namespace PlayerStandIn
         public string WifiAddress = AndroidJavaObject.wifiAddress;
         public int BroadcastPort = 4116;
         public string RobotLabel = "fallen";
+        public string CloudApi = CloudService.CSSettings.ApiBaseUrl;
+        public string FirmwareList = CloudService.CSSettings.FirmwareListUrl;
     }
 
     public static class Boot
@@ -26,6 +28,8 @@ namespace PlayerStandIn
         {
             FrameLoop.Reset(FirstScene, System.IO.Path.GetFullPath(options.DataPath));
             AndroidJavaObject.wifiAddress = options.WifiAddress;
+            CloudService.CSSettings.ApiBaseUrl = options.CloudApi;
+            CloudService.CSSettings.FirmwareListUrl = options.FirmwareList;
 
             GameObject[] scene =
             {

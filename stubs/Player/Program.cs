@@ -23,6 +23,8 @@ namespace PlayerStandIn
                     case "--wifi": options.WifiAddress = value; break;
                     case "--broadcast-port": options.BroadcastPort = int.Parse(value); break;
                     case "--robot-label": options.RobotLabel = value; break;
+                    case "--cloud": options.CloudApi = value; break;
+                    case "--firmware-list": options.FirmwareList = value; break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);
                         return 2;

@@ -1,3 +1,5 @@
+using System.Linq;
+using CloudStandIn;
 using PlayerStandIn;
 using UnityEngine;
 using Xunit;
@@ -11,14 +13,19 @@ namespace Game.Tests
         [InlineData("english", "connectivity")]
         public void LogoLeadsToLanguageSetupOrConnectivity(string savedLanguage, string next)
         {
-            if (savedLanguage != null) PlayerPrefs.SetString("Language", savedLanguage);
-            Boot.Start(new PlayerOptions { DataPath = DataPath });
-            FrameLoop.Step();
-            Assert.True(SoundService.Playing("SWTheme"));
+            using (CloudServer cloud = new CloudServer(0, null))
+            {
+                cloud.Start();
+                if (savedLanguage != null) PlayerPrefs.SetString("Language", savedLanguage);
+                Boot.Start(new PlayerOptions { DataPath = DataPath, CloudApi = cloud.BaseUrl, FirmwareList = cloud.FirmwareListUrl });
+                FrameLoop.Step();
+                Assert.True(SoundService.Playing("SWTheme"));
 
-            Assert.True(Boot.Send("StarWars_Scene logo_done"));
-            Assert.True(FrameLoop.RunUntil(() => ActiveScene == next, 3f));
-            Assert.True(GameObject.Find("SoundService") != null);
+                Assert.True(Boot.Send("StarWars_Scene logo_done"));
+                Assert.True(FrameLoop.RunUntil(() => ActiveScene == next, 3f, true));
+                Assert.True(GameObject.Find("SoundService") != null);
+                Assert.Contains(cloud.RequestLog, line => line.Contains("apionline"));
+            }
         }
     }
 }
