@@ -186,7 +186,7 @@ public class GlobalButton : MonoBehaviour
 	public void assemblecomlete(){		
 		Active = true;
 		
-		if (!enabled) {			
+		if (!_enabled) {			
 			disable();
 		}
 	}

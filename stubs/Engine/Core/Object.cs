@@ -193,6 +193,7 @@ namespace UnityEngine
                     object v = f.GetValue(copy);
                     Object o = v as Object;
                     if (o != null) { f.SetValue(copy, MapOne(o, map)); continue; }
+                    if (v is Events.UnityEventBase) { f.SetValue(copy, ((Events.UnityEventBase)v).CopyFor(t2 => t2 is Object ? MapOne((Object)t2, map) : t2)); continue; }
                     if (v is Array)
                     {
                         Array arr = (Array)((Array)v).Clone();

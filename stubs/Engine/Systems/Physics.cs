@@ -1,4 +1,4 @@
-// Engine stand-in: colliders, rigidbodies and physics queries; nothing is simulated, casts hit nothing, but collider shapes answer bounds and point tests.
+// Engine stand-in: colliders, rigidbodies and physics queries; nothing is simulated; rays hit box colliders (other casts hit nothing), and collider shapes answer bounds and point tests.
 using System;
 
 namespace UnityEngine
@@ -87,6 +87,31 @@ namespace UnityEngine
             Vector3 clamped = new Vector3(Mathf.Clamp(local.x, -e.x, e.x), Mathf.Clamp(local.y, -e.y, e.y), Mathf.Clamp(local.z, -e.z, e.z));
             return transform.TransformPoint(clamped + center);
         }
+
+        // Where a ray first enters the box (slab test in the box's own space); a ray that starts inside misses, as in the engine.
+        internal bool Intersect(Ray ray, out float distance, out Vector3 normal)
+        {
+            distance = 0f; normal = Vector3.zero;
+            Vector3 o = transform.InverseTransformPoint(ray.origin) - center;
+            Vector3 d = transform.InverseTransformPoint(ray.origin + ray.direction) - center - o;
+            float tMin = float.NegativeInfinity, tMax = float.PositiveInfinity;
+            int axis = 0; float side = 0f;
+            for (int i = 0; i < 3; i++)
+            {
+                float e = Math.Abs(size[i]) * 0.5f;
+                if (Math.Abs(d[i]) < 1e-9f) { if (o[i] < -e || o[i] > e) return false; continue; }
+                float t1 = (-e - o[i]) / d[i], t2 = (e - o[i]) / d[i], s = -1f;
+                if (t1 > t2) { float t = t1; t1 = t2; t2 = t; s = 1f; }
+                if (t1 > tMin) { tMin = t1; axis = i; side = s; }
+                tMax = Math.Min(tMax, t2);
+                if (tMin > tMax) return false;
+            }
+            if (tMin < 0f) return false;
+            Vector3 n = Vector3.zero; n[axis] = side;
+            distance = tMin;
+            normal = transform.TransformDirection(n).normalized;
+            return true;
+        }
     }
 
     public class Rigidbody : Component
@@ -169,10 +194,25 @@ namespace UnityEngine
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
         public static bool queriesHitTriggers { get; set; } = true;
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { hitInfo = new RaycastHit(); return false; }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { hitInfo = new RaycastHit(); return false; }
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { RaycastHit hit; return Raycast(new Ray(origin, direction), out hit, maxDistance, layerMask, queryTriggerInteraction); }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask, queryTriggerInteraction); }
+        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { RaycastHit hit; return Raycast(ray, out hit, maxDistance, layerMask, queryTriggerInteraction); }
+        // The nearest enabled box collider on an active object in the mask (triggers as asked) within the distance.
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            hitInfo = new RaycastHit();
+            bool triggers = queryTriggerInteraction == QueryTriggerInteraction.Collide || (queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            bool found = false;
+            foreach (BoxCollider c in Object.FindObjectsOfType<BoxCollider>())
+            {
+                float d; Vector3 n;
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !triggers)) continue;
+                if (!c.Intersect(ray, out d, out n) || d > maxDistance || (found && d >= hitInfo.distance)) continue;
+                hitInfo = new RaycastHit { collider = c, distance = d, normal = n, point = ray.GetPoint(d) };
+                found = true;
+            }
+            return found;
+        }
         public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return new RaycastHit[0]; }
         public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return new RaycastHit[0]; }
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { hitInfo = new RaycastHit(); return false; }
