@@ -45,5 +45,31 @@ namespace Game.Tests
             back.icon.SendMessage("tapped");
             Assert.True(FrameLoop.RunUntil(() => ActiveScene == "settings", 2f));
         }
+
+        [Theory]
+        [InlineData("german", "MOTORS", false, "Motoren")]
+        [InlineData("klingon", "MOTORS", false, "Motors")]
+        [InlineData("german", "NO_SUCH_KEY", false, "NO_SUCH_KEY")]
+        [InlineData("german", "MOTORS", true, "Motors")]
+        public void LocalizeShowsTheStoredLanguageElseEnglishElseTheKey(string stored, string key, bool englishOnly, string shown)
+        {
+            PlayerPrefs.SetString("Language", stored);
+            Services();
+            GameObject root = Root("screen");
+            Localize label = Label(root, "label", key);
+            label.englishOnly = englishOnly;
+            Activate(root);
+            FrameLoop.Step();
+            Assert.Equal(shown, label.GetComponent<Text>().text);
+        }
+
+        [Fact]
+        public void EveryLanguageHasATextForEachKey()
+        {
+            System.Text.Json.JsonElement lang = System.Text.Json.JsonDocument.Parse(Resources.Load<TextAsset>("lang").text).RootElement.GetProperty("lang");
+            foreach (string language in Languages)
+                foreach (System.Text.Json.JsonProperty key in lang.GetProperty("english").EnumerateObject())
+                    Assert.False(string.IsNullOrEmpty(lang.GetProperty(language).GetProperty(key.Name).GetString()), language + " " + key.Name);
+        }
     }
 }
