@@ -73,6 +73,28 @@ namespace Game.Tests
             Assert.Equal(calls, probe.calls);
         }
 
+        [Theory]
+        [InlineData("linear", 0.25f)]
+        [InlineData("fs", 0.5f)]
+        [InlineData("sf", 0.0625f)]
+        [InlineData("sfs", 0.125f)]
+        [InlineData("fsf", 0.354f)]
+        public void InterpModeShapesTheMove(string mode, float quarterWay)
+        {
+            Services();
+            GameObject root = Root("screen");
+            GameObject go = Child(root, "go");
+            Bling(go, "Move", "t=1", "interp=" + mode, "x=1");
+            Activate(root);
+            FrameLoop.Step();
+
+            BlingMaster.PlayBling("Move");
+            FrameLoop.Step();
+            float start = Time.realtimeSinceStartup;
+            FrameLoop.RunUntil(() => Time.realtimeSinceStartup >= start + 0.25f - 0.001f, 1f);
+            Assert.InRange(go.transform.localPosition.x, quarterWay - 0.01f, quarterWay + 0.01f);
+        }
+
         [Fact]
         public void StartValuesApplyAtStartAndEditorValuesSeekBack()
         {
