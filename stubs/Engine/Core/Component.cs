@@ -169,6 +169,7 @@ namespace UnityEngine
         {
             ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
             so.name = "";
+            Serialization.FillDefaults(so);
             MethodInfo awake = type.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (awake != null) Messages.Call(so, awake, null);
             MethodInfo onEnable = type.GetMethod("OnEnable", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);

@@ -142,6 +142,7 @@ namespace UnityEngine
                     if (needed != null && GetComponent(needed) == null) AddComponent(needed);
             Component c = (Component)Activator.CreateInstance(type, true);
             c.m_GameObject = this;
+            if (c is MonoBehaviour) Serialization.FillDefaults(c);
             if (c is Transform)
             {
                 Transform old = m_Transform;
