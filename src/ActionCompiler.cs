@@ -54,6 +54,8 @@ public class ActionCompiler
 		int inset = 0;
 
 		for (int i = 0; i < commands.Count; i++) {
+			// A word the compiler doesn't know has no record and adds nothing.
+			if (commands[i].Bytes == null) continue;
 			Array.Copy(commands[i].Bytes,0,bb,inset,commands[i].Size);
 			inset += (int)commands[i].Size;
 		}

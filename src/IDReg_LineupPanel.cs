@@ -242,7 +242,7 @@ public class IDReg_LineupPanel : MonoBehaviour
 
         // Each user type owns one image slot and one save index, from 1 to 4. Any other type skips
         // the assignment, but SaveIdData still runs.
-        if (_IDRegMain.CurrentUserSellected == UserIDType.TROOPER)
+        if (_IDRegMain.CurrentUserSellected == UserIDType.COMMANDER)
         {
             _IDRegMain.Image1.sprite = Sprite.Create(textureRGBA, new Rect(0, 0, textureRGBA.width, textureRGBA.height), new Vector2(0.5f, 0.5f), 100.0f);
             _IDRegMain.ID1 = true;

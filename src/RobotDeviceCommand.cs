@@ -409,7 +409,8 @@ public class RobotDeviceCommand : MonoBehaviour {
     void training(bool on, KeywordLanguage kwl, byte walksteps, byte turnsteps)
     {
         string lang = "Training_";
-        int nb = 1 + 1 + 1 + 2;
+        // The language letters go at bytes 4 and 5, so the payload is six bytes long.
+        int nb = 1 + 1 + 1 + 1 + 2;
         byte[] b = new byte[nb];
         switch (kwl)
         {
