@@ -40,6 +40,7 @@ namespace Game.Tests
             object previous = s_Server.GetValue(null);
             Socket bound = previous == null ? null : (Socket)s_Listener.GetValue(previous);
             ServerService server = Make<ServerService>("NetworkService");
+            UnityEngine.Object.DontDestroyOnLoad(server.gameObject); // as NetworkService keeps itself
             if (bound != null && bound.IsBound)
             {
                 s_Server.SetValue(null, server);
@@ -256,7 +257,7 @@ namespace Game.Tests
             scroll.AddComponent<BoxCollider2D>();
             s.scrollerController = scroll.AddComponent<ScrollerController>();
             s.scrollerController.ShowTapArea = false;
-            GameObject item = Child(go, "item");
+            GameObject item = Child(scroll, "item");
             Part<Text>("IconKey", item);
             Part<Text>("IconName", item);
             Child(item, "Highlight");
