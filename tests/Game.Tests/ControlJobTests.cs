@@ -270,10 +270,200 @@ namespace Game.Tests
             editor.save();
             editor.push();
 
-            WaitFor(3002);
-            Assert.Equal("LABEL BEGIN\nWAV SWS_TM_security_35\nWAIT_WAV\nMOVE_MOTOR HEAD_LR 20 300\nWAIT_MOTORS\nMOVE_MOTOR HEAD_LR 50 300\nWAIT_MOTORS",
-                         Robot.Scripts.Last());
+            Assert.Equal(new[] { "LABEL BEGIN", "WAV SWS_TM_security_35", "WAIT_WAV", "MOVE_MOTOR HEAD_LR 20 300", "WAIT_MOTORS",
+                                 "MOVE_MOTOR HEAD_LR 50 300", "WAIT_MOTORS" }, Script());
             Assert.StartsWith("LABEL BEGIN\nWAV SWS_TM_security_35\n", File.ReadAllText(editor.fileField.text));
+        }
+
+        static readonly string[] RouteLines = {
+            "LOOK_LISTEN 6000 SM HS SN", "WALK FORWARD 6", "LOOK_LISTEN 6000 SM HS SN", "WALK FORWARD 6", "WALK RIGHT 12",
+            "WAV SWS_TM_security_24", "ACTION Scout_Ahead", "WALK FORWARD 6", "WALK FORWARD 6" };
+
+        /// <summary>The steps of a patrol script, between LABEL BEGIN and LABEL END.</summary>
+        static List<string> Route(List<string> script)
+        {
+            return script.SkipWhile(l => l != "LABEL BEGIN").TakeWhile(l => l != "LABEL END")
+                .Where(l => l.StartsWith("WALK ") || l.StartsWith("LOOK_LISTEN") || l.StartsWith("ACTION ") || l.StartsWith("WAV ")).ToList();
+        }
+
+        [Fact]
+        public void PatrolBuilderPushesTheDrawnRouteStopsItAndSavesItToASlot()
+        {
+            Services();
+            LocalProfile(ProfileWithActions(new[] { "3", "POINT", "SECURITY", "Scout_Ahead", "SWS_TM_security_24" }));
+            ConnectRobot();
+            ReloadProfile();
+
+            GameObject root = Asleep("PatrolBuilder_Scene");
+            PatrolBuilder_Scene scene = root.AddComponent<PatrolBuilder_Scene>();
+            GameObject bar = Asleep("tab bar", root);
+            PatrolTabBar tabs = bar.AddComponent<PatrolTabBar>();
+            tabs.moveButton = Short("move", bar);
+            tabs.lookButton = Short("look", bar);
+            tabs.listenButton = Short("listen", bar);
+            tabs.actButton = Short("act", bar);
+            bar.SetActive(true);
+            GameObject actionPanelGo = Asleep("action panel");
+            PatrolScreen grid = PatrolGrid(root, actionPanelGo);
+            ActionSelectorControl picker = Selector("action picker", actionPanelGo);
+            picker.IgnoreCallback = true;
+            picker.SingleClickCallback = true;
+            picker.callbackMethod = "OnItemSellected";
+            picker.callbackCategorySelected = "OnCategoryChange";
+            picker.gameObject.SetActive(false);
+            PatrolActionPanel actions = Wire(actionPanelGo.AddComponent<PatrolActionPanel>(), "_PatrolRouteGrid", grid.Grid,
+                "_ActionIndexText1", Part<Text>("i1"), "_ActionIndexText2", Part<Text>("i2"), "_ActionIndexText3", Part<Text>("i3"),
+                "_ActionTitleText1", Part<Text>("t1"), "_ActionTitleText2", Part<Text>("t2"), "_ActionTitleText3", Part<Text>("t3"),
+                "_ButtonDelete1", Part<Button>("d1"), "_ButtonDelete2", Part<Button>("d2"), "_ButtonDelete3", Part<Button>("d3"),
+                "_EmptyButon1", Part<Image>("e1"), "_EmptyButon2", Part<Image>("e2"), "_EmptyButon3", Part<Image>("e3"));
+            actions.ActionSellection = picker.gameObject;
+            GameObject onPatrol = Asleep("patrol panel");
+            PatrolPanel patrolPanel = Wire(onPatrol.AddComponent<PatrolPanel>(), "_PasswordSellectorPanel", grid.PasswordPanel,
+                "_ActionSellectorPanel", actionPanelGo, "_Help_Password", new GameObject("hp"), "_Help_Actions", new GameObject("ha"),
+                "_Help_FirstElement", new GameObject("hf"));
+            GameObject saveGo = Asleep("save panel");
+            PatrolSavePanel save = saveGo.AddComponent<PatrolSavePanel>();
+            save.patrolData = grid.Data;
+            for (int i = 1; i <= 4; i++)
+                Wire(save, "BlueButtonImage_" + i, Part<Image>("slot " + i), "DeleteButton_" + i, Part<Button>("delete " + i));
+            Wire(save, "PatrolPanel", onPatrol, "PasswordPanel", grid.PasswordPanel, "ActionPanel", actionPanelGo,
+                 "MainPanelBackButton", new GameObject("back"));
+            Wire(scene, "SavePanel", saveGo);
+            scene.PatrolPanel = onPatrol;
+            scene.startButton = Long("start");
+            scene.saveButton = Long("save");
+            scene.backButton = Button("back");
+            root.SetActive(true);
+            FrameLoop.Run(0.1f);
+
+            // The route: start, a pause, a turn to the right, an action, one more tile; password 4.
+            foreach (int[] tap in new[] { new[] { 4, 1 }, new[] { 3, 1 }, new[] { 2, 1 }, new[] { 2, 2 }, new[] { 2, 3 } })
+                grid.Cell(tap[0], tap[1]).tapped();
+            grid.Cell(3, 1).tapped();
+            FrameLoop.Step();
+            grid.Passwords.GetComponentsInChildren<NoIconShortButton>()[3].tapped();
+            grid.Cell(2, 2).tapped();
+            grid.Cell(2, 2).tapped();
+            FrameLoop.Step();
+            actions.OnActionButton_1();
+            picker.tappedCategorySecurity();
+            picker.tappedListItem(PickerItem(picker, "POINT"));
+            Assert.Equal("3", grid.Cell(2, 2).ActionSelected_1.iconKey);
+
+            scene.startButton.tapped();
+            scene.startButton.disassembleComplete();
+            List<string> script = Script();
+            Assert.Equal(RouteLines, Route(script));
+            Assert.Contains("LISTEN_KEYWORD 5000 Password4 PASSWORD_RIGHT PASSWORD_WRONG", script);
+            Assert.True(onPatrol.activeSelf);
+            patrolPanel.OnStop();
+            Assert.Equal("stop patrol", WaitFor(3004).Text);
+
+            scene.OnSaveThisPatrol();
+            FrameLoop.Step();
+            save.OnButtonTwo();
+            FrameLoop.Run(0.1f);
+            Assert.True(save.ActionTwoLoaded);
+            ReloadProfile();
+            JSONNode path = ProfileService.LoadPatrol(1)["path"];
+            Assert.Equal("PAUSE WALK PAUSE WALK TURN_RIGHT ACTION WALK WALK",
+                         string.Join(" ", Enumerable.Range(0, path.Count).Select(i => (string)path[i]["patrol"])));
+            Assert.Equal("Password4|Scout_Ahead|SWS_TM_security_24", path[0]["password"] + "|" + path[5]["action_key"] + "|" + path[5]["audio_key"]);
+            Assert.False(ProfileService.HasPatrol(0));
+        }
+
+        [Fact]
+        public void SavedPatrolIsLoadedPushedStoppedAndDeleted()
+        {
+            Services();
+            JSONNode profile = JSON.Parse(ProfileWithActions());
+            profile["patrols"] = JSON.Parse("[\"empty\",\"empty\",{\"path\":[" +
+                "{\"patrol\":\"PAUSE\",\"password\":\"Password7\"},{\"patrol\":\"WALK\"},{\"patrol\":\"PAUSE\",\"password\":\"Password7\"}," +
+                "{\"patrol\":\"WALK\"},{\"patrol\":\"TURN_RIGHT\"},{\"patrol\":\"ACTION\",\"audio_key\":\"SWS_TM_security_24\"," +
+                "\"action_key\":\"Scout_Ahead\",\"custom_id\":\"3\"},{\"patrol\":\"WALK\"},{\"patrol\":\"WALK\"}]},\"empty\"]");
+            LocalProfile(profile.ToString());
+            ConnectRobot();
+            ReloadProfile();
+
+            GameObject go = Asleep("StartPatrol_Scene");
+            go.AddComponent<PatrolData>();
+            StartPatrol_Scene scene = go.AddComponent<StartPatrol_Scene>();
+            for (int i = 1; i <= 4; i++)
+                Wire(scene, "BlueButtonImage_" + i, Part<Image>("slot " + i), "DeleteButton_" + i, Part<Button>("delete " + i));
+            scene.creatPatrolButton = Long("create");
+            scene.onPatrolPanel = Asleep("on patrol");
+            scene.back = Button("back");
+            go.SetActive(true);
+            FrameLoop.Run(0.1f);
+
+            scene.OnButtonTwo();
+            Assert.False(scene.onPatrolPanel.activeSelf);
+            scene.OnButtonThree();
+            List<string> script = Script();
+            Assert.Equal(RouteLines, Route(script));
+            Assert.Contains("LISTEN_KEYWORD 5000 Password7 PASSWORD_RIGHT PASSWORD_WRONG", script);
+            Assert.True(scene.onPatrolPanel.activeSelf);
+            scene.onStop();
+            Assert.Equal("stop patrol", WaitFor(3004).Text);
+            Assert.False(scene.onPatrolPanel.activeSelf);
+
+            scene.OnDeleteButtonThree();
+            FrameLoop.Run(0.1f);
+            Assert.False(scene.ActionThreeLoaded);
+            ReloadProfile();
+            Assert.False(ProfileService.HasPatrol(2));
+            Assert.Equal(1, Got(3002).Count);
+        }
+
+        [Fact]
+        public void FaceIdTrainsSlotOneKeepsTheFaceImageAndDeletesIt()
+        {
+            Services();
+            ConnectRobot();
+            Make<VideoService>();
+            GameObject mainGo = Asleep("IDReg_Main");
+            IDReg_Main main = mainGo.AddComponent<IDReg_Main>();
+            main.Image1 = Part<Image>("image 1"); main.Image2 = Part<Image>("image 2");
+            main.Image3 = Part<Image>("image 3"); main.Image4 = Part<Image>("image 4");
+            main.BackupImage1 = Part<Image>("backup 1"); main.BackupImage2 = Part<Image>("backup 2");
+            main.BackupImage3 = Part<Image>("backup 3"); main.BackupImage4 = Part<Image>("backup 4");
+            GameObject background = new GameObject("2D background");
+            GameObject videoGo = Asleep("video panel");
+            IDReg_Video video = videoGo.AddComponent<IDReg_Video>();
+            video.Videoimage = Part<RawImage>("video", videoGo);
+            GameObject lineupGo = Asleep("lineup panel");
+            IDReg_LineupPanel lineup = Wire(lineupGo.AddComponent<IDReg_LineupPanel>(), "_Root2D_Background", background,
+                "_IDReg_Main", mainGo, "_IDReg_Video", videoGo, "_BackButton", new GameObject("back"),
+                "_VideobufferImage", video.Videoimage, "_FailPopupPanel", Asleep("fail popup"));
+            Wire(main, "_Root2D_Background", background, "_IDReg_LineupPanel", lineupGo, "_IDReg_VideoPanel", videoGo,
+                 "DeleteButton_1", new GameObject("delete 1"), "DeleteButton_2", new GameObject("delete 2"),
+                 "DeleteButton_3", new GameObject("delete 3"), "DeleteButton_4", new GameObject("delete 4"));
+            mainGo.SetActive(true);
+            FrameLoop.Step();
+
+            main.OnID_1();
+            Assert.Equal("video stream ON", WaitFor(88).Text);
+            Assert.True(FrameLoop.RunUntil(() => video.Videoimage.texture != null, 5f, realTime: true));
+            int before = Robot.Received.Count;
+            lineup.OnScanButton();
+            Assert.Contains("WAIT_TRAIN 10000 1", Script(before));
+            string image = Path.Combine(DataPath, "Id1.png");
+            Assert.True(FrameLoop.RunUntil(() => File.Exists(image), 5f, realTime: true));
+            Assert.Equal(new[] { "ON", "OFF", "OFF", "OFF" }, File.ReadAllLines(Path.Combine(DataPath, "IDInfo")));
+            Texture2D face = new Texture2D(2, 2);
+            Assert.True(face.LoadImage(File.ReadAllBytes(image)));
+            Assert.Equal(video.Videoimage.texture.width, face.width);
+            FrameLoop.Run(3.1f);
+            Assert.True(mainGo.activeSelf);
+            Assert.False(lineupGo.activeSelf);
+            Assert.True(main.Image1.gameObject.activeSelf);
+
+            before = Robot.Received.Count;
+            main.OnDelete_1();
+            Assert.Contains("DELETE_FACE 1", Script(before));
+            Assert.Equal("OFF", File.ReadAllLines(Path.Combine(DataPath, "IDInfo"))[0]);
+            FrameLoop.Step();
+            Assert.False(main.Image1.gameObject.activeSelf);
         }
     }
 }

@@ -122,6 +122,12 @@ namespace Game.Tests
             return c;
         }
 
+        /// <summary>The lines of the first script (3002) the robot got after index <paramref name="after"/>.</summary>
+        protected List<string> Script(int after = 0)
+        {
+            return Decode.ScriptLines(WaitFor(3002, after).Payload);
+        }
+
         public override void Dispose()
         {
             ServerService.Close(string.Empty);
