@@ -60,7 +60,7 @@ namespace Game.Tests
             Assert.Equal("1", number.text);
 
             // Security lines; the user scrolls the second one to the centre, and drags the motion
-            // list until Scout Ahead (the second motion) sits there.
+            // list until Scout Ahead (the second motion) rests there, with no snap left to make.
             ui.OnSecurity();
             audioArea.position = new Vector3(0f, -75f, 0f);
             actionArea.position = new Vector3(0f, -(8300f / 2f - 550f - 450f), 0f);
@@ -108,11 +108,11 @@ namespace Game.Tests
             go.SetActive(true);
             FrameLoop.Run(0.1f);
 
-            // Play: a picker that calls the screen back plays the tapped action.
+            // Play: while the picker calls back the screen's own handler, a tap plays the action.
             picker.tappedListItem(PickerItem(picker, "SALUTE"));
             Assert.Equal("custom action \"Affirmative\" audio \"SWS_TM_action_02\"", WaitFor(3001).Text);
 
-            // Rename and move to Security: the picker hands the tapped item to the screen.
+            // Rename and move to Security: now the picker hands the tapped item to the screen.
             picker.IgnoreCallback = true;
             picker.tappedCategoryAction();
             picker.tappedListItem(PickerItem(picker, "WAVE"));
@@ -160,7 +160,7 @@ namespace Game.Tests
             head.acceptInput = true;
             headGo.SetActive(true);
             go.SetActive(true);
-            FrameLoop.Run(2.1f);
+            FrameLoop.Run(2.1f); // the paces count from start-up
             Assert.Equal("training ON walk steps 10 turn steps 5 language EN", WaitFor(3005).Text);
 
             // Walks are paced: a second tap within two seconds sends nothing.
@@ -205,7 +205,7 @@ namespace Game.Tests
             Services();
             SceneLoads();
             ConnectRobot();
-            Make<VideoService>().sensordata = new VideoService.SensorData();
+            Make<VideoService>().sensordata = new VideoService.SensorData(); // its serialized sensor record
             ModeSelection_Scene modes = Part<ModeSelection_Scene>("ModeSelection_Scene");
             modes.trainingButton = Button("training");
             modes.missionButton = Button("mission");
@@ -230,7 +230,7 @@ namespace Game.Tests
             training.backButton = Button("back");
             training.sendButton = SendButton();
             FrameLoop.Step();
-            training.sendButton.tapped();
+            training.sendButton.tapped(); // nothing chosen yet: stays
             training.manageButton.tapped();
             Assert.Equal("speak \"SWS_TM_MENU_manage_01\"", WaitFor(1040, before).Text);
             training.sendButton.tapped();
@@ -264,7 +264,7 @@ namespace Game.Tests
             FrameLoop.Step();
 
             editor.editorField.text = "LABEL BEGIN\nWAV SWS_TM_security_35\nWAIT_WAV\nMOVE_MOTOR HEAD_LR 20 300\nWAIT_MOTORS\n";
-            editor.showspaces(true);
+            editor.showspaces(true); // spaces shown as '~', typing goes on; one word the robot lacks
             editor.editorField.text += "MOVE_MOTOR~HEAD_LR~50~300\nSPIN~AROUND\nWAIT_MOTORS\n";
             editor.fileField.text = Path.Combine(DataPath, "look.action_t");
             editor.save();
@@ -351,7 +351,7 @@ namespace Game.Tests
             Assert.Equal("3", grid.Cell(2, 2).ActionSelected_1.iconKey);
 
             scene.startButton.tapped();
-            scene.startButton.disassembleComplete();
+            scene.startButton.disassembleComplete(); // the end of its hide animation
             List<string> script = Script();
             Assert.Equal(RouteLines, Route(script));
             Assert.Contains("LISTEN_KEYWORD 5000 Password4 PASSWORD_RIGHT PASSWORD_WRONG", script);
@@ -396,7 +396,7 @@ namespace Game.Tests
             go.SetActive(true);
             FrameLoop.Run(0.1f);
 
-            scene.OnButtonTwo();
+            scene.OnButtonTwo(); // an empty slot: nothing happens
             Assert.False(scene.onPatrolPanel.activeSelf);
             scene.OnButtonThree();
             List<string> script = Script();

@@ -94,7 +94,7 @@ namespace Game.Tests
             RobotDeviceCommand.Stream(true);
             WaitFor(88);
 
-            string[] sent = Robot.Received.Where(c => c.Command != 2).Select(c => c.Command + " " + Hex(c.Payload)).ToArray();
+            string[] sent = Robot.Received.Select(c => c.Command + " " + Hex(c.Payload)).ToArray();
             Assert.Equal(new[] {
                 "1040 02686900",
                 "3003 0577617665" + "00",
