@@ -12,7 +12,10 @@ public class ServerService : MonoBehaviour {
 		static ServerService instance = null;
 		Socket listener;
 
-		int port = 4118;
+		// The app's port for the robot's link; a setting, so that a run can choose a free one.
+		public static int AppPort = 4118;
+
+		int port = AppPort;
 
 		AcceptState accept_state = AcceptState.IDLE;
 

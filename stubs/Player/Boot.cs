@@ -17,6 +17,7 @@ namespace PlayerStandIn
         public string RobotLabel = "fallen";
         public string CloudApi = CloudService.CSSettings.ApiBaseUrl;
         public string FirmwareList = CloudService.CSSettings.FirmwareListUrl;
+        public int AppPort = ServerService.AppPort;
     }
 
     public static class Boot
@@ -30,6 +31,7 @@ namespace PlayerStandIn
             AndroidJavaObject.wifiAddress = options.WifiAddress;
             CloudService.CSSettings.ApiBaseUrl = options.CloudApi;
             CloudService.CSSettings.FirmwareListUrl = options.FirmwareList;
+            ServerService.AppPort = options.AppPort;
 
             GameObject[] scene =
             {

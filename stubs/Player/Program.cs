@@ -25,6 +25,7 @@ namespace PlayerStandIn
                     case "--robot-label": options.RobotLabel = value; break;
                     case "--cloud": options.CloudApi = value; break;
                     case "--firmware-list": options.FirmwareList = value; break;
+                    case "--app-port": options.AppPort = int.Parse(value); break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);
                         return 2;

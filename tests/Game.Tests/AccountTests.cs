@@ -199,7 +199,7 @@ namespace Game.Tests
             Saved(() => ProfileService.SavePatrol(1, JSON.Parse("{\"path\":[\"a\",\"b\"]}")));
             Saved(() => ProfileService.Music = false);
             Saved(() => ProfileService.Language = "german");
-            ActionService.CustomActionItem action = new ActionService.CustomActionItem { id = "1", action = ActionService.Find("Salute"), name = "hello", audio_key = "hi", cat = ActionService.AudioCategory.SCOUT };
+            ActionService.CustomActionItem action = new ActionService.CustomActionItem { id = "1", action = ActionService.Find("Affirmative"), name = "hello", audio_key = "hi", cat = ActionService.AudioCategory.SCOUT };
             Saved(() => ProfileService.Actions = new List<ActionService.CustomActionItem> { action });
 
             // Another phone: a new profile service and no local copy; it loads (as each screen does) more than once.
@@ -218,7 +218,7 @@ namespace Game.Tests
             Assert.True(ProfileService.Sfx);
             Assert.Equal("german", ProfileService.Language);
             ActionService.CustomActionItem loaded = Assert.Single(ProfileService.Actions);
-            Assert.Equal(new[] { "1", "hello", "hi", "Salute" }, new[] { loaded.id, loaded.name, loaded.audio_key, loaded.action.key });
+            Assert.Equal(new[] { "1", "hello", "hi", "Affirmative" }, new[] { loaded.id, loaded.name, loaded.audio_key, loaded.action.key });
             Assert.Equal(ActionService.AudioCategory.SCOUT, loaded.cat);
         }
 

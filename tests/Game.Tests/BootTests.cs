@@ -3,6 +3,7 @@ using CloudStandIn;
 using PlayerStandIn;
 using UnityEngine;
 using Xunit;
+using ZalleRia;
 
 namespace Game.Tests
 {
@@ -17,7 +18,7 @@ namespace Game.Tests
             {
                 cloud.Start();
                 if (savedLanguage != null) PlayerPrefs.SetString("Language", savedLanguage);
-                Boot.Start(new PlayerOptions { DataPath = DataPath, CloudApi = cloud.BaseUrl, FirmwareList = cloud.FirmwareListUrl });
+                Boot.Start(new PlayerOptions { DataPath = DataPath, AppPort = FreePort(), CloudApi = cloud.BaseUrl, FirmwareList = cloud.FirmwareListUrl });
                 FrameLoop.Step();
                 Assert.True(SoundService.Playing("SWTheme"));
 

@@ -23,6 +23,15 @@ namespace Game.Tests
             return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
         }
 
+        protected static int FreePort()
+        {
+            System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            l.Start();
+            int port = ((System.Net.IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
         protected static string ActiveScene { get { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; } }
 
         public virtual void Dispose()
