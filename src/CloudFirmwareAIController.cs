@@ -229,7 +229,7 @@ public class CloudFirmwareAIController : ConnectivityAIStateController
 	{
 		checking_cloud_version = true;
 
-		if (NetworkService.IPAddress == "192.168.1.100")
+		if (NetworkService.IPAddress == ClientService.local_address)
 		{
 			if(string.IsNullOrEmpty(ProfileService.TrooperNumber))
 			{

@@ -22,7 +22,7 @@ public class DCModeAGotIPFromRobotAIDecision : AI_Decision
     {
         string ip = NetworkService.IPAddress;
         Debug.Log("DCModeAGotIPFromRobotAIDecision ip= [" + ip + "]");
-        if ( ip == "192.168.1.100")
+        if ( ip == ClientService.local_address)
         {
             return true;
         }

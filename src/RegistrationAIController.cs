@@ -80,7 +80,7 @@ public class RegistrationAIController : ConnectivityAIStateController {
                     Next = "SearchRobotWifi";
                     Done();
                 }
-                else if (currentState.name == "RegistrationHasRobotState" && NetworkService.IPAddress == "192.168.1.100")
+                else if (currentState.name == "RegistrationHasRobotState" && NetworkService.IPAddress == ClientService.local_address)
                 {
                     Next = "SearchRobotDC";
                     Done();

@@ -14,7 +14,7 @@ public class SearchRobotDCFailedLastCheckorAPAIDecision : AI_Decision
 	}
 
 	private bool decision(SearchRobotDCAIController controller) {
-		if (ZalleRia.NetworkService.IPAddress == "192.168.1.100") {
+		if (ZalleRia.NetworkService.IPAddress == ZalleRia.ClientService.local_address) {
 			return true;
 		}
 		return false;
@@ -35,7 +35,7 @@ public class SearchRobotDCNOAPAIDecision : AI_Decision
 	}
 
 	private bool decision(SearchRobotDCAIController controller) {
-		if ((ZalleRia.NetworkService.IPAddress != "192.168.1.100")&& (controller.timer > 30.0f)) {
+		if ((ZalleRia.NetworkService.IPAddress != ZalleRia.ClientService.local_address)&& (controller.timer > 30.0f)) {
 			return true;
 		}
 		return false;

@@ -28,13 +28,13 @@ public class SearchRobotWifiBroadcastOffAIAction : AI_Action
 {
     public override void Act(AI_StateController controller)
     {
-        if (controller is SearchRobotDCAIController)
+        if (controller is SearchRobotWifiAIController)
         {
-            action(controller as SearchRobotDCAIController);
+            action(controller as SearchRobotWifiAIController);
         }
     }
 
-    public void action(SearchRobotDCAIController controller)
+    public void action(SearchRobotWifiAIController controller)
     {
         if (NetworkService.Broadcasting)
         {

@@ -33,7 +33,7 @@ public class TempScaler : MonoBehaviour
                 {
                     string ip = pluginInstance.Call<string>("GetStringAt", i);
                     s = s + ip + " \n";
-                    if (ip == "/192.168.1.100")
+                    if (ip == "/" + ZalleRia.ClientService.local_address)
                     {
                         Found = true;
                         s += " Found Robot!!! \n";

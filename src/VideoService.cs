@@ -153,7 +153,7 @@ public class VideoService : MonoBehaviour {
             for (int i = 0; i < NumIPs; i++) {
                 string ip = pluginInstance.Call<string>("GetStringAt", i);
                 ip_debug_str += ip + "\n";
-                if (ip.Contains("192.168.1.100")) {
+                if (ip.Contains(ClientService.local_address)) {
                     ip_debug_str += "FOUND ROBOT IP\n";
                     return true;
                 }

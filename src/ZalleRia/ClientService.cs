@@ -19,8 +19,10 @@ namespace ZalleRia {
         Socket s;
         Action<bool> connect_callback; // called after connect attempt
         Action<byte[]> reply_callback; // called after reply from server received
-        int port = 4117;
-        string host = "192.168.1.1";
+        // Settings: the robot's address and port on its own access point, and the phone's address there.
+        public static int port = 4117;
+        public static string host = "192.168.1.1";
+        public static string local_address = "192.168.1.100";
         State state;
         List<Connection> connections = new List<Connection>();
         Connection connection;
@@ -74,9 +76,9 @@ namespace ZalleRia {
 
             string ip_address = NetworkService.IPAddress;
 
-            if (ip_address == "192.168.1.100") {
+            if (ip_address == local_address) {
                 s = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                EndPoint local = new IPEndPoint(new IPAddress(new byte[] { 192, 168, 1, 100 }), 0);
+                EndPoint local = new IPEndPoint(IPAddress.Parse(local_address), 0);
                 s.Bind(local);
                 state = State.CONNECTING;
                 s.BeginConnect(host, port, new AsyncCallback(ConnectCallback), this);
@@ -133,7 +135,7 @@ namespace ZalleRia {
 
         public void connect_failed() {
             state = State.CONNECT_FAILED;
-            Debug.Log("ClientService Connection failed to " + this.host + ":" + this.port);
+            Debug.Log("ClientService Connection failed to " + host + ":" + port);
         }
 
         static void ConnectCallback(IAsyncResult ar) {

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using RobotStandIn;
+using UnityEngine;
+using Xunit;
+using ZalleRia;
+
+namespace Game.Tests
+{
+    // Robot connection jobs (issue 6): the app's own controllers and scenes against the robot
+    // stand-in over loopback. The state graphs and the scene objects are scene data, built here.
+    public class RobotTests : Stage
+    {
+        readonly RobotDevice robot;
+        readonly CloudService cloud;
+        readonly AI_State remain = ScriptableObject.CreateInstance<AI_State>();
+        readonly ConnectivityNavigationState nav = ScriptableObject.CreateInstance<ConnectivityNavigationState>();
+
+        public RobotTests()
+        {
+            // The phone sits on the robot's access point unless a test moves it.
+            AndroidJavaObject.wifiAddress = "127.0.0.1";
+            ClientService.local_address = "127.0.0.1";
+            robot = new RobotDevice(new RobotOptions { DiscoveryPort = 0, ApPort = 0, Label = "robot" });
+            robot.Start();
+            ClientService.host = "127.0.0.1";
+            ClientService.port = robot.ApListenPort;
+
+            Make<SoundService>("SoundService");
+            GameObject scenes = new GameObject("SceneService");
+            scenes.SetActive(false);
+            scenes.AddComponent<SceneService>();
+            scenes.AddComponent<Fader>();
+            scenes.SetActive(true);
+            Make<TimerService>();
+            Make<ProfileService>();
+            cloud = Make<CloudService>();
+            Make<RobotDeviceCommand>();
+            Network();
+            Make<VideoService>().sensordata = new VideoService.SensorData();
+            FrameLoop.Step();
+            // No cloud here: the service stays offline and keeps the profile in PlayerPrefs.
+            cloud.isOnline = false;
+            typeof(CloudService).GetProperty("nextOnlineCheck").SetValue(cloud, DateTime.MaxValue);
+        }
+
+        public override void Dispose()
+        {
+            if (ClientService.IsConnected) ClientService.Disconnect();
+            ServerService server = UnityEngine.Object.FindObjectOfType<ServerService>();
+            base.Dispose();
+            CloseListener(server);
+            robot.Dispose();
+            ClientService.host = "192.168.1.1";
+            ClientService.port = 4117;
+            ClientService.local_address = "192.168.1.100";
+            AndroidJavaObject.wifiAddress = "127.0.0.1";
+        }
+
+        // ServerService keeps its listener (port 4118) for the app's life and has no way to close
+        // it; the test ends that life: one last connection completes the pending accept, then the
+        // listener is closed.
+        static void CloseListener(ServerService server)
+        {
+            const BindingFlags f = BindingFlags.Instance | BindingFlags.NonPublic;
+            Socket listener = (Socket)typeof(ServerService).GetField("listener", f).GetValue(server);
+            FieldInfo state = typeof(ServerService).GetField("accept_state", f);
+            using (TcpClient last = new TcpClient())
+            {
+                last.Connect("127.0.0.1", 4118);
+                for (int i = 0; i < 200 && state.GetValue(server).ToString() != "GOT_ONE"; i++) Thread.Sleep(5);
+                listener.Close();
+            }
+        }
+
+        // NetworkService and the services it requires, wired as the first scene holds them.
+        void Network()
+        {
+            GameObject go = new GameObject("NetworkService");
+            go.SetActive(false);
+            NetworkService ns = go.AddComponent<NetworkService>();
+            IntRefrence port = new IntRefrence();
+            port.Value = robot.DiscoveryListenPort;
+            Wire(ns, "broadcast_port", port);
+            Wire(ns, "robot_label", Str("robot"));
+            Wire(ns, "app_name", Str("trooper"));
+            Wire(ns, "app_guid", Str("app-guid"));
+            Wire(ns, "broadcastservice", go.GetComponent<BroadcastService>());
+            Wire(ns, "server", go.GetComponent<ServerService>());
+            Wire(ns, "robotservice", go.GetComponent<RobotService>());
+            Wire(ns, "lobbyservice", go.GetComponent<LobbyService>());
+            Wire(ns, "gameserver", go.GetComponent<GameServer>());
+            Wire(ns, "gameclient", go.GetComponent<GameClient>());
+            Wire(ns, "client", go.GetComponent<ClientService>());
+            go.SetActive(true);
+        }
+
+        static StringReference Str(string v)
+        {
+            StringReference r = new StringReference();
+            r.Value = v;
+            return r;
+        }
+
+        static void Wire(object o, string field, object value)
+        {
+            o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+        }
+
+        // Simulated frames with a short real pause each, so the socket threads keep pace.
+        static bool Run(Func<bool> until, float seconds = 30f)
+        {
+            float end = Time.realtimeSinceStartup + seconds;
+            while (!until())
+            {
+                if (Time.realtimeSinceStartup >= end) return false;
+                Thread.Sleep(3);
+                FrameLoop.Step(1f / 30f);
+            }
+            return true;
+        }
+
+        // ---- state graphs
+        AIConnectivityState State(string name, GameObject ui, AI_Action[] actions, params AI_Transition[] transitions)
+        {
+            AIConnectivityState s = ScriptableObject.CreateInstance<AIConnectivityState>();
+            s.name = name;
+            s.ui_container = ui;
+            s.actions = actions ?? new AI_Action[0];
+            s.transitions = transitions;
+            return s;
+        }
+
+        AIConnectivityState State(string name, params AI_Transition[] transitions) { return State(name, null, null, transitions); }
+
+        AI_Transition Go(AI_Decision decision, AI_State to) { return new AI_Transition { decision = decision, trueState = to, falseState = remain }; }
+
+        static T Make<T>(Action<T> set) where T : ScriptableObject
+        {
+            T t = ScriptableObject.CreateInstance<T>();
+            set?.Invoke(t);
+            return t;
+        }
+
+        static ButtonTappedAIDecision Tapped(string id) { return Make<ButtonTappedAIDecision>(d => d.id_to_check = id); }
+
+        T Controller<T>(string id, AI_State start, Transform parent = null) where T : ConnectivityAIStateController
+        {
+            GameObject go = new GameObject(id);
+            if (parent != null) go.transform.SetParent(parent);
+            T c = go.AddComponent<T>();
+            c.ID = id;
+            c.startState = start;
+            c.remainState = remain;
+            c.navigationState = nav;
+            c.audioplayer = go.AddComponent<COREAudioPlayer>();
+            c.audioplayer.myAudioSource = go.AddComponent<AudioSource>();
+            c.audioplayer.MyClips = Make<SOAudioClipContainer>(a => a.MyAudioClips = new AudioClip[0]);
+            return c;
+        }
+
+        // A screen: a UI container prefab holding one plain element per id.
+        static GameObject Screen(string id, params string[] elements)
+        {
+            GameObject prefab = new GameObject(id);
+            prefab.SetActive(false);
+            RectTransform rt = prefab.AddComponent<RectTransform>();
+            UIContainer container = prefab.AddComponent<UIContainer>();
+            container.id = id;
+            container.list = elements.Select(e =>
+            {
+                GameObject element = new GameObject(e);
+                element.SetActive(false);
+                element.AddComponent<CoreUIBase>();
+                return new UIInfo { name = e, prefab = element, rt = rt, element = new UIElement.Props { id = e } };
+            }).ToArray();
+            return prefab;
+        }
+
+        static CoreUIBase Element(ConnectivityAIStateController c, string id)
+        {
+            return c.current_container.children.First(e => e.props.id == id);
+        }
+
+        // ---- job 1: direct connect, started from Settings' direct-connect path
+        [Fact]
+        public void DirectConnectConfiguresTheRobotThenFindsItOnItsOwnNetwork()
+        {
+            GameObject canvas = new GameObject("Canvas");
+            canvas.AddComponent<Canvas>();
+            canvas.AddComponent<ScreenspaceCanvasService>();
+
+            Controller<DCSAIController>("DirectConnectFromSettings", State("DCSGotoDirectConnectState"), canvas.transform);
+            AI_State toModeA = State("DirectConnectDCModeAState");
+            Controller<DirectConnectAIController>("DirectConnect",
+                State("DirectConnectStep1State", null, new AI_Action[] { Make<DirectConnectLaunchSettingsAIAction>(null) },
+                    Go(Make<DirectConnectWifiSettingsLaunchedAIDecision>(null), toModeA)), canvas.transform);
+            AI_State configure = State("DCModeAConfigureState", null, new AI_Action[] { Make<DCModeAConfigureAIAction>(null) },
+                Go(Make<DCModeAConfiguredAIDecision>(null), State("DCModeConfiguredState")));
+            AI_State connect = State("DCModeAConnectState", null, new AI_Action[] { Make<DCModeAClientConnectAIAction>(null) },
+                Go(Make<DCModeAClientConnectedAIDecision>(null), configure));
+            Controller<DCModeAAIController>("DCModeA",
+                State("DCModeAWaitForIPState", Go(Make<DCModeAGotIPFromRobotAIDecision>(null), connect)), canvas.transform);
+            Controller<SearchRobotDCAIController>("SearchRobotDC",
+                State("SearchRobotDCScanState", null, new AI_Action[] { Make<SearchRobotDCBroadcastAction>(null) },
+                    Go(Make<SearchRobotDCConnectedAIDecision>(null), State("SearchRobotDCReadyState"))), canvas.transform);
+            Controller<RobotFirmwareAIController>("RobotFirmware", State("RobotFirmwareIdleState"), canvas.transform);
+
+            nav.path = ConnectivityNavigationState.Path.SETTINGS_DIRECT_CONNECT;
+            Connectivity_Scene scene = new GameObject("Connectivity").AddComponent<Connectivity_Scene>();
+            scene.navigationState = nav;
+
+            Assert.True(Run(() => nav.current == "RobotFirmware"));
+            Assert.Equal(new ushort[] { 10, 500, 504 }, robot.Received.Where(r => r.Side == "ap").Select(r => r.Command));
+            Assert.True(robot.DirectConnectRequested);
+            Assert.Equal("1A2B", ProfileService.TrooperNumber);
+            Assert.False(ClientService.IsConnected);
+            Assert.Equal(1, ServerService.ConnectionCount);
+            Assert.True(ProfileService.DirectConnected);
+            Assert.False(NetworkService.Broadcasting);
+            Assert.Equal(new[] { "RobotFirmware", "SearchRobotDC", "DCModeA", "DirectConnect", "DirectConnectFromSettings" }, nav.history);
+        }
+    }
+}
