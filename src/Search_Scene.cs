@@ -215,6 +215,7 @@ public class Search_Scene : MonoBehaviour
 
 	void waitForAConnection()
 	{
+		NetworkService.BroadcastAdd(ProfileService.TrooperNumber);
 		NetworkService.Broadcast(true);
 		cb = ServerService.Receive(2, string.Empty, (ServerService.Callback c) =>
 		{

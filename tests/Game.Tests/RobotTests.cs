@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using RobotStandIn;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 using ZalleRia;
 
@@ -38,6 +39,7 @@ namespace Game.Tests
             scenes.SetActive(true);
             Make<TimerService>();
             Make<ProfileService>();
+            Make<ActionService>();
             cloud = Make<CloudService>();
             Make<RobotDeviceCommand>();
             Network();
@@ -52,6 +54,7 @@ namespace Game.Tests
         {
             if (ClientService.IsConnected) ClientService.Disconnect();
             ServerService server = UnityEngine.Object.FindObjectOfType<ServerService>();
+            UnityEngine.Object.FindObjectOfType<LobbyService>().scanclient?.Close();
             base.Dispose();
             CloseListener(server);
             robot.Dispose();
@@ -176,7 +179,7 @@ namespace Game.Tests
                 GameObject element = new GameObject(e);
                 element.SetActive(false);
                 element.AddComponent<CoreUIBase>();
-                return new UIInfo { name = e, prefab = element, rt = rt, element = new UIElement.Props { id = e } };
+                return new UIInfo { name = e, prefab = element, rt = rt, element = new UIElement.Props { id = e, key = "", key2 = "", key3 = "" } };
             }).ToArray();
             return prefab;
         }
@@ -223,6 +226,118 @@ namespace Game.Tests
             Assert.True(ProfileService.DirectConnected);
             Assert.False(NetworkService.Broadcasting);
             Assert.Equal(new[] { "RobotFirmware", "SearchRobotDC", "DCModeA", "DirectConnect", "DirectConnectFromSettings" }, nav.history);
+        }
+
+        // ---- job 2: home Wi-Fi credentials, with the phone on the robot's access point
+        [Fact]
+        public void WifiSelectSendsTheChosenNetworkAndPasswordToTheRobot()
+        {
+            AI_State connect = State("WifiSelectConnectState", null, new AI_Action[] { Make<WifiSelectConnectAIAction>(null) },
+                Go(Make<WifiSelectConnectedAIDecision>(null), State("WifiSelectGotoSearchState")));
+            AI_State password = State("WifiSelectPasswordState", Screen("WifiSelectPassword", "PASSWORD", "CONNECT"), null, Go(Tapped("CONNECT"), connect));
+            AI_State list = State("WifiSelectListState", Screen("WifiSelectSSID", "NETWORK_LIST", "CONTINUE", "REFRESH"),
+                new AI_Action[] { Make<WifiSelectNetworkListAIAction>(null), Make<WifiSelectWasSelectedAIAction>(null) }, Go(Tapped("CONTINUE"), password));
+            WifiSelectAIController c = Controller<WifiSelectAIController>("WifiSelect",
+                State("WifiSelectIntroState", Screen("WifiSelectIntro", "NEXT"), null, Go(Tapped("NEXT"), list)));
+            ClientService.Connect();
+            Assert.True(Run(() => ClientService.IsConnected));
+
+            c.StartUpAI(null);
+            Element(c, "NEXT").invoke();
+            Assert.True(Run(() => c.netlist_received));
+            Assert.Equal("HomeNetwork\nOfficeNetwork\nCoffeeShop", c.listbox.props.key3);
+            c.listbox.props.key2 = "CoffeeShop";
+            Element(c, "CONTINUE").invoke();
+            Assert.True(Run(() => c.currentState == password));
+            Element(c, "PASSWORD").props.key3 = "pa ss";
+            Element(c, "CONNECT").invoke();
+
+            Assert.True(Run(() => c.done));
+            Assert.Equal("SearchRobotWifi", c.Next);
+            AddedNetwork added = Assert.Single(robot.AddedNetworks);
+            Assert.Equal("CoffeeShop", added.Ssid);
+            Assert.Equal("pa ss", added.Password);
+            Assert.True(nav.adding_network);
+            Assert.Equal("CoffeeShop", nav.ssid);
+            Assert.False(ClientService.IsConnected);
+        }
+
+        // ---- job 3: finding the robot on the home network
+        [Fact]
+        public void SearchRobotWifiFindsTheRobotAndKeepsItsSavedNetworks()
+        {
+            ClientService.local_address = "127.0.0.2"; // the phone is not on the robot's access point
+            ProfileService.TrooperNumber = "1A2B";
+            nav.adding_network = true;
+            AI_State connected = State("SearchRobotWifiConnectedState", null, new AI_Action[] { Make<SearchRobotWifiBroadcastOffAIAction>(null) },
+                Go(Make<SearchRobotWifiConnectWaitAIDecision>(null), State("SearchRobotWifiGotoFirmwareCheck")));
+            SearchRobotWifiAIController c = Controller<SearchRobotWifiAIController>("SearchRobotWifi",
+                State("SearchRobotWifiScanState", Screen("SearchRobotWifiScan", "CONNECTING"), new AI_Action[] { Make<SearchRobotWifiBroadcastAIAction>(null) },
+                    Go(Make<SearchRobotWifiConnectedAIDecision>(null), connected),
+                    Go(Make<SearchRobotWifiTimeoutAIDecision>(null), State("SearchRobotWifiTroubleshootState"))));
+
+            c.StartUpAI(null);
+            Assert.True(Run(() => c.has503Networks));
+            FrameLoop.Step();
+            Assert.False(NetworkService.Broadcasting);
+            Assert.Equal(new[] { "HomeNetwork", "OfficeNetwork" }, ProfileService.Networks);
+            Assert.True(Run(() => c.done));
+            Assert.Equal("RobotFirmware", c.Next);
+            Assert.False(nav.adding_network);
+            Assert.False(ProfileService.DirectConnected);
+            Assert.Contains("\"robot\":\"1A2B\"", robot.LastBroadcast);
+        }
+
+        static T Ui<T>(string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.AddComponent<Text>();
+            return typeof(T) == typeof(Text) ? go.GetComponent<T>() : go.AddComponent<T>();
+        }
+
+        [Fact]
+        public void SearchSceneFindsTheRobotReadsItsNetworksAndVersionThenPollsItsSensors()
+        {
+            ClientService.local_address = "127.0.0.2";
+            ProfileService.TrooperNumber = "1A2B";
+            Search_Scene scene = new GameObject("Search_Scene").AddComponent<Search_Scene>();
+            scene.searchtext = Ui<Text>("searchtext");
+            scene.searchTextLocal = scene.searchtext.gameObject.AddComponent<Localize>();
+            scene.secondConnectText = Ui<Localize>("secondConnectText");
+            scene.emailText = Ui<Text>("email");
+            scene.trooperText = Ui<Text>("trooper");
+            scene.networkText = Ui<Text>("network");
+            scene.needsUpdateCanvas = new GameObject("needsUpdateCanvas");
+
+            Assert.True(Run(() => robot.Received.Any(r => r.Command == 4000)));
+            Assert.Equal(new ushort[] { 503, 510, 4000 }, robot.Received.Where(r => r.Side == "app").Select(r => r.Command).Distinct());
+            Assert.Equal(new[] { "HomeNetwork", "OfficeNetwork" }, ProfileService.Networks);
+            Assert.False(scene.needsUpdateCanvas.activeSelf);
+        }
+
+        // ---- job 4: registration routing by the stored profile and the phone's network
+        [Theory]
+        [InlineData("", false, false, "SetupRobot", ConnectivityNavigationState.Path.SETUP)]
+        [InlineData("1A2B", false, false, "SearchRobotWifi", ConnectivityNavigationState.Path.NOT_SET)]
+        [InlineData("1A2B", true, true, "SearchRobotDC", ConnectivityNavigationState.Path.NOT_SET)]
+        [InlineData("1A2B", true, false, "DirectConnect", ConnectivityNavigationState.Path.DIRECT)]
+        public void RegistrationRoutesByStoredTrooperNumberAndLastConnection(string trooper, bool directLastTime, bool onRobotAp, string next, ConnectivityNavigationState.Path path)
+        {
+            PlayerPrefs.SetString("playerProfile", "{\"trooper_number\":\"" + trooper + "\",\"settings\":{\"direct_connected_last_time\":\"" + directLastTime + "\"}}");
+            if (!onRobotAp) ClientService.local_address = "127.0.0.2";
+            AI_State hasRobot = State("RegistrationHasRobotState", Go(Make<RegistrationWaitAIDecision>(null), State("RegistrationHasRobotGotoDirectConnectState")));
+            AI_State check = State("RegistrationCheckState",
+                Go(Make<RegistrationNotRegisteredAIDecision>(null), State("RegistrationSetupRobotState")),
+                Go(Make<RegistrationIsRegisteredAIDecision>(null), State("RegistrationHasRobotGotoWifiState")),
+                Go(Make<RegistrationIsRegisteredLasttimeDCAIDecision>(null), hasRobot));
+            RegistrationAIController c = Controller<RegistrationAIController>("Registration",
+                State("RegistrationLoadState", null, new AI_Action[] { Make<RegistrationProfileLoadAIAction>(null) },
+                    Go(Make<RegistrationProfileLoadedDecision>(null), check)));
+
+            c.StartUpAI(null);
+            Assert.True(Run(() => c.done, 10f));
+            Assert.Equal(next, c.Next);
+            Assert.Equal(path, nav.path);
         }
     }
 }
