@@ -372,9 +372,12 @@ public class Firmware_Scene : MonoBehaviour {
 		got_cloud_version = true;
 	}
 
+	// Setting: where the firmware list is read from.
+	public static string latest_version_url = "https://updates.example/Firmware/LatestVersion";
+
 	IEnumerator check()
 	{
-		string url = "https://updates.example/Firmware/LatestVersion";
+		string url = latest_version_url;
 
 		WWW www = new WWW(url);
 		

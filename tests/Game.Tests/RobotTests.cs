@@ -339,5 +339,103 @@ namespace Game.Tests
             Assert.Equal(next, c.Next);
             Assert.Equal(path, nav.path);
         }
+
+        // ---- job 5: robot firmware
+        static readonly string[] Modules = { "wifi", "m4", "motor", "keyword", "audio", "action" };
+        static readonly string[] Prefixes = { "wifi_", "m4_", "mc_", "kw_", "audio_", "ac_" };
+
+        // A newer audio file (version 4, the robot has 3) in the persistent-data folder.
+        byte[] AudioFile(string folder)
+        {
+            byte[] file = new byte[10000];
+            new System.Random(4).NextBytes(file);
+            System.IO.Directory.CreateDirectory(folder);
+            System.IO.File.WriteAllBytes(System.IO.Path.Combine(folder, "audio_4.bin"), file);
+            return file;
+        }
+
+        void RobotConnected()
+        {
+            Assert.True(robot.ConnectToApp("127.0.0.1"));
+            Assert.True(Run(() => ServerService.ConnectionCount > 0));
+        }
+
+        void AssertUploaded(byte[] file)
+        {
+            FirmwareFile got = Assert.Single(robot.FirmwareFiles);
+            Assert.Equal(4, got.Type);
+            Assert.Equal(4, got.Version);
+            Assert.Equal(3, got.BlocksReceived);
+            Assert.True(got.Md5Matched);
+            Assert.Equal(file, got.Data);
+            Assert.Equal(1, robot.FirmwareDoneCount);
+        }
+
+        [Fact]
+        public void RobotFirmwareUploadsTheNewerFileInBlocksThenFinishes()
+        {
+            byte[] file = AudioFile(DataPath);
+            byte[] robotVersions = robot.VersionBytes;
+            CloudFirmwareModules cloud = Make<CloudFirmwareModules>(m => m.modules = Modules.Select((n, i) => Make<FirmwareModule>(f =>
+            {
+                f.cloud_name = n; f.prefix = Prefixes[i]; f.type = i; f.install_loc_key = n; f.version = robotVersions[i] + (n == "audio" ? 1 : 0);
+            })).ToArray());
+            AI_State need = State("RobotFirmwareNeedState", null, new AI_Action[] { Make<RobotFirmwareNeededAIAction>(null) });
+            AI_State install = State("RobotFirmwareInstallState", Screen("RobotFirmwareInstall", "METER"), new AI_Action[] { Make<RobotFirmwareInstallAIAction>(null) },
+                Go(Make<RobotFirmwareInstallCompletedAAIDecision>(null), need));
+            AI_State finalize = State("RobotFirmwareFinalize1State", null, new AI_Action[] { Make<RobotFirmwareFinalizeAIAction>(null), Make<RobotFirmwareWaitAIAction>(null) },
+                Go(Make<RobotFirmwareWaitDoneAIDecision>(null), State("RobotFirmwareDeployState", Screen("RobotFirmwareDeploy", "COUNTDOWN"), null)));
+            need.transitions = new[] { Go(Make<RobotFirmwareNeededAIDecision>(null), install), Go(Make<RobotFirmwareInstallAllCompletedAIDecision>(null), finalize) };
+            RobotFirmwareAIController c = Controller<RobotFirmwareAIController>("RobotFirmware",
+                State("RobotFirmwareCheckState", null, new AI_Action[] { Make<RobotFirmwareCheckAIAction>(null) },
+                    Go(Make<RobotFirmwareWaitForVersionAIDecision>(null), need)));
+            c.cloud = cloud;
+            RobotConnected();
+
+            c.StartUpAI(null);
+            Assert.True(Run(() => ActiveScene == "consolefound"));
+            AssertUploaded(file);
+            Assert.Equal(3, cloud.moduleByName("audio").robot_version);
+        }
+
+        [Fact]
+        public void FirmwareSceneDownloadsTheNewerFileFromTheCloudAndUploadsIt()
+        {
+            ClientService.local_address = "127.0.0.2"; // on the home network, so the cloud is asked
+            string folder = System.IO.Path.Combine(DataPath, "cloud");
+            byte[] file = AudioFile(folder);
+            using (CloudStandIn.CloudServer server = new CloudStandIn.CloudServer(0, folder))
+            {
+                server.Start();
+                Firmware_Scene.latest_version_url = server.FirmwareListUrl;
+                try
+                {
+                    Firmware_Scene scene = new GameObject("Firmware_Scene").AddComponent<Firmware_Scene>();
+                    scene.doneCanvas = new GameObject("doneCanvas");
+                    scene.helpText = Ui<Localize>("help");
+                    scene.meters = Modules.Select(n =>
+                    {
+                        DownloadMeter m = new GameObject(n).AddComponent<DownloadMeter>();
+                        m.pip = new GameObject("pip");
+                        m.pip.AddComponent<SpriteRenderer>();
+                        m.pipBackground = new GameObject("pipBackground");
+                        m.pipBackground.AddComponent<SpriteRenderer>();
+                        m.title = Ui<Text>("title");
+                        m.title_info = Ui<Text>("title_info");
+                        m.ok = new GameObject("ok");
+                        m.cancel = new GameObject("cancel");
+                        m.upArrow = new GameObject("upArrow");
+                        return m;
+                    }).ToArray();
+                    RobotConnected();
+
+                    Assert.True(Run(() => scene.doneCanvas.activeSelf));
+                    AssertUploaded(file);
+                    Assert.Equal(file, System.IO.File.ReadAllBytes(System.IO.Path.Combine(DataPath, "audio_4.bin")));
+                    Assert.True(ProfileService.JustDidUpdate);
+                }
+                finally { Firmware_Scene.latest_version_url = "https://updates.example/Firmware/LatestVersion"; }
+            }
+        }
     }
 }
