@@ -31,7 +31,8 @@ namespace Game.Tests
             ClientService.host = "127.0.0.1";
             ClientService.port = robot.ApListenPort;
 
-            Make<SoundService>("SoundService");
+            SoundService sound = Make<SoundService>("SoundService");
+            sound.GlobalSfx = sound.GlobalMusic = new AudioClip[0];
             GameObject scenes = new GameObject("SceneService");
             scenes.SetActive(false);
             scenes.AddComponent<SceneService>();
@@ -436,6 +437,111 @@ namespace Game.Tests
                 }
                 finally { Firmware_Scene.latest_version_url = "https://updates.example/Firmware/LatestVersion"; }
             }
+        }
+
+        // ---- scene buttons, wired as their prefabs hold them
+        static LongButton Long(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            LongButton b = go.AddComponent<LongButton>();
+            go.AddComponent<BoxCollider>();
+            b.iconSR = new GameObject("icon").AddComponent<SpriteRenderer>();
+            b.title = Ui<Text>("title");
+            b.title.gameObject.AddComponent<LongButtonTitle>();
+            b.title.gameObject.AddComponent<Localize>();
+            b.back = new GameObject("back");
+            b.back.AddComponent<SpriteRenderer>();
+            go.SetActive(true);
+            return b;
+        }
+
+        static GlobalButton Button(string name)
+        {
+            GlobalButton b = new GameObject(name).AddComponent<GlobalButton>();
+            b.icon = new GameObject("icon").AddComponent<SpriteRenderer>();
+            b.button = new GameObject("button");
+            return b;
+        }
+
+        static GlobalSwitchButton Switch(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            go.AddComponent<SpriteRenderer>();
+            GlobalSwitchButton b = go.AddComponent<GlobalSwitchButton>();
+            b.titleText = Ui<Localize>("title");
+            go.SetActive(true);
+            return b;
+        }
+
+        // ---- job 6: settings
+        [Fact]
+        public void SettingsShowsTheRobotVolumeSetsItAndSwitchesMusicAndSfx()
+        {
+            RobotConnected();
+            Settings_Scene scene = new GameObject("Settings_Scene").AddComponent<Settings_Scene>();
+            scene.signOutButton = Long("signOut");
+            scene.resetButton = Long("reset");
+            scene.firmwareButton = Long("firmware");
+            scene.langButton = Long("lang");
+            scene.robotButton = Long("robot");
+            scene.directButton = Long("direct");
+            scene.backButton = Button("back");
+            scene.accountEmail = Ui<Text>("email");
+            scene.activeRobotText = Ui<Text>("robot");
+            scene.music = Switch("music");
+            scene.sfx = Switch("sfx");
+            scene.robotVolumeSlider = new GameObject("volume").AddComponent<Slider>();
+            scene.robotVolumeSlider.maxValue = 10;
+            scene.navigationState = nav;
+
+            Assert.True(Run(() => scene.robotVolumeSlider.value == 7));
+            scene.robotVolumeBegin();
+            scene.robotVolumeSlider.value = 3.6f;
+            scene.robotVolumeEnd();
+            Assert.NotNull(robot.WaitFor(4002));
+            Assert.Equal(3, robot.Volume);
+
+            scene.music.tapped();
+            scene.sfx.tapped();
+            Assert.False(ProfileService.Music);
+            Assert.Equal(0f, SoundService.MusicVolume);
+            Assert.False(ProfileService.Sfx);
+            Assert.Equal(0f, SoundService.SfxVolume);
+            scene.music.tapped();
+            Assert.True(ProfileService.Music);
+            Assert.Equal(1f, SoundService.MusicVolume);
+        }
+
+        // ---- job 8: the video stream and the sensors
+        [Fact]
+        public void VideoServiceReassemblesTheStreamAndReadsTheSensors()
+        {
+            RobotConnected();
+            List<byte[]> frames = new List<byte[]>();
+            VideoService.Stream(t => frames.Add(t.GetRawTextureData().Take(6000).ToArray()));
+            RobotDeviceCommand.VideoStreamOn();
+            VideoService.EnableSensorData();
+
+            Assert.True(Run(() => frames.Count == 10 && robot.Received.Any(r => r.Command == 4000)));
+            Assert.True(robot.VideoOn);
+            for (int id = 0; id < 10; id++)
+            {
+                Assert.Equal(0x65, frames[id][4]);
+                Assert.Equal((byte)(5999 + id), frames[id][5999]);
+                Assert.Equal((byte)(4000 + id), frames[id][4000]);
+            }
+            Run(() => VideoService.Sensors().voltage != 0, 5f);
+            VideoService.SensorData sensors = VideoService.Sensors();
+            Assert.Equal(200, sensors.voltage);
+            Assert.Equal(-55, sensors.rssi);
+            Assert.Equal(1000, sensors.az);
+            Assert.Equal(100, sensors.motor_up_down);
+            Assert.False(sensors.walking);
+
+            RobotDeviceCommand.VideoStreamOff();
+            Assert.True(Run(() => !robot.VideoOn));
         }
     }
 }
