@@ -198,6 +198,7 @@ public class ConsoleConnected_Scene : MonoBehaviour {
 
             connectButton.show((bool r2) =>
             {
+                getNetworkList();
             });
 
         });

@@ -40,7 +40,6 @@ namespace Game.Tests
             scenes.SetActive(true);
             Make<TimerService>();
             Make<ProfileService>();
-            Make<ActionService>();
             cloud = Make<CloudService>();
             Make<RobotDeviceCommand>();
             Network();
@@ -154,9 +153,14 @@ namespace Game.Tests
 
         T Controller<T>(string id, AI_State start, Transform parent = null) where T : ConnectivityAIStateController
         {
+            return (T)Controller(typeof(T), id, start, parent);
+        }
+
+        ConnectivityAIStateController Controller(Type type, string id, AI_State start, Transform parent = null)
+        {
             GameObject go = new GameObject(id);
             if (parent != null) go.transform.SetParent(parent);
-            T c = go.AddComponent<T>();
+            ConnectivityAIStateController c = (ConnectivityAIStateController)go.AddComponent(type);
             c.ID = id;
             c.startState = start;
             c.remainState = remain;
@@ -301,6 +305,7 @@ namespace Game.Tests
         {
             ClientService.local_address = "127.0.0.2";
             ProfileService.TrooperNumber = "1A2B";
+            Make<ActionService>();
             Search_Scene scene = new GameObject("Search_Scene").AddComponent<Search_Scene>();
             scene.searchtext = Ui<Text>("searchtext");
             scene.searchTextLocal = scene.searchtext.gameObject.AddComponent<Localize>();
@@ -324,6 +329,7 @@ namespace Game.Tests
         [InlineData("1A2B", true, false, "DirectConnect", ConnectivityNavigationState.Path.DIRECT)]
         public void RegistrationRoutesByStoredTrooperNumberAndLastConnection(string trooper, bool directLastTime, bool onRobotAp, string next, ConnectivityNavigationState.Path path)
         {
+            Make<ActionService>();
             PlayerPrefs.SetString("playerProfile", "{\"trooper_number\":\"" + trooper + "\",\"settings\":{\"direct_connected_last_time\":\"" + directLastTime + "\"}}");
             if (!onRobotAp) ClientService.local_address = "127.0.0.2";
             AI_State hasRobot = State("RegistrationHasRobotState", Go(Make<RegistrationWaitAIDecision>(null), State("RegistrationHasRobotGotoDirectConnectState")));
@@ -542,6 +548,130 @@ namespace Game.Tests
 
             RobotDeviceCommand.VideoStreamOff();
             Assert.True(Run(() => !robot.VideoOn));
+        }
+
+        // ---- job 7: set-up and trouble help flows
+        [Theory]
+        [InlineData(typeof(SetupRobotAIController), "SetupRobotSilentState", "PowerOn", ConnectivityNavigationState.Path.NOT_SET)]
+        [InlineData(typeof(SetupRobotAIController), "SetupRobotSpeakingState", "DirectConnect", ConnectivityNavigationState.Path.NOT_SET)]
+        [InlineData(typeof(PowerOnAIController), "PowerOnCompletedState", "DirectConnect", ConnectivityNavigationState.Path.NOT_SET)]
+        [InlineData(typeof(TroubleAIController), "TroubleGotoDirectConnectState", "DirectConnect", ConnectivityNavigationState.Path.WIFI)]
+        [InlineData(typeof(TroubleAIController), "TroubleGotoDirectConnectForRealState", "DirectConnect", ConnectivityNavigationState.Path.DIRECT)]
+        [InlineData(typeof(TroubleAIController), "TroubleWaitGotoSearchRobot", "SearchRobotWifi", ConnectivityNavigationState.Path.NOT_SET)]
+        [InlineData(typeof(RobotOptionsAIController), "RobotOptionsSetupRobotState", "SetupRobot", ConnectivityNavigationState.Path.NOT_SET)]
+        public void HelpFlowsGoWhereTheirStatesSay(Type controller, string state, string next, ConnectivityNavigationState.Path path)
+        {
+            ConnectivityAIStateController c = Controller(controller, controller.Name,
+                State("HelpState", Screen("Help", "GO"), null, Go(Tapped("GO"), State(state))));
+            c.StartUpAI(null);
+            Element(c, "GO").invoke();
+
+            Assert.True(Run(() => c.done, 5f));
+            Assert.Equal(next, c.Next);
+            Assert.Equal(path, nav.path);
+        }
+
+        [Fact]
+        public void ConsoleConnectedJoinsTheRobotsAccessPointAndSetsItToDirectConnect()
+        {
+            DeadMosquito.AndroidGoodies.AGSettings.openedScreens.Clear();
+            ConsoleConnected_Scene scene = new GameObject("ConsoleConnected_Scene").AddComponent<ConsoleConnected_Scene>();
+            scene.connectButton = Button("connect");
+            scene.title = Ui<GlobalTickerText>("title");
+            scene.c1 = Ui<GlobalTickerText>("c1");
+            scene.c2 = Ui<GlobalTickerText>("c2");
+            scene.c3 = Ui<GlobalTickerText>("c3");
+
+            Assert.True(Run(() => ClientService.IsConnected));
+            Assert.Contains("android.settings.WIFI_SETTINGS", DeadMosquito.AndroidGoodies.AGSettings.openedScreens);
+            FrameLoop.Run(2.1f);
+            scene.connectButton.tapped();
+
+            Assert.True(Run(() => ActiveScene == "search"));
+            Assert.Equal(new ushort[] { 10, 500, 504 }, robot.Received.Where(r => r.Side == "ap").Select(r => r.Command));
+            Assert.Equal("1A2B", ProfileService.TrooperNumber);
+            Assert.False(ClientService.IsConnected);
+            Assert.True(NetworkService.Broadcasting);
+        }
+
+        // ---- the rules the jobs rest on
+        [Theory]
+        [InlineData("127.0.0.1", true, true)]
+        [InlineData("127.0.0.2", true, false)]  // the phone is not on the robot's access point
+        [InlineData("127.0.0.1", false, false)] // nothing answers there
+        public void ClientServiceConnectsOnlyFromTheRobotsAccessPoint(string phone, bool robotThere, bool connects)
+        {
+            AndroidJavaObject.wifiAddress = phone;
+            if (!robotThere) robot.Stop();
+            bool? result = null;
+            ClientService.Connect(r => result = r);
+
+            Assert.True(Run(() => result.HasValue, 5f));
+            Assert.Equal(connects, result.Value);
+            Assert.Equal(connects, ClientService.IsConnected);
+        }
+
+        [Theory]
+        [InlineData("127.0.0.1", 31f, true, false)]
+        [InlineData("127.0.0.2", 31f, false, true)]
+        [InlineData("127.0.0.2", 29f, false, false)]
+        public void SearchRobotDCTellsTheRobotsAccessPointFromTheHomeNetwork(string phone, float timer, bool onAccessPoint, bool noAccessPoint)
+        {
+            AndroidJavaObject.wifiAddress = phone;
+            SearchRobotDCAIController c = Controller<SearchRobotDCAIController>("SearchRobotDC", State("SearchRobotDCScanState"));
+            c.timer = timer;
+            Assert.Equal(onAccessPoint, Make<SearchRobotDCFailedLastCheckorAPAIDecision>(null).Decide(c));
+            Assert.Equal(noAccessPoint, Make<SearchRobotDCNOAPAIDecision>(null).Decide(c));
+            Assert.Equal(onAccessPoint, Make<DCModeAGotIPFromRobotAIDecision>(null).Decide(Controller<DCModeAAIController>("DCModeA", State("DCModeAWaitForIPState"))));
+        }
+
+        [Theory]
+        [InlineData(false, "Trouble")]
+        [InlineData(true, "DirectConnect")]
+        public void SearchRobotWifiGivesUpAfterItsTimeout(bool addingNetwork, string next)
+        {
+            ClientService.local_address = "127.0.0.2";
+            ProfileService.TrooperNumber = "0BAD"; // not this robot
+            nav.adding_network = addingNetwork;
+            SearchRobotWifiAIController c = Controller<SearchRobotWifiAIController>("SearchRobotWifi",
+                State("SearchRobotWifiScanState", Screen("SearchRobotWifiScan", "CONNECTING"), new AI_Action[] { Make<SearchRobotWifiBroadcastAIAction>(null) },
+                    Go(Make<SearchRobotWifiConnectedAIDecision>(null), State("SearchRobotWifiConnectedState")),
+                    Go(Make<SearchRobotWifiTimeoutAIDecision>(null), State("SearchRobotWifiTroubleshootState")),
+                    Go(Make<SearchRobotWiiTimeoutAddNetworkAIDecision>(null), State("SearchRobotWifiTroubleshootAddNetworkState"))));
+
+            c.StartUpAI(null);
+            Assert.True(Run(() => c.done));
+            Assert.Equal(next, c.Next);
+            Assert.True(robot.BroadcastsHeard > 0);
+            Assert.False(robot.IsConnected);
+            Assert.False(NetworkService.Broadcasting);
+            Assert.False(nav.adding_network);
+        }
+
+        [Theory]
+        [InlineData("0BAD", "connectfailed")] // no robot answers
+        [InlineData("1A2B", "update")]        // the robot's m4 firmware is too old
+        public void SearchSceneSendsAMissingOrOutdatedRobotOn(string trooper, string outcome)
+        {
+            ClientService.local_address = "127.0.0.2";
+            ProfileService.TrooperNumber = trooper;
+            robot.VersionBytes = new byte[] { 24, 29, 26, 5, 3, 9 };
+            Make<ActionService>();
+            Search_Scene scene = new GameObject("Search_Scene").AddComponent<Search_Scene>();
+            scene.searchtext = Ui<Text>("searchtext");
+            scene.searchTextLocal = scene.searchtext.gameObject.AddComponent<Localize>();
+            scene.secondConnectText = Ui<Localize>("secondConnectText");
+            scene.emailText = Ui<Text>("email");
+            scene.trooperText = Ui<Text>("trooper");
+            scene.networkText = Ui<Text>("network");
+            scene.needsUpdateCanvas = new GameObject("needsUpdateCanvas");
+            scene.needsUpdateButton = Long("needsUpdate");
+            scene.needsUpdateCanvas.SetActive(false);
+            Func<string> seen = () => ActiveScene == "connectfailed" ? "connectfailed" : scene.needsUpdateCanvas.activeSelf ? "update" : null;
+
+            Assert.True(Run(() => seen() != null, 40f));
+            Assert.Equal(outcome, seen());
+            Assert.Equal(outcome == "update", robot.Received.Any(r => r.Command == 510));
         }
     }
 }
