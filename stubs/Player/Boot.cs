@@ -18,6 +18,9 @@ namespace PlayerStandIn
         public string CloudApi = CloudService.CSSettings.ApiBaseUrl;
         public string FirmwareList = CloudService.CSSettings.FirmwareListUrl;
         public int AppPort = ServerService.AppPort;
+        public string RobotApAddress = ClientService.host;
+        public int RobotApPort = ClientService.port;
+        public string PhoneApAddress = ClientService.local_address;
     }
 
     public static class Boot
@@ -32,6 +35,9 @@ namespace PlayerStandIn
             CloudService.CSSettings.ApiBaseUrl = options.CloudApi;
             CloudService.CSSettings.FirmwareListUrl = options.FirmwareList;
             ServerService.AppPort = options.AppPort;
+            ClientService.host = options.RobotApAddress;
+            ClientService.port = options.RobotApPort;
+            ClientService.local_address = options.PhoneApAddress;
 
             GameObject[] scene =
             {

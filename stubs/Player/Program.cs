@@ -26,6 +26,9 @@ namespace PlayerStandIn
                     case "--cloud": options.CloudApi = value; break;
                     case "--firmware-list": options.FirmwareList = value; break;
                     case "--app-port": options.AppPort = int.Parse(value); break;
+                    case "--robot-ap": options.RobotApAddress = value; break;
+                    case "--robot-ap-port": options.RobotApPort = int.Parse(value); break;
+                    case "--phone-ap": options.PhoneApAddress = value; break;
                     default:
                         Console.Error.WriteLine("unknown option " + args[i]);
                         return 2;
