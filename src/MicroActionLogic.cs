@@ -93,8 +93,8 @@ public class MicroActionLogic : MonoBehaviour {
 
     #region Setup logic
     /// <summary>
-    /// Registers this action as the controller's active one. If no controller exists, the getters
-    /// fall back to the Test values.
+    /// Registers this action as the controller's active one and takes its difficulty, alert level
+    /// and bonuses from it. If no controller exists, the getters fall back to the Test values.
     /// </summary>
     public void SetUp()
         {
@@ -103,6 +103,10 @@ public class MicroActionLogic : MonoBehaviour {
             {
             MAC.ActiveMAL = this;
             }
+        Difficulty = GetDifficultyLevel();
+        AlertLevel = GetAlertLevel();
+        AttackBonus = GetAttackBonus();
+        ArmorBouns = GetArmorBonus();
         }
     #endregion
 

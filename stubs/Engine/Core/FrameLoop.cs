@@ -81,6 +81,7 @@ namespace UnityEngine
             Application.persistentDataPath = persistentDataPath;
             Directory.CreateDirectory(persistentDataPath);
             PlayerPrefs.Reload();
+            Resources.Reset();
             SceneManager.Reset(firstScene);
         }
 
