@@ -487,6 +487,14 @@ public class TileGridInputHandler : MonoBehaviour {
 			case 1:
 				if (!NoGyro) {
 					Step = WalkTurnLeftStepAmount ();
+					// Turn progress never goes backward. Gyro jitter cannot swing the markers
+					// back, and a stopped robot (which reads 0) is judged on the turn it made,
+					// because Step is held at its highest value so far.
+					if (Step > StepDist) {
+						StepDist = Step;
+					} else {
+						Step = StepDist;
+					}
 					if (!VideoService.Walking) {
 						// If the robot has stopped short of 95% of a 90° turn, it is nudged again.
 						// When past 70%, smallturnStepCount is sent, otherwise a full
@@ -503,13 +511,6 @@ public class TileGridInputHandler : MonoBehaviour {
 						} else {
 							Step = 1.0f;
 						}
-					}
-					// Turn progress never goes backward. Gyro jitter cannot swing the markers
-					// back, because Step is held at its highest value so far.
-					if (Step > StepDist) {
-						StepDist = Step;
-					} else {
-						Step = StepDist;
 					}
 				} else {
 					Step = WalkTurnNoGYROStepAmount ();
@@ -528,6 +529,11 @@ public class TileGridInputHandler : MonoBehaviour {
 			case 2:
 				if (!NoGyro) {
 					Step = WalkTurnRightStepAmount ();
+					if (Step > StepDist) {
+						StepDist = Step;
+					} else {
+						Step = StepDist;
+					}
 					if (!VideoService.Walking) {
 						if (Step < 0.95) {
 							Debug.Log ("Still turning !!!");
@@ -541,11 +547,6 @@ public class TileGridInputHandler : MonoBehaviour {
 						} else {
 							Step = 1.0f;
 						}
-					}
-					if (Step > StepDist) {
-						StepDist = Step;
-					} else {
-						Step = StepDist;
 					}
 				} else {
 					Step = WalkTurnNoGYROStepAmount ();

@@ -18,10 +18,74 @@ namespace Game.Tests
             GameObject go = new GameObject(name);
             go.SetActive(false);
             if (parent != null) go.transform.SetParent(parent, false);
-            T c = go.AddComponent<T>();
-            if (setup != null) setup(c);
+            T c = Add<T>(go, setup);
             go.SetActive(true);
             return c;
+        }
+
+        // A component with its serialized fields as the engine deserializes them: empty strings,
+        // arrays and lists, and the serializable classes made; on a live object it wakes after setup.
+        protected static T Add<T>(GameObject go, Action<T> setup = null) where T : Component
+        {
+            bool wake = go.activeSelf && go.activeInHierarchy;
+            if (wake) go.SetActive(false);
+            T c = go.AddComponent<T>();
+            Defaults(c, 0);
+            if (setup != null) setup(c);
+            if (wake) go.SetActive(true);
+            return c;
+        }
+
+        static void Defaults(object o, int depth)
+        {
+            for (Type t = o.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly && t != typeof(object); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(o) != null) continue;
+                    Type ft = f.FieldType;
+                    if (ft == typeof(string)) f.SetValue(o, "");
+                    else if (ft.IsArray && !typeof(Delegate).IsAssignableFrom(ft.GetElementType())) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
+                    else if (depth < 3 && ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(UnityEngine.Object).IsAssignableFrom(ft)
+                        && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        object v = Activator.CreateInstance(ft);
+                        Defaults(v, depth + 1);
+                        f.SetValue(o, v);
+                    }
+                }
+        }
+
+        // The named reference fields pointed at new children holding what their types ask for.
+        protected static void Wire(Component c, params string[] fields)
+        {
+            foreach (string name in fields)
+            {
+                FieldInfo f = null;
+                for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
+                    f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                Type ft = f.FieldType;
+                GameObject child = Child(c, name);
+                if (ft == typeof(GameObject)) f.SetValue(c, child);
+                else if (ft == typeof(Transform)) f.SetValue(c, child.transform);
+                else
+                {
+                    if (ft == typeof(Renderer)) ft = typeof(MeshRenderer);
+                    if (ft == typeof(Collider)) ft = typeof(BoxCollider);
+                    child.SetActive(false);
+                    Component v = child.AddComponent(ft);
+                    Defaults(v, 0);
+                    child.SetActive(true);
+                    f.SetValue(c, v);
+                }
+            }
+        }
+
+        // A prefab asset, outside the scene until instantiated; the code that loads it by path
+        // gets this one.
+        protected static GameObject Prefab(string path)
+        {
+            return Resources.Load<GameObject>(path);
         }
 
         protected static GameObject Child(Component parent, string name, bool active = true)
@@ -90,6 +154,152 @@ namespace Game.Tests
             });
         }
 
+        // ---- The tactical grid scene.
+        protected ZalleRia.ServerService Server;
+        protected RobotStandIn.RobotDevice Robot;
+        protected PersistentLevelData Level;
+        protected TileGridManager Grid;
+        protected TileGridInputHandler Walker;
+        protected MicroActionController Mac;
+        protected ContextualMenuBilngcontroller Menu;
+        protected TrooperLook Look;
+        protected GameObject InsetCam;
+
+        // The app's robot server on a free port, with the robot stand-in connected when asked.
+        protected void RobotServer(bool connect)
+        {
+            Server = Make<ZalleRia.ServerService>();
+            Set(Server, "port", 0);
+            Server.init();
+            if (!connect) return;
+            int port = ((System.Net.IPEndPoint)Get<System.Net.Sockets.Socket>(Server, "listener").LocalEndPoint).Port;
+            Robot = new RobotStandIn.RobotDevice(new RobotStandIn.RobotOptions { AppPort = port, DiscoveryPort = -1, ApPort = -1, StepMs = 30 });
+            Robot.Start();
+            Assert.True(Robot.ConnectToApp());
+            Assert.True(FrameLoop.RunUntil(() => ZalleRia.ServerService.ConnectionCount > 0, 5f, true));
+        }
+
+        // Frames of 50 ms simulated that wait 5 ms each, so the robot's replies keep pace with a
+        // clock that runs ten times faster than its own.
+        protected static bool Drive(Func<bool> condition, float seconds)
+        {
+            float end = Time.realtimeSinceStartup + seconds;
+            while (!condition())
+            {
+                if (Time.realtimeSinceStartup >= end) return false;
+                System.Threading.Thread.Sleep(5);
+                FrameLoop.Step(0.05f);
+            }
+            return true;
+        }
+
+        // The app's connections close with its server object; its listener, on a free port, is
+        // left waiting, as the app never closes it.
+        public override void Dispose()
+        {
+            if (Robot != null) Robot.Dispose();
+            base.Dispose();
+        }
+
+        protected static TacticalButton Tactical(string name)
+        {
+            return Build<TacticalButton>(name, b =>
+            {
+                b.gameObject.AddComponent<BoxCollider>();
+                Wire(b, "buttonBack", "buttonGlow", "buttonPulse");
+                GameObject icon = Child(b, "icon", false);
+                icon.AddComponent<SpriteRenderer>();
+                b.buttonIcon = icon.AddComponent<TacticalButtonIcon>();
+                icon.SetActive(true);
+            });
+        }
+
+        // An objective or ambient tile as the world's tile set names it, with an order target
+        // shown in the given state list.
+        protected static ObjectiveInfo TilePrefab(string path, Action<ObjectiveInfo> setup)
+        {
+            GameObject tile = Prefab(path);
+            ObjectiveInfo info = tile.GetComponent<ObjectiveInfo>() ?? Add<ObjectiveInfo>(tile);
+            if (setup != null) setup(info);
+            return info;
+        }
+
+        protected static GazeMicroActionTarget Order(ObjectiveInfo tile, MicroActionController.ActionType type, List<GameObject> shownIn)
+        {
+            GameObject go = Child(tile, "OrderObject- " + type);
+            go.AddComponent<BoxCollider>();
+            GazeMicroActionTarget target = Add<GazeMicroActionTarget>(go, t => t.MyActionType = type);
+            shownIn.Add(go);
+            return target;
+        }
+
+        // What the mission scene holds: the grid, its input, the order controller, the trooper's
+        // look and the menu; the level data as mission setup leaves it.
+        protected void TacticalScene(int seed, bool robot, string mission = "MissionTypes/Easy/SupplyRaid")
+        {
+            Services();
+            RobotServer(robot);
+            Build<VideoService>("VideoService");
+            VideoService.EnableSensorData();
+            Level = Make<PersistentLevelData>();
+            Level.setInfo(UnityEngine.Object.Instantiate(Resources.Load<WorldTileSetSROBJ>("WorldTileSets/DesertWorldSet")),
+                UnityEngine.Object.Instantiate(Resources.Load<MissionTypeSROBJ>(mission)), 0, 5, 5, seed);
+
+            TilePrefab("Tiles/Desert/Ambient/Ambient_01", null);
+            TilePrefab("Tiles/Desert/Building_SA/Building_SA_01", o => { o.CanAttack = true; o.Type = "EnemySquad"; });
+            TilePrefab("Tiles/Desert/Equipment_E/Equipment_E_01", o => o.CanStrike = true);
+            GameObject commandTile = Prefab("Prefabs/CommandTile");
+            TileInfo tileInfo = Add<TileInfo>(commandTile);
+            Wire(tileInfo, "TileOBJCollider", "DirectionalIndicator", "REconTape", "comandTile", "comandTileRenderer", "tileObjectPos", "ArrowSprite");
+            Add<TileObjectCollision>(commandTile, c => c.myTileInfo = tileInfo);
+
+            InsetCam = new GameObject("InsetCamera");
+            InsetCam.tag = "InsetCamera";
+            InsetCam.AddComponent<Camera>();
+            Build<GazeDistanceDisplay>("GazeDisplay", d => { Wire(d, "targeter"); Set(d, "insetCamera", InsetCam.transform); });
+            Build<AlertIcon>("Alert", a => { Wire(a, "DisplayIcon"); a.States = new Sprite[6]; });
+            PracticeHeadControl head = Build<PracticeHeadControl>("Head", h =>
+            {
+                h.gameObject.AddComponent<SpriteRenderer>().sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0, 0, 100, 100), new Vector2(0.5f, 0.5f));
+                h.finger = Child(h, "finger").transform;
+                h.finger.gameObject.AddComponent<SpriteRenderer>();
+            });
+            Look = Add<TrooperLook>(InsetCam, t => t.HeadControl = head);
+            Build<HelpControl>("Help", h => Wire(h, "BatteryPip", "RSSI_100", "RSSI_75", "RSSI_50", "RSSI_25", "RSSI_0", "Title", "Help"));
+            Menu = Build<ContextualMenuBilngcontroller>("Menu", m =>
+            {
+                m.UseCameraViewport = false;
+                Wire(m, "GazeHelpTitle", "GazeHelpText", "HelpImage");
+                m.LeftButton = Tactical("Left");
+                m.GazeButton = Tactical("Gaze");
+                m.ActionButton = Tactical("Action");
+            });
+            Mac = Build<MicroActionController>("MicroActions", m =>
+            {
+                Wire(m, "Visor", "MicroActionCanvas");
+                m.ContextualMenuController = Menu;
+            });
+            Walker = Build<TileGridInputHandler>("GridInput", w => Wire(w, "commandRobotMarker", "trooperRobotMarker"));
+            Walker.commandRobotMarker.tag = "Player";
+            Grid = Build<TileGridManager>("Grid", g =>
+            {
+                Wire(g, "TrooperTileGridAnchor", "CommandTileGridAnchor");
+                g.AR_CommanderTile = commandTile;
+            });
+        }
+
+        // The grid as TileGridManager left it, row by row: O objective, R recon, S start, . empty.
+        protected string Layout()
+        {
+            System.Text.StringBuilder sb = new System.Text.StringBuilder();
+            for (int y = 0; y < Grid.gridSizeY; y++, sb.Append('/'))
+                for (int x = 0; x < Grid.gridSizeX; x++)
+                    sb.Append(Grid.TileTypeFromGridCord(x, y) > 0 ? 'O'
+                        : Grid.GetTileInfo(x, y).myTileState == TileInfo.tileState.Recon ? 'R'
+                        : x == Grid.StartPOS.x && y == Grid.StartPOS.y ? 'S' : '.');
+            return sb.ToString();
+        }
+
         protected static ShortButton Short(string name)
         {
             return Build<ShortButton>(name, b =>
@@ -105,6 +315,58 @@ namespace Game.Tests
 
     public class MissionSetupTests : MissionStage
     {
+        [Theory]
+        [InlineData(1)]
+        [InlineData(77)]
+        [InlineData(20240611)]
+        public void TheSeedLaysOutApartObjectivesAndReconTiles(int seed)
+        {
+            TacticalScene(seed, false);
+            FrameLoop.Step();
+            string layout = Layout();
+            string[] rows = layout.TrimEnd('/').Split('/');
+            Func<int, int, char> at = (x, y) => x < 0 || y < 0 || x > 4 || y > 4 ? '#' : rows[y][x];
+
+            Assert.Equal(2, layout.Count(c => c == 'O'));
+            Assert.Equal('S', at(2, 0));
+            Assert.InRange(layout.Count(c => c == 'R'), 1, 3);
+            for (int y = 0; y < 5; y++)
+                for (int x = 0; x < 5; x++)
+                {
+                    if (at(x, y) == 'O')
+                        for (int dy = -1; dy <= 1; dy++)
+                            for (int dx = -1; dx <= 1; dx++)
+                                if (dx != 0 || dy != 0) Assert.DoesNotContain(at(x + dx, y + dy), "OS");
+                    if (at(x, y) == 'R')
+                        Assert.DoesNotContain("RS", new string(new[] { at(x + 1, y), at(x - 1, y), at(x, y + 1), at(x, y - 1) }));
+                }
+            Assert.Equal(new[] { 1, 2 }, Grid.MyMissionInfo.EventTileIndexes);
+            Assert.Equal(2, Grid.MyMissionInfo.MissionTileInfos.Count);
+
+            FrameLoop.Reset("starwars", DataPath);
+            TacticalScene(seed, false);
+            FrameLoop.Step();
+            Assert.Equal(layout, Layout());
+        }
+
+        [Fact]
+        public void GridWalksAChosenPathPacedByTheRobotsSensors()
+        {
+            TacticalScene(20240611, true);
+            FrameLoop.Step();
+            Vector3 goal = Walker.TrooperGridSquarePos(3, 0);
+
+            Walker.AddMove(1);
+            Walker.AddMove(2);
+            Walker.StartWalkPath();
+            Assert.True(Drive(() => Walker.isDone && !Walker.walkPath, 60f));
+
+            string[] sent = Robot.Received.Where(r => r.Command == 4001 || r.Command == 1060).Select(r => r.Command + ":" + string.Join(",", r.Payload)).ToArray();
+            Assert.Equal(new[] { "4001:1", "1060:3,1", "1060:0,2" }, sent);
+            Assert.Equal(1, TileGridInputHandler.curentFacing);
+            Assert.Equal(goal, Walker.trooperRobotMarker.transform.position);
+        }
+
         [Fact]
         public void MissionSetupStoresTheRolledMissionAndLoadsItsScene()
         {
