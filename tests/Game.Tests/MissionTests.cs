@@ -246,8 +246,13 @@ namespace Game.Tests
                 UnityEngine.Object.Instantiate(Resources.Load<MissionTypeSROBJ>(mission)), 0, 5, 5, seed);
 
             TilePrefab("Tiles/Desert/Ambient/Ambient_01", null);
-            TilePrefab("Tiles/Desert/Building_SA/Building_SA_01", o => { o.CanAttack = true; o.Type = "EnemySquad"; });
-            TilePrefab("Tiles/Desert/Equipment_E/Equipment_E_01", o => o.CanStrike = true);
+            foreach (string path in new[] { "Tiles/Desert/Building_SA/Building_SA_01", "Tiles/Desert/Equipment_E/Equipment_E_01" })
+                TilePrefab(path, o =>
+                {
+                    o.CanAttack = true;
+                    Order(o, MicroActionController.ActionType.Identify, o.IdentifyObjectiveObjectInfo.UnidentifyedTileOBJs);
+                    Order(o, MicroActionController.ActionType.Attack, o.AttackObjectiveObjectInfo.identifyedTileOBJs);
+                });
             GameObject commandTile = Prefab("Prefabs/CommandTile");
             TileInfo tileInfo = Add<TileInfo>(commandTile);
             Wire(tileInfo, "TileOBJCollider", "DirectionalIndicator", "REconTape", "comandTile", "comandTileRenderer", "tileObjectPos", "ArrowSprite");
@@ -298,6 +303,84 @@ namespace Game.Tests
                         : Grid.GetTileInfo(x, y).myTileState == TileInfo.tileState.Recon ? 'R'
                         : x == Grid.StartPOS.x && y == Grid.StartPOS.y ? 'S' : '.');
             return sb.ToString();
+        }
+
+        // ---- Mini-game prefabs, as the controller's inspector holds them.
+        protected static GameObject IdentifyPrefab(float startDelay)
+        {
+            GameObject go = Prefab("Prefabs/Identify");
+            Add<MicroActionLogic>(go, m => m.myType = MicroActionController.ActionType.Identify);
+            Add<Identify>(go, i =>
+            {
+                Wire(i, "segBL", "segBR", "segTL", "segTR", "segBLcopy", "segBRcopy", "segTLcopy", "segTRcopy",
+                    "TLPercentText", "TRPercentText", "BLPercentText", "BRPercentText", "FullPercentText", "TargetIDPercentText");
+                Identify.SegmentBaseline b = i.MicroGameSettings;
+                b.StartDelayMin = b.StartDelayMax = startDelay;
+                b.GoingTimeMin = b.GoingTimeMax = b.ComingTimeMin = b.ComingTimeMax = 1f;
+                b.GoalBreathDelayMin = b.GoalBreathDelayMax = 5f;
+                b.BreathDelayMin = b.BreathDelayMax = 1f;
+            });
+            return go;
+        }
+
+        // The gaze-ring attack: the rotating ring and the target are in the scene.
+        protected Attack_GazeMovement GazeRing()
+        {
+            Attack_RootGazeRotation root = Build<Attack_RootGazeRotation>("GazeRoot", r =>
+            {
+                Wire(r, "iconOne", "iconTwo");
+                foreach (Attack_GazeMovement icon in new[] { r.iconOne, r.iconTwo })
+                    Wire(icon, "Effects", "_Ring1", "_Ring2", "_Ring3");
+            });
+            Build<Attack_Target>("AttackTarget", t => Wire(t, "_Animator", "_ParticleSystem_1", "_ParticleSystem_2", "_ParticleSystem_3", "_ParticleSystem_4"));
+            return root.iconOne;
+        }
+
+        protected static GameObject GazeAttackPrefab()
+        {
+            GameObject go = Prefab("Prefabs/GazeAttack");
+            Add<MicroActionLogic>(go, m => m.myType = MicroActionController.ActionType.Attack);
+            Add<Attack_manager>(go, a =>
+            {
+                Wire(a, "SafeArea");
+                Set(a, "_PlasmaPrefab", Prefab("Prefabs/Plasma"));
+                Set(a, "_StunBoltPrefab", Prefab("Prefabs/StunBolt"));
+            });
+            return go;
+        }
+
+        // The engine's trigger message when a collider with this tag overlaps the object.
+        protected static void Touch(Component target, string message, string tag)
+        {
+            GameObject other = new GameObject(tag);
+            other.tag = tag;
+            target.SendMessage(message, other.AddComponent<BoxCollider>());
+        }
+
+        // The walk reaches an objective tile: its trooper tile shows and the marker enters it.
+        protected TileInfo Arrive(int nth)
+        {
+            int n = 0;
+            for (int y = 0; y < 5; y++)
+                for (int x = 0; x < 5; x++)
+                    if (Grid.TileTypeFromGridCord(x, y) > 0 && n++ == nth)
+                    {
+                        Grid.TurnOnTrooperTile(x, y, 0);
+                        TileInfo tile = Grid.GetTileInfo(x, y);
+                        Touch(tile, "OnTriggerEnter", "Player");
+                        FrameLoop.Step();
+                        return tile;
+                    }
+            throw new InvalidOperationException("no objective " + nth);
+        }
+
+        // The inset camera's gaze rests on the object: the caster's ray hits it on two physics
+        // steps (the first only tells it who looks).
+        protected void Gaze(GameObject target)
+        {
+            FrameLoop.Step();
+            GazeCaster caster = InsetCam.GetComponent<GazeCaster>();
+            for (int i = 0; i < 2; i++) caster.ObservedObject = target.GetComponent<GazeObject>().Observered(caster);
         }
 
         protected static ShortButton Short(string name)
@@ -400,6 +483,77 @@ namespace Game.Tests
             Assert.Equal(setup.seed, info.Seed);
             Assert.NotEqual(0, info.Seed);
             Assert.Equal(5, info.GridXMax);
+        }
+    }
+
+    public class TacticalMissionTests : MissionStage
+    {
+        [Fact]
+        public void GazingAtAnObjectiveOrdersItsIdentifyGameAndAWinIdentifiesTheTile()
+        {
+            TacticalScene(77, false);
+            Mac.IdentifyAction = IdentifyPrefab(0f);
+            FrameLoop.Step();
+            TileInfo tile = Arrive(0);
+            Assert.Same(tile, Mac.ActiveTileInfo);
+
+            Gaze(tile.myObjInfo.IdentifyObjectiveObjectInfo.UnidentifyedTileOBJs[0]);
+            FrameLoop.Run(1.9f);
+            Assert.Null(Mac.ActiveMAL);
+            FrameLoop.Run(0.2f);
+            Identify game = Mac.ActiveMAL.GetComponent<Identify>();
+            Assert.Equal((int)MicroActionController.ActionType.Identify, Mac.lastOrder);
+
+            FrameLoop.Run(1.5f);
+            Mac.RightActionButtonPress();
+            Assert.True(game.Finished);
+            Assert.Equal(100, game.FinalPercent);
+            Mac.RightActionButtonPress();
+            FrameLoop.Run(1.5f);
+            Assert.Equal(TileInfo.tileState.identified, tile.myTileState);
+            Assert.True(tile.myObjInfo.AttackObjectiveObjectInfo.identifyedTileOBJs.All(o => o.activeSelf));
+            Assert.Equal("starwars", ActiveScene);
+        }
+
+        [Fact]
+        public void WinningTheLastObjectiveEndsTheMissionAtMissionEnd()
+        {
+            TacticalScene(77, false);
+            Mac.AttackAction = GazeAttackPrefab();
+            Attack_GazeMovement ring = GazeRing();
+            FrameLoop.Step();
+            Arrive(1).TileCompleted();
+            TileInfo tile = Arrive(0);
+            tile.DisplayIdentfyedTile();
+
+            Gaze(tile.myObjInfo.AttackObjectiveObjectInfo.identifyedTileOBJs[0]);
+            FrameLoop.Run(2.2f);
+            Assert.NotNull(Mac.ActiveMAL.GetComponent<Attack_manager>());
+            Touch(ring, "OnTriggerStay", "AttackTag");
+            Mac.RightActionButtonPress();
+
+            Assert.True(FrameLoop.RunUntil(() => ActiveScene == "MissionEnd", 10f));
+            Assert.False(Level == null);
+            Assert.False(Level.GameOver);
+            Assert.Equal(2, Level.MyMissionInfo.MissionTileInfos.Count);
+        }
+
+        [Fact]
+        public void AlertLevelFiveEndsTheMissionAsLost()
+        {
+            TacticalScene(77, false);
+            Mac.IdentifyAction = IdentifyPrefab(0f);
+            FrameLoop.Step();
+            for (int i = 0; i < 6; i++) Mac.SendMessage("RiseAlertLevel");
+            Assert.Equal(5, Mac.alertLevel);
+            TileInfo tile = Arrive(0);
+            Gaze(tile.myObjInfo.IdentifyObjectiveObjectInfo.UnidentifyedTileOBJs[0]);
+            FrameLoop.Run(2.2f);
+            Mac.QuitButtonPress();
+
+            Assert.True(FrameLoop.RunUntil(() => ActiveScene == "MissionEnd", 10f));
+            Assert.True(Level.GameOver);
+            Assert.Equal(TileInfo.tileState.unidentified, tile.myTileState);
         }
     }
 }

@@ -191,24 +191,48 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     object v = f.GetValue(copy);
-                    Object o = v as Object;
-                    if (o != null) { f.SetValue(copy, MapOne(o, map)); continue; }
-                    if (v is Array)
-                    {
-                        Array arr = (Array)((Array)v).Clone();
-                        if (arr.Rank == 1)
-                            for (int i = 0; i < arr.Length; i++)
-                                if (arr.GetValue(i) is Object) arr.SetValue(MapOne((Object)arr.GetValue(i), map), i);
-                        f.SetValue(copy, arr);
-                    }
-                    else if (v is System.Collections.IList && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
-                    {
-                        System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(v.GetType());
-                        foreach (object e in (System.Collections.IList)v) list.Add(e is Object ? MapOne((Object)e, map) : e);
-                        f.SetValue(copy, list);
-                    }
+                    if (v is Object || v is Array || v is System.Collections.IList || Nested(v)) f.SetValue(copy, CopyValue(v, map, 0));
                 }
             }
+        }
+
+        // A field's value in the copy: references into the source hierarchy point at the copies;
+        // arrays, lists and nested serializable classes or structs are copied, as the engine's
+        // serialization copies them.
+        static object CopyValue(object v, Dictionary<Object, Object> map, int depth)
+        {
+            Object o = v as Object;
+            if (o != null) return MapOne(o, map);
+            if (v == null || depth > 8) return v;
+            if (v is Array)
+            {
+                Array arr = (Array)((Array)v).Clone();
+                if (arr.Rank == 1 && !arr.GetType().GetElementType().IsPrimitive)
+                    for (int i = 0; i < arr.Length; i++) arr.SetValue(CopyValue(arr.GetValue(i), map, depth + 1), i);
+                return arr;
+            }
+            if (v is System.Collections.IList && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
+            {
+                System.Collections.IList list = (System.Collections.IList)Activator.CreateInstance(v.GetType());
+                foreach (object e in (System.Collections.IList)v) list.Add(CopyValue(e, map, depth + 1));
+                return list;
+            }
+            if (!Nested(v)) return v;
+            object copy = s_MemberwiseClone.Invoke(v, null);
+            for (Type t = v.GetType(); t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    f.SetValue(copy, CopyValue(f.GetValue(copy), map, depth + 1));
+            return copy;
+        }
+
+        static readonly MethodInfo s_MemberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
+        static bool Nested(object v)
+        {
+            if (v == null) return false;
+            Type t = v.GetType();
+            return t.IsSerializable && !t.IsPrimitive && !t.IsEnum && !(v is Delegate) && !(v is Object)
+                && t.Assembly != typeof(object).Assembly && !(t.IsValueType && t.Assembly == typeof(Object).Assembly);
         }
 
         static Object MapOne(Object o, Dictionary<Object, Object> map)
