@@ -268,9 +268,9 @@ public class StrikeMicroAction : MonoBehaviour {
 					//-25/2 is segmants worth
 					int percent =Mathf.RoundToInt(((Dis - TLSegInfo.FallOffDistance) / TLSegInfo.FallOffDistance) * -25f);
                     Debug.Log("percent = " + percent + " Win/2 = " + (WinPercent / 2));
-                    // Integer division: with WinPercent 50 a segment must score above 25, which
-                    // the falloff formula never exceeds, so no segment can lock at that setting.
-                    if (percent > (WinPercent / 2))
+                    // A segment locks once it scores its half of WinPercent (integer division):
+                    // with WinPercent 50, the full 25 that a press on the goal gives.
+                    if (percent >= (WinPercent / 2))
 					{
 						SegmentsUnlocked [0] = false;
 					
@@ -295,7 +295,7 @@ public class StrikeMicroAction : MonoBehaviour {
 				{
 					
 					int percent = Mathf.RoundToInt(((Dis - TRSegInfo.FallOffDistance) / TRSegInfo.FallOffDistance) * -25f);
-					if (percent > (WinPercent / 2))
+					if (percent >= (WinPercent / 2))
 					{
 						SegmentsUnlocked [1] = false;
 					

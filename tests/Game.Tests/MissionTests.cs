@@ -88,6 +88,8 @@ namespace Game.Tests
             return Resources.Load<GameObject>(path);
         }
 
+        protected static GameObject Child(GameObject parent, string name, bool active = true) { return Child(parent.transform, name, active); }
+
         protected static GameObject Child(Component parent, string name, bool active = true)
         {
             GameObject go = new GameObject(name);
@@ -224,9 +226,9 @@ namespace Game.Tests
             return info;
         }
 
-        protected static GazeMicroActionTarget Order(ObjectiveInfo tile, MicroActionController.ActionType type, List<GameObject> shownIn)
+        protected static GazeMicroActionTarget Order(Component r, MicroActionController.ActionType type, List<GameObject> shownIn)
         {
-            GameObject go = Child(tile, "OrderObject- " + type);
+            GameObject go = Child(r, "OrderObject- " + type);
             go.AddComponent<BoxCollider>();
             GazeMicroActionTarget target = Add<GazeMicroActionTarget>(go, t => t.MyActionType = type);
             shownIn.Add(go);
@@ -245,11 +247,21 @@ namespace Game.Tests
             Level.setInfo(UnityEngine.Object.Instantiate(Resources.Load<WorldTileSetSROBJ>("WorldTileSets/DesertWorldSet")),
                 UnityEngine.Object.Instantiate(Resources.Load<MissionTypeSROBJ>(mission)), 0, 5, 5, seed);
 
-            TilePrefab("Tiles/Desert/Ambient/Ambient_01", null);
+            TilePrefab("Tiles/Desert/Ambient/Ambient_01", o =>
+            {
+                GameObject recon = Child(o, "Recon", false);
+                Add<MicroActionLogic>(recon, m => m.myType = MicroActionController.ActionType.Recon);
+                o.ReConInfo = Add<TrueRecon>(recon, r => { r.GoalRobotPoints = new[] { new Vector2(60, 40) }; r.pointOffset = new Vector2(10, 10); });
+                Order(r: o.ReConInfo, type: MicroActionController.ActionType.Recon, shownIn: new List<GameObject>());
+                recon.SetActive(true);
+            });
             foreach (string path in new[] { "Tiles/Desert/Building_SA/Building_SA_01", "Tiles/Desert/Equipment_E/Equipment_E_01" })
                 TilePrefab(path, o =>
                 {
                     o.CanAttack = true;
+                    o.Type = "EnemySquad";
+                    Child(Child(o, "Objects"), "Marker");
+                    Child(o, "Objectives");
                     Order(o, MicroActionController.ActionType.Identify, o.IdentifyObjectiveObjectInfo.UnidentifyedTileOBJs);
                     Order(o, MicroActionController.ActionType.Attack, o.AttackObjectiveObjectInfo.identifyedTileOBJs);
                 });
