@@ -568,4 +568,56 @@ namespace Game.Tests
             Assert.Equal(TileInfo.tileState.unidentified, tile.myTileState);
         }
     }
+
+    public class MissionEndTests : MissionStage
+    {
+        static TileInfo Won(bool attack, bool strike)
+        {
+            TileInfo tile = Make<TileInfo>();
+            tile.myObjInfo = Build<ObjectiveInfo>("objective", o => { o.CanAttack = attack; o.CanStrike = strike; });
+            tile.myTileState = TileInfo.tileState.completed;
+            return tile;
+        }
+
+        [Fact]
+        public void MissionEndLightsTheWonObjectivesAndDataTapesThenGoesBackToModeSelection()
+        {
+            Services();
+            PersistentLevelData level = Make<PersistentLevelData>();
+            MissionInfo info = level.MyMissionInfo;
+            info.AddMissionTileIndex(1);
+            info.AddMissionTileIndex(2);
+            info.AddMissionTileInfo(1, Won(true, false));
+            info.AddMissionTileInfo(2, Won(false, true));
+            info.ReconCount = 3;
+            info.ReconFoundCount = 1;
+            Assert.True(info.CheckForMissionComplete());
+            FrameLoop.Step();
+            SceneService.LoadScene("MissionEnd");
+            Assert.True(FrameLoop.RunUntil(() => ActiveScene == "MissionEnd", 2f));
+
+            PhasmaHelp phasma = Phasma();
+            string[] shown = { "AccessOneON", "AccessTwoON", "AccessThreeON", "StrikeOneON", "StrikeTwoON", "StrikeThreeON",
+                "EngageOneON", "EngageTwoON", "EngageThreeON", "DataTapeOneON", "DataTapeTwoON", "DataTapeThreeON", "DataTapeFourON",
+                "DataTapeFiveON", "DataTapeOneOFF", "DataTapeTwoOFF", "DataTapeThreeOFF", "DataTapeFourOFF", "DataTapeFiveOFF" };
+            MissionEndLogic end = Build<MissionEndLogic>("MissionEnd", m =>
+            {
+                Wire(m, shown);
+                Wire(m, "DataTapeText");
+                foreach (string name in shown) Get<GameObject>(m, name).SetActive(false);
+                m.MissionWinTexts = new[] { "Well done, trooper." };
+                m.noTapes = "NO_TAPES";
+            });
+            FrameLoop.Step();
+            Assert.Equal(new[] { "StrikeTwoON", "EngageOneON", "DataTapeOneON", "DataTapeTwoOFF", "DataTapeThreeOFF" },
+                shown.Where(n => Get<GameObject>(end, n).activeSelf).ToArray());
+            Assert.Equal("NO_TAPES", end.DataTapeText.text);
+
+            phasma.SendMessage("onDone");
+            Assert.True(FrameLoop.RunUntil(() => !phasma.roll, 5f));
+            phasma.continueButton.tapped();
+            Assert.True(FrameLoop.RunUntil(() => ActiveScene == "ModeSelection", 2f));
+            Assert.True(level == null);
+        }
+    }
 }
