@@ -57,8 +57,10 @@ public class AR_MissioTileARScene : MonoBehaviour, ITrackableEventHandler
 
         // Instantiated under the anchor so the tile follows the tracked target.
         TileObj = Instantiate(TileObj, TileAnchor);
-        // The builder receives a struct copy, but its arrays are shared with ActiveTileInfo.
+        // The builder receives a struct copy, but its arrays are shared with ActiveTileInfo. It
+        // then removes what the saved state says is gone and readies the data tapes.
         TileObj.GetComponent<ARTileBuilder>().TileInfo = ActiveTileInfo;
+        TileObj.GetComponent<ARTileBuilder>().buildTile();
         TileFlyBy = TileObj.GetComponentInChildren<FlyBySystem>();
         if(TileFlyBy != null)
         {

@@ -76,8 +76,12 @@ public class AR_TileGrid : MonoBehaviour
 
     public void LoadARScene()
     {
-        // The Index comes from GridTileType, so a start cell can give -1.
-        MissionContainer.ActiveIndex = activeARTile.GetComponent<AR_Tile>().Index;
+        // The Index comes from GridTileType, so a start cell gives -1: it holds no mission tile,
+        // so there is nothing to open.
+        int index = activeARTile.GetComponent<AR_Tile>().Index;
+        if (index < 0)
+            return;
+        MissionContainer.ActiveIndex = index;
         SceneManager.LoadScene("AR_MissionTileAR");
     }
 

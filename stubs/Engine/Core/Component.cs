@@ -167,7 +167,10 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
         public static ScriptableObject CreateInstance(Type type)
         {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
+            // A class without a parameterless constructor is made without running one, as the
+            // engine makes it.
+            ScriptableObject so = (ScriptableObject)(type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(type, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
             so.name = "";
             MethodInfo awake = type.GetMethod("Awake", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
             if (awake != null) Messages.Call(so, awake, null);
