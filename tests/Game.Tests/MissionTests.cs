@@ -61,9 +61,7 @@ namespace Game.Tests
         {
             foreach (string name in fields)
             {
-                FieldInfo f = null;
-                for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
-                    f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                FieldInfo f = Field(c, name);
                 Type ft = f.FieldType;
                 GameObject child = Child(c, name);
                 if (ft == typeof(GameObject)) f.SetValue(c, child);
@@ -99,22 +97,16 @@ namespace Game.Tests
         }
 
         // A serialized field the inspector sets, private ones included.
-        protected static void Set(object target, string field, object value)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) { f.SetValue(target, value); return; }
-            }
-            throw new ArgumentException(field);
-        }
+        protected static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
 
-        protected static T Get<T>(object target, string field)
+        protected static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
+
+        static FieldInfo Field(object target, string field)
         {
             for (Type t = target.GetType(); t != null; t = t.BaseType)
             {
                 FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return (T)f.GetValue(target);
+                if (f != null) return f;
             }
             throw new ArgumentException(field);
         }
@@ -123,7 +115,7 @@ namespace Game.Tests
         protected static void Services()
         {
             Make<RobotDeviceCommand>();
-            Build<SoundService>("SoundService", s => { s.GlobalSfx = new AudioClip[0]; s.GlobalMusic = new AudioClip[0]; });
+            Build<SoundService>("SoundService");
             GameObject host = new GameObject("SceneService");
             host.SetActive(false);
             host.AddComponent<SceneService>();
@@ -135,12 +127,7 @@ namespace Game.Tests
         {
             return Build<PhasmaHelp>("PhasmaHelp", p =>
             {
-                p.window = Child(p, "window");
-                p.field = Child(p, "field");
-                p.Wtext = Child(p, "text").AddComponent<Text>();
-                p.firstOrderLogo1 = Child(p, "logo1");
-                p.firstOrderLogo2 = Child(p, "logo2");
-                p.phasmaImage = Child(p, "image");
+                Wire(p, "window", "field", "Wtext", "firstOrderLogo1", "firstOrderLogo2", "phasmaImage");
                 p.continueButton = Build<GlobalButton>("continue", b =>
                 {
                     b.ticker = Child(b, "ticker").AddComponent<GlobalTickerText>();
@@ -216,8 +203,7 @@ namespace Game.Tests
             });
         }
 
-        // An objective or ambient tile as the world's tile set names it, with an order target
-        // shown in the given state list.
+        // An objective or ambient tile, at the path the world's tile set names.
         protected static ObjectiveInfo TilePrefab(string path, Action<ObjectiveInfo> setup)
         {
             GameObject tile = Prefab(path);
@@ -226,9 +212,10 @@ namespace Game.Tests
             return info;
         }
 
-        protected static GazeMicroActionTarget Order(Component r, MicroActionController.ActionType type, List<GameObject> shownIn)
+        // A gazeable order on a tile, shown while the tile is in the state whose list holds it.
+        protected static GazeMicroActionTarget Order(Component tile, MicroActionController.ActionType type, List<GameObject> shownIn)
         {
-            GameObject go = Child(r, "OrderObject- " + type);
+            GameObject go = Child(tile, "OrderObject- " + type);
             go.AddComponent<BoxCollider>();
             GazeMicroActionTarget target = Add<GazeMicroActionTarget>(go, t => t.MyActionType = type);
             shownIn.Add(go);
@@ -249,11 +236,10 @@ namespace Game.Tests
 
             TilePrefab("Tiles/Desert/Ambient/Ambient_01", o =>
             {
-                GameObject recon = Child(o, "Recon", false);
+                GameObject recon = Child(o, "Recon");
                 Add<MicroActionLogic>(recon, m => m.myType = MicroActionController.ActionType.Recon);
                 o.ReConInfo = Add<TrueRecon>(recon, r => { r.GoalRobotPoints = new[] { new Vector2(60, 40) }; r.pointOffset = new Vector2(10, 10); });
-                Order(r: o.ReConInfo, type: MicroActionController.ActionType.Recon, shownIn: new List<GameObject>());
-                recon.SetActive(true);
+                Order(o.ReConInfo, MicroActionController.ActionType.Recon, new List<GameObject>());
             });
             foreach (string path in new[] { "Tiles/Desert/Building_SA/Building_SA_01", "Tiles/Desert/Equipment_E/Equipment_E_01" })
                 TilePrefab(path, o =>
@@ -400,15 +386,47 @@ namespace Game.Tests
             return Build<ShortButton>(name, b =>
             {
                 b.gameObject.AddComponent<BoxCollider>();
-                b.iconSR = Child(b, "icon").AddComponent<SpriteRenderer>();
-                b.title = Child(b, "title").AddComponent<Text>();
-                b.back = Child(b, "back");
-                b.glowIcon = Child(b, "glow");
+                Wire(b, "iconSR", "title", "back", "glowIcon");
             });
         }
     }
 
     public class MissionSetupTests : MissionStage
+    {
+        [Fact]
+        public void MissionSetupStoresTheRolledMissionAndLoadsItsScene()
+        {
+            Services();
+            Phasma();
+            PersistentLevelData level = Make<PersistentLevelData>();
+            MissionSetupPlaceholder setup = Build<MissionSetupPlaceholder>("MissionSetup", m =>
+            {
+                m.EasyButton = Short("Easy");
+                m.MidButton = Short("Mid");
+                m.HardButton = Short("Hard");
+                Wire(m, "PlanetName", "MissionObjectiveText", "LoadImage", "PCanvas");
+                m.LoadImage.SetActive(false);
+                m.SceneToLoad = "TileGrid";
+            });
+            FrameLoop.Step();
+            Assert.Equal("desert", setup.ActiveWorldName);
+            Assert.Equal(3, setup.EasyMissionObjects[0].ReconTiles);
+
+            setup.LoadMission();
+            Assert.True(FrameLoop.RunUntil(() => ActiveScene == "TileGrid", 5f));
+
+            MissionInfo info = level.MyMissionInfo;
+            Assert.False(level == null);
+            Assert.Equal("Desert Outpost", info.World.WorldName);
+            Assert.Equal("Supply Raid", info.Mission.MissionName);
+            Assert.Equal(3 + 1, info.Mission.ReconTiles);
+            Assert.Equal(setup.seed, info.Seed);
+            Assert.NotEqual(0, info.Seed);
+            Assert.Equal(5, info.GridXMax);
+        }
+    }
+
+    public class TacticalMissionTests : MissionStage
     {
         [Theory]
         [InlineData(1)]
@@ -462,44 +480,6 @@ namespace Game.Tests
             Assert.Equal(goal, Walker.trooperRobotMarker.transform.position);
         }
 
-        [Fact]
-        public void MissionSetupStoresTheRolledMissionAndLoadsItsScene()
-        {
-            Services();
-            Phasma();
-            PersistentLevelData level = Make<PersistentLevelData>();
-            MissionSetupPlaceholder setup = Build<MissionSetupPlaceholder>("MissionSetup", m =>
-            {
-                m.EasyButton = Short("Easy");
-                m.MidButton = Short("Mid");
-                m.HardButton = Short("Hard");
-                m.LevelMissions = new List<MissionTypeSROBJ>();
-                m.PlanetName = Child(m, "planet").AddComponent<Text>();
-                m.MissionObjectiveText = Child(m, "objective").AddComponent<Text>();
-                m.LoadImage = Child(m, "loading", false);
-                m.PCanvas = Child(m, "canvas").transform;
-                m.SceneToLoad = "TileGrid";
-            });
-            FrameLoop.Step();
-            Assert.Equal("desert", setup.ActiveWorldName);
-            Assert.Equal(3, setup.EasyMissionObjects[0].ReconTiles);
-
-            setup.LoadMission();
-            Assert.True(FrameLoop.RunUntil(() => ActiveScene == "TileGrid", 5f));
-
-            MissionInfo info = level.MyMissionInfo;
-            Assert.False(level == null);
-            Assert.Equal("Desert Outpost", info.World.WorldName);
-            Assert.Equal("Supply Raid", info.Mission.MissionName);
-            Assert.Equal(3 + 1, info.Mission.ReconTiles);
-            Assert.Equal(setup.seed, info.Seed);
-            Assert.NotEqual(0, info.Seed);
-            Assert.Equal(5, info.GridXMax);
-        }
-    }
-
-    public class TacticalMissionTests : MissionStage
-    {
         [Fact]
         public void GazingAtAnObjectiveOrdersItsIdentifyGameAndAWinIdentifiesTheTile()
         {
