@@ -389,9 +389,10 @@ namespace RobotStandIn {
                     moving = frac < 1.0 || !moveReported;
                     if (moving && frac >= 1.0) frac = 0.99;
                     moveReported = true;
-                    stepsShown = (byte)Math.Min(255, (int)(moveSteps * frac) + (moving ? 1 : 0));
+                    // The steps still to go, as the app reads them (TileGridInputHandler).
+                    stepsShown = (byte)Math.Min(255, moveSteps - (int)(moveSteps * frac));
                     gy = (short)(gyroBase + (gyroTarget - gyroBase) * frac);
-                    if (!moving) { gy = gyroTarget; stepsShown = (byte)Math.Min(255, moveSteps); moveSteps = 0; }
+                    if (!moving) { gy = gyroTarget; stepsShown = 0; moveSteps = 0; }
                 }
                 b[0] = motors[1]; b[1] = motors[0]; b[2] = motors[2]; b[3] = motors[3]; b[4] = motors[4]; b[5] = motors[5];
                 b[6] = 200;                               // 12 VOLT
