@@ -284,6 +284,9 @@ namespace RobotStandIn {
             return true;
         }
 
+        // Replies made while a command from the app is handled, sent once it is recorded.
+        [ThreadStatic] static List<KeyValuePair<ushort, byte[]>> held;
+
         void AppLoop(TcpClient c) {
             var s = c.GetStream();
             try {
@@ -292,8 +295,14 @@ namespace RobotStandIn {
                     if (f == null) break;
                     ushort cmd = Frame.ReadU16(f, 4);
                     byte[] p = f.Skip(6).ToArray();
-                    Record("app", cmd, p, Decode.AppCommand(cmd, p));
+                    // The command acts on the robot's state before it shows in Received (so a test that
+                    // waits for it sees its effect), and the replies it makes go out after that.
+                    held = new List<KeyValuePair<ushort, byte[]>>();
                     try { HandleApp(cmd, p); } catch (Exception e) when (!(e is IOException)) { Log("robot: error handling " + cmd + ": " + e.Message); }
+                    var replies = held;
+                    held = null;
+                    Record("app", cmd, p, Decode.AppCommand(cmd, p));
+                    foreach (var r in replies) Send(r.Key, r.Value);
                 }
             } catch (Exception e) when (e is IOException || e is ObjectDisposedException) {
                 if (running) Log("robot: app link: " + e.Message);
@@ -315,6 +324,7 @@ namespace RobotStandIn {
 
         /// <summary>Sends one frame to the app; false when not connected.</summary>
         public bool Send(ushort cmd, byte[] payload) {
+            if (held != null) { held.Add(new KeyValuePair<ushort, byte[]>(cmd, payload)); return true; }
             NetworkStream s;
             lock (gate) s = appStream;
             if (s == null) return false;

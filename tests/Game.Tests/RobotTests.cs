@@ -358,6 +358,7 @@ namespace Game.Tests
             Assert.Equal(3, got.BlocksReceived);
             Assert.True(got.Md5Matched);
             Assert.Equal(file, got.Data);
+            Assert.NotNull(robot.WaitFor(519, side: "app")); // the app goes on as soon as it has sent it
             Assert.Equal(1, robot.FirmwareDoneCount);
         }
 
