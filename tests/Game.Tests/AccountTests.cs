@@ -20,6 +20,7 @@ namespace Game.Tests
         readonly CloudServer cloud;
         readonly string firmwareFolder;
         readonly AIConnectivityState remain = State("RemainInState");
+        readonly string apiBaseUrl = CloudService.CSSettings.ApiBaseUrl, firmwareListUrl = CloudService.CSSettings.FirmwareListUrl;
 
         public AccountTests()
         {
@@ -38,6 +39,8 @@ namespace Game.Tests
         public override void Dispose()
         {
             cloud.Stop();
+            CloudService.CSSettings.ApiBaseUrl = apiBaseUrl;
+            CloudService.CSSettings.FirmwareListUrl = firmwareListUrl;
             base.Dispose();
             try { Directory.Delete(firmwareFolder, true); } catch (IOException) { }
         }

@@ -9,6 +9,18 @@ namespace Game.Tests
 {
     public class BootTests : Stage
     {
+        readonly string apiBaseUrl = CloudService.CSSettings.ApiBaseUrl, firmwareListUrl = CloudService.CSSettings.FirmwareListUrl;
+
+        // Boot points the cloud settings at this test's stand-in; the next test gets them back, and
+        // the lobby's socket on its fixed port is closed (the app never closes it).
+        public override void Dispose()
+        {
+            UnityEngine.Object.FindObjectOfType<LobbyService>()?.scanclient?.Close();
+            CloudService.CSSettings.ApiBaseUrl = apiBaseUrl;
+            CloudService.CSSettings.FirmwareListUrl = firmwareListUrl;
+            base.Dispose();
+        }
+
         [Theory]
         [InlineData(null, "language")]
         [InlineData("english", "connectivity")]
@@ -25,7 +37,8 @@ namespace Game.Tests
                 Assert.True(Boot.Send("StarWars_Scene logo_done"));
                 Assert.True(FrameLoop.RunUntil(() => ActiveScene == next, 3f, true));
                 Assert.True(GameObject.Find("SoundService") != null);
-                Assert.Contains(cloud.RequestLog, line => line.Contains("apionline"));
+                // The start-up check goes out on the first frame; its answer may come after the scene change.
+                Assert.True(FrameLoop.RunUntil(() => cloud.RequestLog.Any(line => line.Contains("apionline")), 3f, true));
             }
         }
     }
