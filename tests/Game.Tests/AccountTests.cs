@@ -20,7 +20,6 @@ namespace Game.Tests
         readonly CloudServer cloud;
         readonly string firmwareFolder;
         readonly AIConnectivityState remain = State("RemainInState");
-        readonly string apiBaseUrl = CloudService.CSSettings.ApiBaseUrl, firmwareListUrl = CloudService.CSSettings.FirmwareListUrl;
 
         public AccountTests()
         {
@@ -39,8 +38,6 @@ namespace Game.Tests
         public override void Dispose()
         {
             cloud.Stop();
-            CloudService.CSSettings.ApiBaseUrl = apiBaseUrl;
-            CloudService.CSSettings.FirmwareListUrl = firmwareListUrl;
             base.Dispose();
             try { Directory.Delete(firmwareFolder, true); } catch (IOException) { }
         }

@@ -9,15 +9,10 @@ namespace Game.Tests
 {
     public class BootTests : Stage
     {
-        readonly string apiBaseUrl = CloudService.CSSettings.ApiBaseUrl, firmwareListUrl = CloudService.CSSettings.FirmwareListUrl;
-
-        // Boot points the cloud settings at this test's stand-in; the next test gets them back, and
-        // the lobby's socket on its fixed port is closed (the app never closes it).
+        // The lobby's socket on its fixed port is closed (the app never closes it).
         public override void Dispose()
         {
             UnityEngine.Object.FindObjectOfType<LobbyService>()?.scanclient?.Close();
-            CloudService.CSSettings.ApiBaseUrl = apiBaseUrl;
-            CloudService.CSSettings.FirmwareListUrl = firmwareListUrl;
             base.Dispose();
         }
 

@@ -399,33 +399,29 @@ namespace Game.Tests
             {
                 server.Start();
                 CloudService.CSSettings.FirmwareListUrl = server.FirmwareListUrl;
-                try
+                Firmware_Scene scene = new GameObject("Firmware_Scene").AddComponent<Firmware_Scene>();
+                scene.doneCanvas = new GameObject("doneCanvas");
+                scene.helpText = Ui<Localize>("help");
+                scene.meters = Modules.Select(n =>
                 {
-                    Firmware_Scene scene = new GameObject("Firmware_Scene").AddComponent<Firmware_Scene>();
-                    scene.doneCanvas = new GameObject("doneCanvas");
-                    scene.helpText = Ui<Localize>("help");
-                    scene.meters = Modules.Select(n =>
-                    {
-                        DownloadMeter m = new GameObject(n).AddComponent<DownloadMeter>();
-                        m.pip = new GameObject("pip");
-                        m.pip.AddComponent<SpriteRenderer>();
-                        m.pipBackground = new GameObject("pipBackground");
-                        m.pipBackground.AddComponent<SpriteRenderer>();
-                        m.title = Ui<Text>("title");
-                        m.title_info = Ui<Text>("title_info");
-                        m.ok = new GameObject("ok");
-                        m.cancel = new GameObject("cancel");
-                        m.upArrow = new GameObject("upArrow");
-                        return m;
-                    }).ToArray();
-                    RobotConnected();
+                    DownloadMeter m = new GameObject(n).AddComponent<DownloadMeter>();
+                    m.pip = new GameObject("pip");
+                    m.pip.AddComponent<SpriteRenderer>();
+                    m.pipBackground = new GameObject("pipBackground");
+                    m.pipBackground.AddComponent<SpriteRenderer>();
+                    m.title = Ui<Text>("title");
+                    m.title_info = Ui<Text>("title_info");
+                    m.ok = new GameObject("ok");
+                    m.cancel = new GameObject("cancel");
+                    m.upArrow = new GameObject("upArrow");
+                    return m;
+                }).ToArray();
+                RobotConnected();
 
-                    Assert.True(Run(() => scene.doneCanvas.activeSelf));
-                    AssertUploaded(file);
-                    Assert.Equal(file, System.IO.File.ReadAllBytes(System.IO.Path.Combine(DataPath, "audio_4.bin")));
-                    Assert.True(ProfileService.JustDidUpdate);
-                }
-                finally { CloudService.CSSettings.FirmwareListUrl = "https://updates.example/Firmware/LatestVersion"; }
+                Assert.True(Run(() => scene.doneCanvas.activeSelf));
+                AssertUploaded(file);
+                Assert.Equal(file, System.IO.File.ReadAllBytes(System.IO.Path.Combine(DataPath, "audio_4.bin")));
+                Assert.True(ProfileService.JustDidUpdate);
             }
         }
 

@@ -16,6 +16,10 @@ namespace Game.Tests
         {
             DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             FrameLoop.Reset(firstScene, DataPath);
+            // No test reaches the code's own outside addresses: unless a test points them at a
+            // stand-in, the cloud's addresses go to a closed port on this machine.
+            CloudService.CSSettings.ApiBaseUrl = "http://127.0.0.1:9/Prod/api";
+            CloudService.CSSettings.FirmwareListUrl = "http://127.0.0.1:9/Firmware/LatestVersion";
         }
 
         protected static T Make<T>(string name = null) where T : Component
