@@ -25,6 +25,9 @@ namespace UnityEngine
 
         internal static void Register(MonoBehaviour mb) { s_Behaviours.Add(mb); }
 
+        // Engine systems that move things each frame with no script of their own (navigation).
+        internal static event Action<float> SystemsUpdate;
+
         /// <summary>Runs one frame that lasts <paramref name="deltaTime"/> seconds.</summary>
         public static void Step(float deltaTime = 1f / 60f)
         {
@@ -32,6 +35,7 @@ namespace UnityEngine
             RunStarts();
             foreach (MonoBehaviour mb in Snapshot())
                 if (Ready(mb)) mb.CallNoArg("Update");
+            if (SystemsUpdate != null) SystemsUpdate(Time.deltaTime);
             RunInvokes();
             RunCoroutines(false);
             foreach (MonoBehaviour mb in Snapshot())

@@ -39,7 +39,7 @@ namespace UnityEngine.AI
             if (!isActiveAndEnabled) { Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh."); return false; }
             m_Destination = target;
             m_HasPath = true;
-            Driver.Track(this);
+            if (!s_Walking.Contains(this)) s_Walking.Add(this);
             return true;
         }
         public void ResetPath() { m_HasPath = false; velocity = Vector3.zero; }
@@ -72,30 +72,15 @@ namespace UnityEngine.AI
             if (step >= dist) { velocity = Vector3.zero; m_HasPath = false; }
         }
 
-        // A hidden object kept across scenes whose Update moves every agent that has a destination.
-        sealed class Driver : MonoBehaviour
+        // The agents with a destination, moved by the frame loop after the scripts' Update.
+        static readonly List<NavMeshAgent> s_Walking = new List<NavMeshAgent>();
+
+        static NavMeshAgent() { FrameLoop.SystemsUpdate += TickAll; }
+
+        static void TickAll(float dt)
         {
-            static Driver s_Instance;
-            static readonly List<NavMeshAgent> s_Agents = new List<NavMeshAgent>();
-
-            internal static void Track(NavMeshAgent agent)
-            {
-                if (s_Instance == null)
-                {
-                    s_Agents.Clear();
-                    GameObject go = new GameObject("NavMeshAgent driver");
-                    go.hideFlags = HideFlags.HideAndDontSave;
-                    DontDestroyOnLoad(go);
-                    s_Instance = go.AddComponent<Driver>();
-                }
-                if (!s_Agents.Contains(agent)) s_Agents.Add(agent);
-            }
-
-            void Update()
-            {
-                s_Agents.RemoveAll(a => a == null);
-                foreach (NavMeshAgent a in s_Agents.ToArray()) a.Tick(Time.deltaTime);
-            }
+            s_Walking.RemoveAll(a => a == null);
+            foreach (NavMeshAgent a in s_Walking.ToArray()) a.Tick(dt);
         }
     }
 
