@@ -198,7 +198,7 @@ namespace Game.Tests
 
         static void TapWhen(AR_StrikeTarget target, bool small)
         {
-            float start = Get<float>(target, "StartScale");
+            float start = GetField<float>(target, "StartScale");
             Assert.True(FrameLoop.RunUntil(() => (target.Scale <= start) == small, 3f));
             target.Taped();
         }

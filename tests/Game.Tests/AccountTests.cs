@@ -449,12 +449,6 @@ namespace Game.Tests
             SetField(typeof(ServerService), "instance", go.GetComponent<ServerService>());
         }
 
-        static void SetField(object target, string name, object value)
-        {
-            Type type = target as Type ?? target.GetType();
-            type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static | BindingFlags.Instance).SetValue(target is Type ? null : target, value);
-        }
-
         static void Scenes()
         {
             Make<SoundService>("SoundService");

@@ -127,14 +127,7 @@ namespace Game.Tests
         protected static T Wire<T>(T target, params object[] nameValuePairs)
         {
             for (int i = 0; i < nameValuePairs.Length; i += 2)
-            {
-                string name = (string)nameValuePairs[i];
-                FieldInfo f = null;
-                for (Type t = target.GetType(); t != null && f == null; t = t.BaseType)
-                    f = t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                Assert.True(f != null, target.GetType().Name + " has no field " + name);
-                f.SetValue(target, nameValuePairs[i + 1]);
-            }
+                SetField(target, (string)nameValuePairs[i], nameValuePairs[i + 1]);
             return target;
         }
 

@@ -134,8 +134,8 @@ namespace Game.Tests
             Add<OrbitalStrikeManagerLocal>(orbital, o =>
             {
                 Wire(o, "Target");
-                Set(o, "_OrbitalStrikePrefab", Prefab("Prefabs/OrbitalShot"));
-                Set(o, "_SmokeEffectPrefab", Prefab("Prefabs/Smoke"));
+                SetField(o, "_OrbitalStrikePrefab", Prefab("Prefabs/OrbitalShot"));
+                SetField(o, "_SmokeEffectPrefab", Prefab("Prefabs/Smoke"));
             });
             orbital.SetActive(true);
             return go;
@@ -183,7 +183,7 @@ namespace Game.Tests
             laser.AddComponent<Animator>();
             Add<Laser>(laser);
             laser.AddComponent<RotationRandomizer>();
-            Add<CircleManager>(go, c => { Set(c, "mal", mal); Set(c, "circles", circles); Set(c, "numberOfCircles", rings); });
+            Add<CircleManager>(go, c => { SetField(c, "mal", mal); SetField(c, "circles", circles); SetField(c, "numberOfCircles", rings); });
             Add<HackMinigameManager>(go, h => Wire(h, "checkMark", "timeLimitText"));
             new GameObject("MainCamera") { tag = "MainCamera" }.AddComponent<Camera>();
             return go;
@@ -241,7 +241,7 @@ namespace Game.Tests
             Assert.Equal(2, mal.AlertLevel);
             Assert.Equal(1, mal.AttackBonus);
             Assert.Equal(0, mal.ArmorBouns);
-            Assert.Equal(20f - 2 * 3, Get<float>(mal.GetComponent<HackMinigameManager>(), "hackTimeLimit"));
+            Assert.Equal(20f - 2 * 3, GetField<float>(mal.GetComponent<HackMinigameManager>(), "hackTimeLimit"));
         }
 
         [Fact]

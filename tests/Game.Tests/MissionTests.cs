@@ -61,7 +61,7 @@ namespace Game.Tests
         {
             foreach (string name in fields)
             {
-                FieldInfo f = Field(c, name);
+                FieldInfo f = FieldOf(c, name);
                 Type ft = f.FieldType;
                 GameObject child = Child(c, name);
                 if (ft == typeof(GameObject)) f.SetValue(c, child);
@@ -94,21 +94,6 @@ namespace Game.Tests
             go.transform.SetParent(parent.transform, false);
             go.SetActive(active);
             return go;
-        }
-
-        // A serialized field the inspector sets, private ones included.
-        protected static void Set(object target, string field, object value) { Field(target, field).SetValue(target, value); }
-
-        protected static T Get<T>(object target, string field) { return (T)Field(target, field).GetValue(target); }
-
-        static FieldInfo Field(object target, string field)
-        {
-            for (Type t = target.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                if (f != null) return f;
-            }
-            throw new ArgumentException(field);
         }
 
         // The services the first scene leaves awake.
@@ -258,7 +243,7 @@ namespace Game.Tests
             InsetCam = new GameObject("InsetCamera");
             InsetCam.tag = "InsetCamera";
             InsetCam.AddComponent<Camera>();
-            Build<GazeDistanceDisplay>("GazeDisplay", d => { Wire(d, "targeter"); Set(d, "insetCamera", InsetCam.transform); });
+            Build<GazeDistanceDisplay>("GazeDisplay", d => { Wire(d, "targeter"); SetField(d, "insetCamera", InsetCam.transform); });
             Build<AlertIcon>("Alert", a => { Wire(a, "DisplayIcon"); a.States = new Sprite[6]; });
             PracticeHeadControl head = Build<PracticeHeadControl>("Head", h =>
             {
@@ -340,8 +325,8 @@ namespace Game.Tests
             Add<Attack_manager>(go, a =>
             {
                 Wire(a, "SafeArea");
-                Set(a, "_PlasmaPrefab", Prefab("Prefabs/Plasma"));
-                Set(a, "_StunBoltPrefab", Prefab("Prefabs/StunBolt"));
+                SetField(a, "_PlasmaPrefab", Prefab("Prefabs/Plasma"));
+                SetField(a, "_StunBoltPrefab", Prefab("Prefabs/StunBolt"));
             });
             return go;
         }
@@ -583,13 +568,13 @@ namespace Game.Tests
             {
                 Wire(m, shown);
                 Wire(m, "DataTapeText");
-                foreach (string name in shown) Get<GameObject>(m, name).SetActive(false);
+                foreach (string name in shown) GetField<GameObject>(m, name).SetActive(false);
                 m.MissionWinTexts = new[] { "Well done, trooper." };
                 m.noTapes = "NO_TAPES";
             });
             FrameLoop.Step();
             Assert.Equal(new[] { "StrikeTwoON", "EngageOneON", "DataTapeOneON", "DataTapeTwoOFF", "DataTapeThreeOFF" },
-                shown.Where(n => Get<GameObject>(end, n).activeSelf).ToArray());
+                shown.Where(n => GetField<GameObject>(end, n).activeSelf).ToArray());
             Assert.Equal("NO_TAPES", end.DataTapeText.text);
 
             phasma.SendMessage("onDone");

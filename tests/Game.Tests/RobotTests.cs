@@ -71,17 +71,17 @@ namespace Game.Tests
             NetworkService ns = go.AddComponent<NetworkService>();
             IntRefrence port = new IntRefrence();
             port.Value = robot.DiscoveryListenPort;
-            Wire(ns, "broadcast_port", port);
-            Wire(ns, "robot_label", Str("robot"));
-            Wire(ns, "app_name", Str("trooper"));
-            Wire(ns, "app_guid", Str("app-guid"));
-            Wire(ns, "broadcastservice", go.GetComponent<BroadcastService>());
-            Wire(ns, "server", go.GetComponent<ServerService>());
-            Wire(ns, "robotservice", go.GetComponent<RobotService>());
-            Wire(ns, "lobbyservice", go.GetComponent<LobbyService>());
-            Wire(ns, "gameserver", go.GetComponent<GameServer>());
-            Wire(ns, "gameclient", go.GetComponent<GameClient>());
-            Wire(ns, "client", go.GetComponent<ClientService>());
+            SetField(ns, "broadcast_port", port);
+            SetField(ns, "robot_label", Str("robot"));
+            SetField(ns, "app_name", Str("trooper"));
+            SetField(ns, "app_guid", Str("app-guid"));
+            SetField(ns, "broadcastservice", go.GetComponent<BroadcastService>());
+            SetField(ns, "server", go.GetComponent<ServerService>());
+            SetField(ns, "robotservice", go.GetComponent<RobotService>());
+            SetField(ns, "lobbyservice", go.GetComponent<LobbyService>());
+            SetField(ns, "gameserver", go.GetComponent<GameServer>());
+            SetField(ns, "gameclient", go.GetComponent<GameClient>());
+            SetField(ns, "client", go.GetComponent<ClientService>());
             go.SetActive(true);
         }
 
@@ -90,11 +90,6 @@ namespace Game.Tests
             StringReference r = new StringReference();
             r.Value = v;
             return r;
-        }
-
-        static void Wire(object o, string field, object value)
-        {
-            o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
         }
 
         // Simulated frames with a short real pause each, so the socket threads keep pace.

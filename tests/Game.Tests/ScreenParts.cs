@@ -158,14 +158,5 @@ namespace Game.Tests
             cam.orthographic = true;
             return cam;
         }
-
-        public static void SetField(object target, string field, object value)
-        {
-            Type t = target.GetType();
-            System.Reflection.FieldInfo f = null;
-            for (; f == null && t != null; t = t.BaseType)
-                f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-            f.SetValue(target, value);
-        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -26,6 +27,24 @@ namespace Game.Tests
         {
             return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
         }
+
+        // A serialized field as the scene file sets it, private ones and base classes' included;
+        // on a Type, its static field.
+        internal static FieldInfo FieldOf(object target, string name)
+        {
+            Type type = target as Type ?? target.GetType();
+            BindingFlags flags = (target is Type ? BindingFlags.Static : BindingFlags.Instance) | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+            for (Type t = type; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, flags);
+                if (f != null) return f;
+            }
+            throw new ArgumentException(type.Name + " has no field " + name);
+        }
+
+        internal static void SetField(object target, string name, object value) { FieldOf(target, name).SetValue(target is Type ? null : target, value); }
+
+        internal static T GetField<T>(object target, string name) { return (T)FieldOf(target, name).GetValue(target is Type ? null : target); }
 
         protected static int FreePort()
         {
