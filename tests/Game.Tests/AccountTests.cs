@@ -147,7 +147,7 @@ namespace Game.Tests
             Await<bool>(ProfileService.Load);
             Network();
             Make<RobotDeviceCommand>();
-            Scenes();
+            SceneServices();
             ConnectivityNavigationState navigation = ScriptableObject.CreateInstance<ConnectivityNavigationState>();
             Settings_Scene settings = Inactive("Settings_Scene").AddComponent<Settings_Scene>();
             settings.signOutButton = LongButton();
@@ -447,15 +447,6 @@ namespace Game.Tests
             SetField(typeof(NetworkService), "instance", network);
             SetField(typeof(NetworkService), "pluginInstance", new AndroidJavaClass("PluginHelloWorld").GetStatic<AndroidJavaObject>("Instance"));
             SetField(typeof(ServerService), "instance", go.GetComponent<ServerService>());
-        }
-
-        static void Scenes()
-        {
-            Make<SoundService>("SoundService");
-            GameObject host = Inactive("SceneService");
-            host.AddComponent<SceneService>();
-            host.AddComponent<Fader>();
-            host.SetActive(true);
         }
 
         static GameObject Inactive(string name)

@@ -37,7 +37,6 @@ namespace Game.Tests
                 CreateAction_UI_Set set = Part<CreateAction_UI_Set>("set " + i);
                 set.SetIndex = i;
                 set.RobotManager = Part<Robot_Manager>("robot", set.gameObject);
-                set.RobotManager.RobotMotorList = new List<Robot_Motor>();
                 return set.gameObject;
             }).ToArray();
 
@@ -188,22 +187,11 @@ namespace Game.Tests
             Assert.Equal("training OFF walk steps 10 turn steps 5 language EN", WaitFor(3005, before).Text);
         }
 
-        void SceneLoads()
-        {
-            SoundService sound = Make<SoundService>("SoundService");
-            sound.GlobalSfx = new AudioClip[0];
-            sound.GlobalMusic = new AudioClip[0];
-            GameObject host = Asleep("SceneService");
-            host.AddComponent<SceneService>();
-            host.AddComponent<Fader>();
-            host.SetActive(true);
-        }
-
         [Fact]
         public void MenusSpeakTheirLineLoadTheChosenSceneAndPollTheSensors()
         {
             Services();
-            SceneLoads();
+            SceneServices();
             ConnectRobot();
             Make<VideoService>().sensordata = new VideoService.SensorData(); // its serialized sensor record
             ModeSelection_Scene modes = Part<ModeSelection_Scene>("ModeSelection_Scene");

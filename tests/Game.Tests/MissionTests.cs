@@ -23,37 +23,15 @@ namespace Game.Tests
             return c;
         }
 
-        // A component with its serialized fields as the engine deserializes them: empty strings,
-        // arrays and lists, and the serializable classes made; on a live object it wakes after setup.
+        // A component set up before it wakes (on a live object it wakes after setup).
         protected static T Add<T>(GameObject go, Action<T> setup = null) where T : Component
         {
             bool wake = go.activeSelf && go.activeInHierarchy;
             if (wake) go.SetActive(false);
             T c = go.AddComponent<T>();
-            Defaults(c, 0);
             if (setup != null) setup(c);
             if (wake) go.SetActive(true);
             return c;
-        }
-
-        static void Defaults(object o, int depth)
-        {
-            for (Type t = o.GetType(); t != null && t.Assembly != typeof(MonoBehaviour).Assembly && t != typeof(object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (f.IsNotSerialized || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) || f.GetValue(o) != null) continue;
-                    Type ft = f.FieldType;
-                    if (ft == typeof(string)) f.SetValue(o, "");
-                    else if (ft.IsArray && !typeof(Delegate).IsAssignableFrom(ft.GetElementType())) f.SetValue(o, Array.CreateInstance(ft.GetElementType(), 0));
-                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(ft));
-                    else if (depth < 3 && ft.IsClass && ft.IsSerializable && !ft.IsAbstract && !typeof(UnityEngine.Object).IsAssignableFrom(ft)
-                        && !typeof(Delegate).IsAssignableFrom(ft) && ft.GetConstructor(Type.EmptyTypes) != null)
-                    {
-                        object v = Activator.CreateInstance(ft);
-                        Defaults(v, depth + 1);
-                        f.SetValue(o, v);
-                    }
-                }
         }
 
         // The named reference fields pointed at new children holding what their types ask for.
@@ -70,11 +48,7 @@ namespace Game.Tests
                 {
                     if (ft == typeof(Renderer)) ft = typeof(MeshRenderer);
                     if (ft == typeof(Collider)) ft = typeof(BoxCollider);
-                    child.SetActive(false);
-                    Component v = child.AddComponent(ft);
-                    Defaults(v, 0);
-                    child.SetActive(true);
-                    f.SetValue(c, v);
+                    f.SetValue(c, child.AddComponent(ft));
                 }
             }
         }
@@ -100,12 +74,7 @@ namespace Game.Tests
         protected static void Services()
         {
             Make<RobotDeviceCommand>();
-            Build<SoundService>("SoundService");
-            GameObject host = new GameObject("SceneService");
-            host.SetActive(false);
-            host.AddComponent<SceneService>();
-            host.AddComponent<Fader>();
-            host.SetActive(true);
+            SceneServices();
         }
 
         protected static PhasmaHelp Phasma()

@@ -32,13 +32,7 @@ namespace Game.Tests
             ClientService.host = "127.0.0.1";
             ClientService.port = robot.ApListenPort;
 
-            SoundService sound = Make<SoundService>("SoundService");
-            sound.GlobalSfx = sound.GlobalMusic = new AudioClip[0];
-            GameObject scenes = new GameObject("SceneService");
-            scenes.SetActive(false);
-            scenes.AddComponent<SceneService>();
-            scenes.AddComponent<Fader>();
-            scenes.SetActive(true);
+            SceneServices();
             Make<TimerService>();
             Make<ProfileService>();
             cloud = Make<CloudService>();
@@ -145,7 +139,7 @@ namespace Game.Tests
             c.navigationState = nav;
             c.audioplayer = go.AddComponent<COREAudioPlayer>();
             c.audioplayer.myAudioSource = go.AddComponent<AudioSource>();
-            c.audioplayer.MyClips = Make<SOAudioClipContainer>(a => a.MyAudioClips = new AudioClip[0]);
+            c.audioplayer.MyClips = ScriptableObject.CreateInstance<SOAudioClipContainer>();
             return c;
         }
 

@@ -8,12 +8,7 @@ namespace Game.Tests
         [Fact]
         public void LoadSceneSwitchesOnlyAfterTheSoundAndCoverFades()
         {
-            SoundService sound = Make<SoundService>("SoundService");
-            GameObject host = new GameObject("SceneService");
-            host.SetActive(false);
-            host.AddComponent<SceneService>();
-            host.AddComponent<Fader>();
-            host.SetActive(true);
+            SoundService sound = SceneServices();
             GameObject scenery = new GameObject("scenery");
 
             SceneService.LoadScene("language");

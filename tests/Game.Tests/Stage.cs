@@ -28,6 +28,18 @@ namespace Game.Tests
             return new GameObject(name ?? typeof(T).Name).AddComponent<T>();
         }
 
+        // SoundService and SceneService with its cover Fader, as the first scene holds them.
+        protected static SoundService SceneServices()
+        {
+            SoundService sound = Make<SoundService>("SoundService");
+            GameObject host = new GameObject("SceneService");
+            host.SetActive(false);
+            host.AddComponent<SceneService>();
+            host.AddComponent<Fader>();
+            host.SetActive(true);
+            return sound;
+        }
+
         // A serialized field as the scene file sets it, private ones and base classes' included;
         // on a Type, its static field.
         internal static FieldInfo FieldOf(object target, string name)
