@@ -150,15 +150,15 @@ namespace Game.Tests
             SceneServices();
             ConnectivityNavigationState navigation = ScriptableObject.CreateInstance<ConnectivityNavigationState>();
             Settings_Scene settings = Inactive("Settings_Scene").AddComponent<Settings_Scene>();
-            settings.signOutButton = LongButton();
-            settings.langButton = LongButton();
-            settings.robotButton = LongButton();
-            settings.directButton = LongButton();
+            settings.signOutButton = Long("LongButton");
+            settings.langButton = Long("LongButton");
+            settings.robotButton = Long("LongButton");
+            settings.directButton = Long("LongButton");
             settings.backButton = BackButton();
             settings.accountEmail = new GameObject("email").AddComponent<Text>();
             settings.activeRobotText = new GameObject("robot").AddComponent<Text>();
-            settings.music = Switch();
-            settings.sfx = Switch();
+            settings.music = Switch("GlobalSwitchButton");
+            settings.sfx = Switch("GlobalSwitchButton");
             settings.navigationState = navigation;
             settings.gameObject.SetActive(true);
             FrameLoop.Step();
@@ -456,34 +456,12 @@ namespace Game.Tests
             return go;
         }
 
-        static LongButton LongButton()
-        {
-            GameObject go = Inactive("LongButton");
-            go.AddComponent<BoxCollider>();
-            LongButton b = go.AddComponent<LongButton>();
-            b.title = new GameObject("title", typeof(Text), typeof(LongButtonTitle), typeof(Localize)).GetComponent<Text>();
-            b.iconSR = new GameObject("icon").AddComponent<SpriteRenderer>();
-            b.back = new GameObject("back", typeof(SpriteRenderer));
-            go.SetActive(true);
-            return b;
-        }
-
         static GlobalButton BackButton()
         {
             GlobalButton b = Inactive("GlobalButton").AddComponent<GlobalButton>();
             b.ticker = new GameObject("ticker", typeof(Text)).AddComponent<GlobalTickerText>();
             b.ticker_ab = new GameObject("ticker_ab", typeof(Text)).AddComponent<GlobalTickerText>();
             b.icon = new GameObject("icon", typeof(BoxCollider), typeof(GlobalButtonIcon)).AddComponent<SpriteRenderer>();
-            return b;
-        }
-
-        static GlobalSwitchButton Switch()
-        {
-            GameObject go = Inactive("GlobalSwitchButton");
-            go.AddComponent<SpriteRenderer>();
-            GlobalSwitchButton b = go.AddComponent<GlobalSwitchButton>();
-            b.titleText = new GameObject("title", typeof(Text)).AddComponent<Localize>();
-            go.SetActive(true);
             return b;
         }
 

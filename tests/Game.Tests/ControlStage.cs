@@ -205,30 +205,6 @@ namespace Game.Tests
             return b;
         }
 
-        protected static LongButton Long(string name)
-        {
-            GameObject go = Asleep(name);
-            go.AddComponent<BoxCollider>();
-            LongButton b = go.AddComponent<LongButton>();
-            b.iconSR = Part<SpriteRenderer>("icon", go);
-            b.title = Part<Text>("title", go);
-            b.title.gameObject.AddComponent<Localize>();
-            b.title.gameObject.AddComponent<LongButtonTitle>();
-            b.back = Part<SpriteRenderer>("back", go).gameObject;
-            go.SetActive(true);
-            return b;
-        }
-
-        protected static GlobalSwitchButton Switch(string name)
-        {
-            GameObject go = Asleep(name);
-            go.AddComponent<SpriteRenderer>();
-            GlobalSwitchButton b = go.AddComponent<GlobalSwitchButton>();
-            b.titleText = Part<Text>("title", go).gameObject.AddComponent<Localize>();
-            go.SetActive(true);
-            return b;
-        }
-
         /// <summary>
         /// The custom-action picker: a scroller of items made from a template with IconKey, IconName
         /// and Highlight parts. Wire callbacks on the returned control before it is shown.

@@ -275,8 +275,19 @@ namespace Game.Tests
         [Fact]
         public void SearchSceneFindsTheRobotReadsItsNetworksAndVersionThenPollsItsSensors()
         {
+            Search_Scene scene = SearchScene("1A2B");
+
+            Assert.True(Run(() => robot.Received.Any(r => r.Command == 4000)));
+            Assert.Equal(new ushort[] { 503, 510, 4000 }, robot.Received.Where(r => r.Side == "app").Select(r => r.Command).Distinct());
+            Assert.Equal(new[] { "HomeNetwork", "OfficeNetwork" }, ProfileService.Networks);
+            Assert.False(scene.needsUpdateCanvas.activeSelf);
+        }
+
+        // Search_Scene on the home network, looking for the stored trooper number.
+        Search_Scene SearchScene(string trooper)
+        {
             ClientService.local_address = "127.0.0.2";
-            ProfileService.TrooperNumber = "1A2B";
+            ProfileService.TrooperNumber = trooper;
             Make<ActionService>();
             Search_Scene scene = new GameObject("Search_Scene").AddComponent<Search_Scene>();
             scene.searchtext = Ui<Text>("searchtext");
@@ -286,11 +297,7 @@ namespace Game.Tests
             scene.trooperText = Ui<Text>("trooper");
             scene.networkText = Ui<Text>("network");
             scene.needsUpdateCanvas = new GameObject("needsUpdateCanvas");
-
-            Assert.True(Run(() => robot.Received.Any(r => r.Command == 4000)));
-            Assert.Equal(new ushort[] { 503, 510, 4000 }, robot.Received.Where(r => r.Side == "app").Select(r => r.Command).Distinct());
-            Assert.Equal(new[] { "HomeNetwork", "OfficeNetwork" }, ProfileService.Networks);
-            Assert.False(scene.needsUpdateCanvas.activeSelf);
+            return scene;
         }
 
         // ---- job 4: registration routing by the stored profile and the phone's network
@@ -415,38 +422,11 @@ namespace Game.Tests
         }
 
         // ---- scene buttons, wired as their prefabs hold them
-        static LongButton Long(string name)
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            LongButton b = go.AddComponent<LongButton>();
-            go.AddComponent<BoxCollider>();
-            b.iconSR = new GameObject("icon").AddComponent<SpriteRenderer>();
-            b.title = Ui<Text>("title");
-            b.title.gameObject.AddComponent<LongButtonTitle>();
-            b.title.gameObject.AddComponent<Localize>();
-            b.back = new GameObject("back");
-            b.back.AddComponent<SpriteRenderer>();
-            go.SetActive(true);
-            return b;
-        }
-
         static GlobalButton Button(string name)
         {
             GlobalButton b = new GameObject(name).AddComponent<GlobalButton>();
             b.icon = new GameObject("icon").AddComponent<SpriteRenderer>();
             b.button = new GameObject("button");
-            return b;
-        }
-
-        static GlobalSwitchButton Switch(string name)
-        {
-            GameObject go = new GameObject(name);
-            go.SetActive(false);
-            go.AddComponent<SpriteRenderer>();
-            GlobalSwitchButton b = go.AddComponent<GlobalSwitchButton>();
-            b.titleText = Ui<Localize>("title");
-            go.SetActive(true);
             return b;
         }
 
@@ -622,18 +602,8 @@ namespace Game.Tests
         [InlineData("1A2B", "update")]        // the robot's m4 firmware is too old
         public void SearchSceneSendsAMissingOrOutdatedRobotOn(string trooper, string outcome)
         {
-            ClientService.local_address = "127.0.0.2";
-            ProfileService.TrooperNumber = trooper;
             robot.VersionBytes = new byte[] { 24, 29, 26, 5, 3, 9 };
-            Make<ActionService>();
-            Search_Scene scene = new GameObject("Search_Scene").AddComponent<Search_Scene>();
-            scene.searchtext = Ui<Text>("searchtext");
-            scene.searchTextLocal = scene.searchtext.gameObject.AddComponent<Localize>();
-            scene.secondConnectText = Ui<Localize>("secondConnectText");
-            scene.emailText = Ui<Text>("email");
-            scene.trooperText = Ui<Text>("trooper");
-            scene.networkText = Ui<Text>("network");
-            scene.needsUpdateCanvas = new GameObject("needsUpdateCanvas");
+            Search_Scene scene = SearchScene(trooper);
             scene.needsUpdateButton = Long("needsUpdate");
             scene.needsUpdateCanvas.SetActive(false);
             Func<string> seen = () => ActiveScene == "connectfailed" ? "connectfailed" : scene.needsUpdateCanvas.activeSelf ? "update" : null;

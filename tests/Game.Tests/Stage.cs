@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
+using ZalleRia;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -38,6 +40,41 @@ namespace Game.Tests
             host.AddComponent<Fader>();
             host.SetActive(true);
             return sound;
+        }
+
+        // A long button as its prefab holds it: a collider, the icon, the localized title and the back.
+        protected static LongButton Long(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            go.AddComponent<BoxCollider>();
+            LongButton b = go.AddComponent<LongButton>();
+            b.iconSR = ChildWith<SpriteRenderer>(go, "icon");
+            b.title = ChildWith<Text>(go, "title");
+            b.title.gameObject.AddComponent<Localize>();
+            b.title.gameObject.AddComponent<LongButtonTitle>();
+            b.back = ChildWith<SpriteRenderer>(go, "back").gameObject;
+            go.SetActive(true);
+            return b;
+        }
+
+        // A switch button as its prefab holds it: its sprite and the localized title.
+        protected static GlobalSwitchButton Switch(string name)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(false);
+            go.AddComponent<SpriteRenderer>();
+            GlobalSwitchButton b = go.AddComponent<GlobalSwitchButton>();
+            b.titleText = ChildWith<Text>(go, "title").gameObject.AddComponent<Localize>();
+            go.SetActive(true);
+            return b;
+        }
+
+        static T ChildWith<T>(GameObject parent, string name) where T : Component
+        {
+            GameObject go = new GameObject(name);
+            go.transform.SetParent(parent.transform);
+            return go.AddComponent<T>();
         }
 
         // A serialized field as the scene file sets it, private ones and base classes' included;
