@@ -63,19 +63,27 @@ namespace PlayerStandIn
             scene[1].GetComponent<SoundService>().GlobalMusic = new[] { AudioClip.Create("SWTheme", 44100 * 90, 2, 44100, false) };
             scene[1].GetComponent<SoundService>().GlobalSfx = new AudioClip[0];
 
-            NetworkService network = scene[12].GetComponent<NetworkService>();
-            foreach (Type part in new[] { typeof(BroadcastService), typeof(ServerService), typeof(RobotService), typeof(LobbyService), typeof(GameServer), typeof(GameClient), typeof(ClientService) })
-                SetField(network, network.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).First(f => f.FieldType == part).Name, network.GetComponent(part));
-            IntRefrence port = new IntRefrence();
-            SetField(port, "ConstantValue", options.BroadcastPort);
-            SetField(network, "broadcast_port", port);
-            SetField(network, "robot_label", new StringReference { Value = options.RobotLabel });
-            SetField(network, "app_name", new StringReference { Value = "trooper" });
-            SetField(network, "app_guid", new StringReference { Value = SystemInfo.deviceUniqueIdentifier });
+            WireNetwork(scene[12].GetComponent<NetworkService>(), options.BroadcastPort, options.RobotLabel);
 
             scene[15].GetComponent<StarWars_Scene>().navigationState = ScriptableObject.CreateInstance<ConnectivityNavigationState>();
 
             foreach (GameObject go in scene) go.SetActive(true);
+        }
+
+        /// <summary>
+        /// Gives NetworkService what the scene holds for it: the services it requires, beside it, and
+        /// the discovery port and the JSON key of the robot's number.
+        /// </summary>
+        public static void WireNetwork(NetworkService network, int broadcastPort, string robotLabel)
+        {
+            foreach (Type part in new[] { typeof(BroadcastService), typeof(ServerService), typeof(RobotService), typeof(LobbyService), typeof(GameServer), typeof(GameClient), typeof(ClientService) })
+                SetField(network, network.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).First(f => f.FieldType == part).Name, network.GetComponent(part));
+            IntRefrence port = new IntRefrence();
+            SetField(port, "ConstantValue", broadcastPort);
+            SetField(network, "broadcast_port", port);
+            SetField(network, "robot_label", new StringReference { Value = robotLabel });
+            SetField(network, "app_name", new StringReference { Value = "trooper" });
+            SetField(network, "app_guid", new StringReference { Value = SystemInfo.deviceUniqueIdentifier });
         }
 
         // An object as the scene holds it: asleep until the whole scene is built.

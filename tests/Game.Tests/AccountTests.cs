@@ -145,7 +145,8 @@ namespace Game.Tests
         {
             Assert.True(Await<bool>(cb => CloudService.Login(Email, Password, cb)));
             Await<bool>(ProfileService.Load);
-            Network();
+            ServerService.AppPort = FreePort();
+            Network(FreePort(), "fallen");
             Make<RobotDeviceCommand>();
             SceneServices();
             ConnectivityNavigationState navigation = ScriptableObject.CreateInstance<ConnectivityNavigationState>();
@@ -271,7 +272,8 @@ namespace Game.Tests
         public void FirmwareSceneShowsTheListedVersionsAndDownloadsThemThroughItsMeters()
         {
             byte[] wifi = Firmware("wifi_3.bin", 100), m4 = Firmware("m4_5.bin", 20000);
-            Network();
+            ServerService.AppPort = FreePort();
+            Network(FreePort(), "fallen");
             Make<VideoService>();
             Firmware_Scene scene = Inactive("Firmware_Scene").AddComponent<Firmware_Scene>();
             scene.doneCanvas = new GameObject("done");
@@ -301,7 +303,8 @@ namespace Game.Tests
 
         CloudFirmwareAIController CloudFirmware(string listUrl)
         {
-            Network();
+            ServerService.AppPort = FreePort();
+            Network(FreePort(), "fallen");
             CloudFirmwareModules modules = ScriptableObject.CreateInstance<CloudFirmwareModules>();
             modules.url = listUrl;
             modules.modules = new[] { Module("wifi", "wifi_", "Wi-Fi"), Module("m4", "m4_", "CPU") };
@@ -435,18 +438,6 @@ namespace Game.Tests
             c.audioplayer = player;
             if (startUp) c.StartUpAI(null);
             return c;
-        }
-
-        // The first scene's NetworkService hands out the phone's Wi-Fi plug-in and starts the robot's server on its
-        // fixed TCP port as it wakes; the tests give the world those parts without opening that port.
-        static void Network()
-        {
-            GameObject go = Inactive("NetworkService");
-            NetworkService network = go.AddComponent<NetworkService>();
-            SetField(network, "broadcastservice", go.GetComponent<BroadcastService>());
-            SetField(typeof(NetworkService), "instance", network);
-            SetField(typeof(NetworkService), "pluginInstance", new AndroidJavaClass("PluginHelloWorld").GetStatic<AndroidJavaObject>("Instance"));
-            SetField(typeof(ServerService), "instance", go.GetComponent<ServerService>());
         }
 
         static GameObject Inactive(string name)

@@ -9,13 +9,6 @@ namespace Game.Tests
 {
     public class BootTests : Stage
     {
-        // The lobby's socket on its fixed port is closed (the app never closes it).
-        public override void Dispose()
-        {
-            UnityEngine.Object.FindObjectOfType<LobbyService>()?.scanclient?.Close();
-            base.Dispose();
-        }
-
         [Theory]
         [InlineData(null, "language")]
         [InlineData("english", "connectivity")]

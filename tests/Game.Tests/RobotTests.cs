@@ -37,7 +37,7 @@ namespace Game.Tests
             Make<ProfileService>();
             cloud = Make<CloudService>();
             Make<RobotDeviceCommand>();
-            Network();
+            Network(robot.DiscoveryListenPort, "robot");
             Make<VideoService>().sensordata = new VideoService.SensorData();
             FrameLoop.Step();
             // No cloud here: the service stays offline and keeps the profile in PlayerPrefs.
@@ -48,42 +48,12 @@ namespace Game.Tests
         public override void Dispose()
         {
             if (ClientService.IsConnected) ClientService.Disconnect();
-            UnityEngine.Object.FindObjectOfType<LobbyService>().scanclient?.Close();
             base.Dispose();
             robot.Dispose();
             ClientService.host = "192.168.1.1";
             ClientService.port = 4117;
             ClientService.local_address = "192.168.1.100";
             AndroidJavaObject.wifiAddress = "127.0.0.1";
-        }
-
-        // NetworkService and the services it requires, wired as the first scene holds them.
-        void Network()
-        {
-            GameObject go = new GameObject("NetworkService");
-            go.SetActive(false);
-            NetworkService ns = go.AddComponent<NetworkService>();
-            IntRefrence port = new IntRefrence();
-            port.Value = robot.DiscoveryListenPort;
-            SetField(ns, "broadcast_port", port);
-            SetField(ns, "robot_label", Str("robot"));
-            SetField(ns, "app_name", Str("trooper"));
-            SetField(ns, "app_guid", Str("app-guid"));
-            SetField(ns, "broadcastservice", go.GetComponent<BroadcastService>());
-            SetField(ns, "server", go.GetComponent<ServerService>());
-            SetField(ns, "robotservice", go.GetComponent<RobotService>());
-            SetField(ns, "lobbyservice", go.GetComponent<LobbyService>());
-            SetField(ns, "gameserver", go.GetComponent<GameServer>());
-            SetField(ns, "gameclient", go.GetComponent<GameClient>());
-            SetField(ns, "client", go.GetComponent<ClientService>());
-            go.SetActive(true);
-        }
-
-        static StringReference Str(string v)
-        {
-            StringReference r = new StringReference();
-            r.Value = v;
-            return r;
         }
 
         // Simulated frames with a short real pause each, so the socket threads keep pace.

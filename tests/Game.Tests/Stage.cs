@@ -42,6 +42,18 @@ namespace Game.Tests
             return sound;
         }
 
+        // NetworkService and the services it requires, wired as the first scene holds them; its server
+        // takes ServerService.AppPort.
+        protected static NetworkService Network(int broadcastPort, string robotLabel)
+        {
+            GameObject go = new GameObject("NetworkService");
+            go.SetActive(false);
+            NetworkService network = go.AddComponent<NetworkService>();
+            PlayerStandIn.Boot.WireNetwork(network, broadcastPort, robotLabel);
+            go.SetActive(true);
+            return network;
+        }
+
         // A long button as its prefab holds it: a collider, the icon, the localized title and the back.
         protected static LongButton Long(string name)
         {
@@ -108,6 +120,9 @@ namespace Game.Tests
 
         public virtual void Dispose()
         {
+            // The lobby's socket on its fixed port, which the app never closes.
+            LobbyService lobby = UnityEngine.Object.FindObjectOfType<LobbyService>();
+            if (lobby != null && lobby.scanclient != null) lobby.scanclient.Close();
             FrameLoop.Reset("none", DataPath);
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }
