@@ -152,12 +152,10 @@ namespace UnityEngine
                 Component copy;
                 if (c is Transform)
                 {
-                    copy = go.transform;
-                    if (c.GetType() != copy.GetType()) { copy = (Component)c.CloneRaw(); go.ReplaceTransform((Transform)copy); }
-                    else CopyFields(c, copy);
-                    Transform ct = (Transform)copy;
+                    Transform ct = (Transform)c.CloneRaw();
                     ct.m_Parent = null; ct.m_Children = new List<Transform>();
-                    ct.localPosition = st.localPosition; ct.localRotation = st.localRotation; ct.localScale = st.localScale;
+                    go.ReplaceTransform(ct);
+                    copy = ct;
                 }
                 else
                 {
@@ -174,13 +172,6 @@ namespace UnityEngine
                 childCopy.transform.SetParentRaw(go.transform);
             }
             return go;
-        }
-
-        static void CopyFields(object from, object to)
-        {
-            for (Type t = from.GetType(); t != null && t != typeof(Object); t = t.BaseType)
-                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (f.DeclaringType != typeof(Transform) && f.DeclaringType != typeof(Component)) f.SetValue(to, f.GetValue(from));
         }
 
         static void Remap(Component copy, Dictionary<Object, Object> map)
