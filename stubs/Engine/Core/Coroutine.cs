@@ -74,7 +74,6 @@ namespace UnityEngine
             if (w is WaitForSeconds) return Time.time >= m_WaitUntil;
             if (w is Coroutine) return ((Coroutine)w).m_Done;
             if (w is AsyncOperation) return ((AsyncOperation)w).isDone;
-            if (w is WWW) return ((WWW)w).isDone;
             if (w is IEnumerator) return !((IEnumerator)w).MoveNext();
             return true;
         }
