@@ -5,7 +5,7 @@
 public enum SoundEffectName
 {
     TRANSITION,
+    MISC,
     WARNING,
-    LOGIN,
-    MISC
+    LOGIN
 }

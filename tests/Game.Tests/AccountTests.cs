@@ -137,7 +137,11 @@ namespace Game.Tests
             Assert.Equal(created, create.done && create.Next == "AuthCheck");
             Assert.Equal(created, Await<bool>(CloudService.IsLoggedIn));
             Assert.Equal(created || email == Email, cloud.HasAccount(email));
-            if (stopsAt.EndsWith("AIState") && !created) Assert.Equal(1f, create.textfield.props.f1);
+            if (stopsAt.EndsWith("AIState") && !created)
+            {
+                Assert.Equal(1f, create.textfield.props.f1);
+                Assert.Equal("clip2", create.audioplayer.myAudioSource.clip.name); // the warning's clip
+            }
         }
 
         [Fact]
