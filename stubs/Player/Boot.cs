@@ -25,7 +25,7 @@ namespace PlayerStandIn
 
     public static class Boot
     {
-        public const string FirstScene = "starwars";
+        public const string FirstScene = "logo";
 
         /// <summary>Builds the first scene; its objects wake as the scene loads, and start on the first frame.</summary>
         public static void Start(PlayerOptions options)

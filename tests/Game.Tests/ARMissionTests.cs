@@ -87,7 +87,7 @@ namespace Game.Tests
             Assert.Equal(-1, grid.activeARTile.GetComponent<AR_Tile>().Index);
             grid.LoadARScene();
             FrameLoop.Step();
-            Assert.Equal("starwars", ActiveScene);
+            Assert.Equal("logo", ActiveScene);
 
             GameObject depot = grid.Tiles.First(t => t.GetComponent<AR_Tile>() != null && t.GetComponent<AR_Tile>().Index == 1);
             GameObject start = grid.activeARTile;

@@ -409,7 +409,7 @@ namespace Game.Tests
             Assert.Equal(new[] { 1, 2 }, Grid.MyMissionInfo.EventTileIndexes);
             Assert.Equal(2, Grid.MyMissionInfo.MissionTileInfos.Count);
 
-            FrameLoop.Reset("starwars", DataPath);
+            FrameLoop.Reset("logo", DataPath);
             TacticalScene(seed, false);
             FrameLoop.Step();
             Assert.Equal(layout, Layout());
@@ -457,7 +457,7 @@ namespace Game.Tests
             FrameLoop.Run(1.5f);
             Assert.Equal(TileInfo.tileState.identified, tile.myTileState);
             Assert.True(tile.myObjInfo.AttackObjectiveObjectInfo.identifyedTileOBJs.All(o => o.activeSelf));
-            Assert.Equal("starwars", ActiveScene);
+            Assert.Equal("logo", ActiveScene);
         }
 
         [Fact]

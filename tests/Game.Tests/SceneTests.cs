@@ -13,13 +13,13 @@ namespace Game.Tests
 
             SceneService.LoadScene("language");
             FrameLoop.Step();
-            Assert.Equal("starwars", ActiveScene);
+            Assert.Equal("logo", ActiveScene);
 
             Assert.True(FrameLoop.RunUntil(() => ActiveScene == "language", 2f));
             Assert.True(Time.realtimeSinceStartup >= 0.25f);
             Assert.True(scenery == null);
             Assert.False(sound == null);
-            Assert.Equal("starwars", SceneService.Previous());
+            Assert.Equal("logo", SceneService.Previous());
         }
     }
 }

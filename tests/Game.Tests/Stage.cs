@@ -15,7 +15,7 @@ namespace Game.Tests
     {
         protected readonly string DataPath;
 
-        protected Stage(string firstScene = "starwars")
+        protected Stage(string firstScene = "logo")
         {
             DataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
             FrameLoop.Reset(firstScene, DataPath);
