@@ -371,7 +371,7 @@ namespace Game.Tests
             MissionInfo info = level.MyMissionInfo;
             Assert.False(level == null);
             Assert.Equal("Desert Outpost", info.World.WorldName);
-            Assert.Equal("Supply Raid", info.Mission.MissionName);
+            Assert.Equal("Scout the outpost and take out its supply depot.", info.Mission.ObjectiveText);
             Assert.Equal(3 + 1, info.Mission.ReconTiles);
             Assert.Equal(setup.seed, info.Seed);
             Assert.NotEqual(0, info.Seed);
