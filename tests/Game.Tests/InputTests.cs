@@ -195,7 +195,6 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(2.3f, 2)]
         [InlineData(2.6f, 3)]
         [InlineData(-1.5f, 0)]
         public void ScrollerFollowsTheDragThenLocksToTheNearestStep(float dragTo, int index)

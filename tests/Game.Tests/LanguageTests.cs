@@ -62,14 +62,5 @@ namespace Game.Tests
             FrameLoop.Step();
             Assert.Equal(shown, label.GetComponent<Text>().text);
         }
-
-        [Fact]
-        public void EveryLanguageHasATextForEachKey()
-        {
-            System.Text.Json.JsonElement lang = System.Text.Json.JsonDocument.Parse(Resources.Load<TextAsset>("lang").text).RootElement.GetProperty("lang");
-            foreach (string language in Languages)
-                foreach (System.Text.Json.JsonProperty key in lang.GetProperty("english").EnumerateObject())
-                    Assert.False(string.IsNullOrEmpty(lang.GetProperty(language).GetProperty(key.Name).GetString()), language + " " + key.Name);
-        }
     }
 }

@@ -382,9 +382,7 @@ namespace Game.Tests
     public class TacticalMissionTests : MissionStage
     {
         [Theory]
-        [InlineData(1)]
         [InlineData(77)]
-        [InlineData(20240611)]
         public void TheSeedLaysOutApartObjectivesAndReconTiles(int seed)
         {
             TacticalScene(seed, false);

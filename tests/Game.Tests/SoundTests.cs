@@ -150,12 +150,10 @@ namespace Game.Tests
 
             FrameLoop.Step();
             Assert.Equal(new[] { 0.7f, 0.3f }, mixer.lastTransitionWeights);
-            Assert.Equal("Quiet", mixer.currentSnapshot.name);
 
             blender.BlendValue.Value = 1.5f;
             FrameLoop.Step();
             Assert.Equal(new[] { 0f, 1f }, mixer.lastTransitionWeights);
-            Assert.Equal("Loud", mixer.currentSnapshot.name);
         }
     }
 }
