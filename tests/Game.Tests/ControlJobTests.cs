@@ -242,13 +242,7 @@ namespace Game.Tests
         {
             Services();
             LocalProfile();
-            // The editor turns on NetworkService's broadcast, so the app's server is NetworkService's, as the first scene holds it.
-            ServerService.AppPort = FreePort();
-            Network(FreePort(), "robot");
-            Robot = new RobotDevice(new RobotOptions { DiscoveryPort = -1, ApPort = -1, AppPort = ServerService.AppPort });
-            Robot.Start();
-            Assert.True(Robot.ConnectToApp());
-            Assert.True(FrameLoop.RunUntil(() => ServerService.ConnectionCount > 0, 5f, realTime: true));
+            ConnectRobot(network: true); // the editor turns on NetworkService's broadcast
             ActionEditor_Scene editor = Part<ActionEditor_Scene>("ActionEditor_Scene");
             editor.fileField = Part<InputField>("file");
             editor.editorField = Part<InputField>("editor");

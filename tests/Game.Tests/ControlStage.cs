@@ -28,13 +28,20 @@ namespace Game.Tests
             Make<TapService2D>();
         }
 
-        /// <summary>Starts the app's server and connects the robot stand-in to it.</summary>
-        protected RobotDevice ConnectRobot(RobotOptions options = null)
+        /// <summary>
+        /// Starts the app's server (alone, or within NetworkService as the first scene holds it) and
+        /// connects the robot stand-in to it.
+        /// </summary>
+        protected RobotDevice ConnectRobot(RobotOptions options = null, bool network = false)
         {
             ServerService.AppPort = FreePort();
-            ServerService server = Make<ServerService>("NetworkService");
-            UnityEngine.Object.DontDestroyOnLoad(server.gameObject); // as NetworkService keeps itself
-            server.init();
+            if (network) Network(FreePort(), "robot");
+            else
+            {
+                ServerService server = Make<ServerService>("NetworkService");
+                UnityEngine.Object.DontDestroyOnLoad(server.gameObject); // as NetworkService keeps itself
+                server.init();
+            }
 
             options = options ?? new RobotOptions();
             options.DiscoveryPort = -1; // the link is made at once, no discovery
