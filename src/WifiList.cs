@@ -14,8 +14,8 @@ public class WifiList : MonoBehaviour {
     public void Add( string text) {
         var cell = Instantiate(prefab);
 
-        cell.GetComponentInChildren<Text>().text = text;
         cell.SetActive(true);
+        cell.GetComponentInChildren<Text>().text = text;
         cell.name = text;
         // Passing false keeps the prefab's local layout instead of keeping its world position
         // under the new parent.

@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Threading;
 using RobotStandIn;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using ZalleRia;
@@ -207,6 +208,44 @@ namespace Game.Tests
             Assert.True(nav.adding_network);
             Assert.Equal("CoffeeShop", nav.ssid);
             Assert.False(ClientService.IsConnected);
+        }
+
+        // The same job through Wifi_Scene: the robot's networks as rows of the WifiList, one picked
+        [Fact]
+        public void WifiSceneListsTheRobotsNetworksAndSendsThePickedOneWithItsPassword()
+        {
+            Make<EventSystem>();
+            Wifi_Scene scene = Make<Wifi_Scene>();
+            scene.ssidField = Make<InputField>("ssid");
+            scene.paswordField = Make<InputField>("password");
+            GameObject refresh = new GameObject("refresh");
+            refresh.AddComponent<SpriteRenderer>();
+            scene.refreshButton = refresh.AddComponent<SimpleButton>();
+            scene.directConnectButton = Button("direct");
+            scene.sendbutton = Ui<SendOrderButton>("send");
+            scene.sendbutton.sendOrderText = scene.sendbutton.GetComponent<Text>();
+            WifiList list = Make<WifiList>("WifiList");
+            list.scene = scene.gameObject;
+            list.prefab = Ui<Text>("row").gameObject;
+            list.prefab.transform.SetParent(list.transform);
+            list.prefab.AddComponent<Button>().onClick.AddListener(list.Select);
+            ClientService.Connect();
+            Assert.True(Run(() => ClientService.IsConnected));
+
+            Assert.True(Run(() => list.GetComponentsInChildren<Button>().Length == 3));
+            Assert.Equal(new[] { "HomeNetwork", "OfficeNetwork", "CoffeeShop" }, list.GetComponentsInChildren<Text>().Select(t => t.text));
+            PointerEventData tap = new PointerEventData(EventSystem.current);
+            Button row = list.GetComponentsInChildren<Button>()[2];
+            row.OnPointerDown(tap);
+            row.OnPointerClick(tap);
+            scene.paswordField.text = "pa ss";
+            FrameLoop.Step();
+            scene.sendbutton.tapped();
+
+            Assert.True(Run(() => ActiveScene == "search"));
+            AddedNetwork added = Assert.Single(robot.AddedNetworks);
+            Assert.Equal("CoffeeShop", added.Ssid);
+            Assert.Equal("pa ss", added.Password);
         }
 
         // ---- job 3: finding the robot on the home network
