@@ -356,7 +356,10 @@ namespace RobotStandIn {
                     if (VideoOn && Options.VideoFrames != 0) { int g = Interlocked.Increment(ref videoGeneration); Spawn(() => Stream(g), "robot-video"); }
                     break;
                 case 511: FirmwareBlock(p); break;
-                case 519: FirmwareDoneCount++; break;
+                case 519: // the robot takes up the versions of the modules whose upload ended with a matching MD5
+                    FirmwareDoneCount++;
+                    lock (gate) foreach (var f in firmware) if (f.Md5Matched && f.Type < 6) version[f.Type] = f.Version;
+                    break;
                 case 1020: if (p.Length >= 2 && p[0] < 6) lock (gate) motors[p[0]] = p[1]; break;
                 case 3000: if (p.Length >= 2) lock (gate) { motors[0] = p[0]; motors[1] = p[1]; } break;
                 case 1060: if (p.Length >= 2) StartMove(p[1], p[0] >= 2, p[0] == 2); break;

@@ -337,22 +337,34 @@ namespace Game.Tests
             {
                 f.cloud_name = n; f.prefix = Prefixes[i]; f.type = i; f.install_loc_key = n; f.version = robotVersions[i] + (n == "audio" ? 1 : 0);
             })).ToArray());
-            AI_State need = State("RobotFirmwareNeedState", null, new AI_Action[] { Make<RobotFirmwareNeededAIAction>(null) });
-            AI_State install = State("RobotFirmwareInstallState", Screen("RobotFirmwareInstall", "METER"), new AI_Action[] { Make<RobotFirmwareInstallAIAction>(null) },
-                Go(Make<RobotFirmwareInstallCompletedAAIDecision>(null), need));
-            AI_State finalize = State("RobotFirmwareFinalize1State", null, new AI_Action[] { Make<RobotFirmwareFinalizeAIAction>(null), Make<RobotFirmwareWaitAIAction>(null) },
-                Go(Make<RobotFirmwareWaitDoneAIDecision>(null), State("RobotFirmwareDeployState", Screen("RobotFirmwareDeploy", "COUNTDOWN"), null)));
-            need.transitions = new[] { Go(Make<RobotFirmwareNeededAIDecision>(null), install), Go(Make<RobotFirmwareInstallAllCompletedAIDecision>(null), finalize) };
-            RobotFirmwareAIController c = Controller<RobotFirmwareAIController>("RobotFirmware",
-                State("RobotFirmwareCheckState", null, new AI_Action[] { Make<RobotFirmwareCheckAIAction>(null) },
-                    Go(Make<RobotFirmwareWaitForVersionAIDecision>(null), need)));
-            c.cloud = cloud;
+            void Check()
+            {
+                AI_State need = State("RobotFirmwareNeedState", null, new AI_Action[] { Make<RobotFirmwareNeededAIAction>(null) });
+                AI_State install = State("RobotFirmwareInstallState", Screen("RobotFirmwareInstall", "METER"), new AI_Action[] { Make<RobotFirmwareInstallAIAction>(null) },
+                    Go(Make<RobotFirmwareInstallCompletedAAIDecision>(null), need));
+                AI_State finalize = State("RobotFirmwareFinalize1State", null, new AI_Action[] { Make<RobotFirmwareFinalizeAIAction>(null), Make<RobotFirmwareWaitAIAction>(null) },
+                    Go(Make<RobotFirmwareWaitDoneAIDecision>(null), State("RobotFirmwareDeployState", Screen("RobotFirmwareDeploy", "COUNTDOWN"), null)));
+                need.transitions = new[] { Go(Make<RobotFirmwareNeededAIDecision>(null), install), Go(Make<RobotFirmwareInstallAllCompletedAIDecision>(null), finalize) };
+                RobotFirmwareAIController c = Controller<RobotFirmwareAIController>("RobotFirmware",
+                    State("RobotFirmwareCheckState", null, new AI_Action[] { Make<RobotFirmwareCheckAIAction>(null) },
+                        Go(Make<RobotFirmwareWaitForVersionAIDecision>(null), need)));
+                c.cloud = cloud;
+                c.StartUpAI(null);
+                Assert.True(Run(() => ActiveScene == "consolefound"));
+            }
             RobotConnected();
 
-            c.StartUpAI(null);
-            Assert.True(Run(() => ActiveScene == "consolefound"));
+            Check();
             AssertUploaded(file);
             Assert.Equal(3, cloud.moduleByName("audio").robot_version);
+
+            // The robot comes back (the app closed the link) on the new version: the next check uploads nothing and goes on.
+            UnityEngine.SceneManagement.SceneManager.LoadScene("connectivity");
+            FrameLoop.Step();
+            RobotConnected();
+            Check();
+            Assert.Single(robot.FirmwareFiles);
+            Assert.Equal(4, cloud.moduleByName("audio").robot_version);
         }
 
         [Fact]
