@@ -17,12 +17,12 @@ using System.Threading.Tasks;
 namespace CloudStandIn
 {
     /// <summary>
-    /// API paths are served under /Prod/api (as in the app's base URL) and at the root alike, so the
-    /// app's base URL setting is pointed at <see cref="BaseUrl"/>. The firmware list is at
-    /// /Firmware/LatestVersion and the files it names at /Firmware/&lt;file&gt;.
-    /// Firmware files: &lt;name&gt;_&lt;version&gt;.bin in the firmware folder, version an integer, name either the
-    /// app's file prefix without its '_' (Firmware_Scene: wifi, m4, mc, kw, audio, ac, listed as the types wifi,
-    /// m4, motor, keyword, audio, action) or the type itself; the highest version of a type wins. Other files are
+    /// API paths are served under /Prod/api (as in the app's base URL), so the app's base URL setting is
+    /// pointed at <see cref="BaseUrl"/>. The firmware list is at /Firmware/LatestVersion and the files it
+    /// names at /Firmware/&lt;file&gt;.
+    /// Firmware files: &lt;name&gt;_&lt;version&gt;.bin in the firmware folder, version an integer, name the app's
+    /// file prefix without its '_' (Firmware_Scene: wifi, m4, mc, kw, audio, ac, listed as the types wifi,
+    /// m4, motor, keyword, audio, action); the highest version of a type wins. Other files are
     /// not listed (the app puts an entry of unknown type into its first module's slot).
     /// </summary>
     public class CloudServer : IDisposable
@@ -34,8 +34,7 @@ namespace CloudStandIn
 
         static readonly Dictionary<string, string> PrefixTypes = new Dictionary<string, string>
         {
-            { "wifi", "wifi" }, { "m4", "m4" }, { "mc", "motor" }, { "kw", "keyword" }, { "audio", "audio" }, { "ac", "action" },
-            { "motor", "motor" }, { "keyword", "keyword" }, { "action", "action" }
+            { "wifi", "wifi" }, { "m4", "m4" }, { "mc", "motor" }, { "kw", "keyword" }, { "audio", "audio" }, { "ac", "action" }
         };
         static readonly Regex FirmwareName = new Regex(@"^([A-Za-z0-9]+)_(\d+)\.bin$");
         static readonly JsonSerializerOptions JsonOut = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
@@ -52,13 +51,10 @@ namespace CloudStandIn
         {
             Port = port > 0 ? port : FreePort();
             FirmwareFolder = firmwareFolder;
-            ApiOnline = true;
         }
 
         public int Port { get; private set; }
         public string FirmwareFolder { get; set; }
-        /// <summary>False makes /stormtrooper/apionline answer 503, so the app takes itself to be offline.</summary>
-        public bool ApiOnline { get; set; }
         public string Root { get { return "http://127.0.0.1:" + Port; } }
         public string BaseUrl { get { return Root + ApiPath; } }
         public string FirmwareListUrl { get { return Root + "/Firmware/LatestVersion"; } }
@@ -141,14 +137,15 @@ namespace CloudStandIn
         Reply Route(HttpListenerRequest req, string body)
         {
             string path = req.Url.AbsolutePath.TrimEnd('/');
-            if (path.StartsWith(ApiPath + "/", StringComparison.OrdinalIgnoreCase) || path.Equals(ApiPath, StringComparison.OrdinalIgnoreCase))
-                path = path.Substring(ApiPath.Length);
             string p = path.ToLowerInvariant();
             bool get = req.HttpMethod == "GET", post = req.HttpMethod == "POST";
             string token = req.Headers["auth-token"];
 
-            if (p == "/stormtrooper/apionline" && get)
-                return ApiOnline ? Text(200, "text/plain", "APIUP", null) : Text(503, "text/plain", "APIDOWN", null);
+            if (p == "/firmware/latestversion" && get) return FirmwareList();
+            if (p.StartsWith("/firmware/") && get) return FirmwareFile(Uri.UnescapeDataString(path.Substring("/firmware/".Length)));
+            if (!path.StartsWith(ApiPath + "/", StringComparison.OrdinalIgnoreCase)) return Error(404, "no such endpoint");
+            p = p.Substring(ApiPath.Length);
+            if (p == "/stormtrooper/apionline" && get) return Text(200, "text/plain", "APIUP", null);
             if (p == "/auth" && post) return Auth(Fields(body));
             if (p == "/auth/reauth" && post) return Reauth(Fields(body));
             if (p == "/auth/createuser" && post) return CreateUser(Fields(body));
@@ -169,8 +166,6 @@ namespace CloudStandIn
                 Account a = ByToken(token);
                 return a == null ? Error(401, "invalid auth-token") : Node(a, req.QueryString["node"]);
             }
-            if (p == "/firmware/latestversion" && get) return FirmwareList();
-            if (p.StartsWith("/firmware/") && get) return FirmwareFile(Uri.UnescapeDataString(path.Substring("/firmware/".Length)));
             return Error(404, "no such endpoint");
         }
 

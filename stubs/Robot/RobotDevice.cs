@@ -42,7 +42,6 @@ namespace RobotStandIn {
         public bool SendHello = true;
         /// <summary>Frames of 87 fragments sent after video on (88 1); 0 sends none, negative streams until video off.</summary>
         public int VideoFrames = 10;
-        public int VideoIntervalMs = 100;
         /// <summary>A walk or turn lasts steps x this, and shows as moving in at least one 4000 reply.</summary>
         public int StepMs = 300;
         /// <summary>Gets every log line (each decoded command, connections, replies); null for silence.</summary>
@@ -55,8 +54,6 @@ namespace RobotStandIn {
         public ushort Command;
         public byte[] Payload;
         public string Text;
-        public DateTime Time;
-        public override string ToString() { return "[" + Side + "] " + Command + " " + Text; }
     }
 
     public class AddedNetwork {
@@ -68,7 +65,6 @@ namespace RobotStandIn {
     public class FirmwareFile {
         public byte Type;
         public byte Version;
-        public int BlockCount;
         public int BlocksReceived;
         public uint TotalSize;
         public byte[] Md5;
@@ -89,7 +85,6 @@ namespace RobotStandIn {
         readonly List<ReceivedCommand> received = new List<ReceivedCommand>();
         readonly List<AddedNetwork> added = new List<AddedNetwork>();
         readonly List<FirmwareFile> firmware = new List<FirmwareFile>();
-        readonly List<string> scripts = new List<string>();
         readonly List<string> saved;
         readonly byte hi, lo;
         volatile bool running;
@@ -111,8 +106,6 @@ namespace RobotStandIn {
         byte stepsShown;
         int videoGeneration;
 
-        public event Action<ReceivedCommand> CommandReceived;
-
         public RobotDevice(RobotOptions options = null) {
             Options = options ?? new RobotOptions();
             ushort n = ushort.Parse(Options.RobotNumber, System.Globalization.NumberStyles.HexNumber);
@@ -129,7 +122,6 @@ namespace RobotStandIn {
         public IReadOnlyList<ReceivedCommand> Received { get { lock (gate) return received.ToArray(); } }
         public IReadOnlyList<AddedNetwork> AddedNetworks { get { lock (gate) return added.ToArray(); } }
         public IReadOnlyList<FirmwareFile> FirmwareFiles { get { lock (gate) return firmware.ToArray(); } }
-        public IReadOnlyList<string> Scripts { get { lock (gate) return scripts.ToArray(); } }
         public IReadOnlyList<string> SavedNetworks { get { lock (gate) return saved.ToArray(); } }
         public string CurrentNetwork { get { lock (gate) return current; } }
         public byte[] VersionBytes { get { lock (gate) return (byte[])version.Clone(); } set { lock (gate) version = (byte[])value.Clone(); } }
@@ -137,12 +129,9 @@ namespace RobotStandIn {
         public volatile bool VideoOn;
         public volatile int VideoFragmentsSent;
         public volatile int FirmwareDoneCount;
-        public volatile bool ApModeRequested;
         public volatile bool DirectConnectRequested;
         public volatile int BroadcastsHeard;
         public volatile string LastBroadcast;
-        /// <summary>0 little-endian, 1 big-endian, -1 before any byte-order packet.</summary>
-        public volatile int AppByteOrder = -1;
         public bool IsConnected { get { lock (gate) return app != null; } }
         public string RobotNumber { get { return Options.RobotNumber; } }
 
@@ -157,19 +146,6 @@ namespace RobotStandIn {
                     if (left <= 0) return null;
                     Monitor.Wait(gate, left);
                 }
-            }
-        }
-
-        /// <summary>Waits until the TCP link to the app is up.</summary>
-        public bool WaitConnected(int timeoutMs = 5000) {
-            DateTime end = DateTime.UtcNow.AddMilliseconds(timeoutMs);
-            lock (gate) {
-                while (app == null) {
-                    int left = (int)(end - DateTime.UtcNow).TotalMilliseconds;
-                    if (left <= 0) return false;
-                    Monitor.Wait(gate, left);
-                }
-                return true;
             }
         }
 
@@ -276,7 +252,6 @@ namespace RobotStandIn {
             lock (gate) {
                 if (app != null) { c.Close(); return true; }
                 app = c; appStream = c.GetStream();
-                Monitor.PulseAll(gate);
             }
             Log("robot: connected to app " + address + ":" + Options.AppPort);
             if (Options.SendHello) Send(2, new byte[] { hi, lo });
@@ -319,9 +294,6 @@ namespace RobotStandIn {
             try { c?.Close(); } catch { }
         }
 
-        /// <summary>Drops the link to the app (as a robot going away would).</summary>
-        public void Disconnect() { CloseApp(); }
-
         /// <summary>Sends one frame to the app; false when not connected.</summary>
         public bool Send(ushort cmd, byte[] payload) {
             if (held != null) { held.Add(new KeyValuePair<ushort, byte[]>(cmd, payload)); return true; }
@@ -335,17 +307,15 @@ namespace RobotStandIn {
         }
 
         void Record(string side, ushort cmd, byte[] p, string text) {
-            var r = new ReceivedCommand { Side = side, Command = cmd, Payload = p, Text = text, Time = DateTime.Now };
+            var r = new ReceivedCommand { Side = side, Command = cmd, Payload = p, Text = text };
             lock (gate) { received.Add(r); Monitor.PulseAll(gate); }
             Log((side == "app" ? "app -> robot " : "ap  -> robot ") + cmd + " " + text);
-            CommandReceived?.Invoke(r);
         }
 
         void HandleApp(ushort cmd, byte[] p) {
             switch (cmd) {
-                case 503: // RobotDeviceCommand.savedNetworks sends [1]; sendAPMode sends four 0 bytes.
+                case 503: // RobotDeviceCommand.savedNetworks sends [1]; sendAPMode sends four 0 bytes, with no reply.
                     if (p.Length == 1 && p[0] == 1) Send(503, Encoding.UTF8.GetBytes(NetworkText()));
-                    else ApModeRequested = true;
                     break;
                 case 510: Send(510, VersionBytes); break;
                 case 4000: Send(4000, Sensors()); break;
@@ -366,7 +336,6 @@ namespace RobotStandIn {
                 case 1062: if (p.Length >= 1) StartMove(2, true, p[0] == 0); break;
                 case 3002: {
                     var lines = Decode.ScriptLines(p);
-                    lock (gate) scripts.Add(string.Join("\n", lines));
                     if (lines.Any(l => l.StartsWith("WAIT_TRAIN"))) Send(2023, new byte[] { Options.TrainResult });
                     if (Options.ScriptDoneReply) Send(3002, new byte[] { 1 });
                     break;
@@ -439,7 +408,7 @@ namespace RobotStandIn {
                     if (!Send(87, p)) return;
                     VideoFragmentsSent++;
                 }
-                Thread.Sleep(Math.Max(1, Options.VideoIntervalMs));
+                Thread.Sleep(100);
             }
         }
 
@@ -452,7 +421,7 @@ namespace RobotStandIn {
             bool last;
             lock (gate) {
                 if (index == 0 || fw == null || fw.Complete) {
-                    fw = new FirmwareFile { Type = p[0], Version = p[1], BlockCount = count, TotalSize = Frame.ReadU32(p, 10), Md5 = p.Skip(14).Take(16).ToArray() };
+                    fw = new FirmwareFile { Type = p[0], Version = p[1], TotalSize = Frame.ReadU32(p, 10), Md5 = p.Skip(14).Take(16).ToArray() };
                     firmware.Add(fw);
                 }
                 byte[] d = new byte[fw.Data.Length + size];
@@ -494,7 +463,6 @@ namespace RobotStandIn {
                     if (f == null) break;
                     // The byte-order packet is 6 raw bytes: length 6, command byte 10, endian flag.
                     if (f.Length == 6 && f[4] == 10) {
-                        AppByteOrder = f[5];
                         Record("ap", 10, new[] { f[5] }, "byte order " + (f[5] == 0 ? "little-endian" : f[5] == 1 ? "big-endian" : f[5].ToString()));
                         ApReply(s, 10, new byte[] { hi, lo });
                         continue;
@@ -524,10 +492,6 @@ namespace RobotStandIn {
                             DirectConnectRequested = true;
                             Record("ap", cmd, p, "direct connect (" + Frame.Hex(p) + ")");
                             ApReply(s, 504, new byte[] { 1 });
-                            break;
-                        case 501:
-                            Record("ap", cmd, p, "disconnect");
-                            ApReply(s, 501, new byte[] { 1 });
                             break;
                         case 510: // ConnectivityTest_Scene.version
                             Record("ap", cmd, p, "version request");
