@@ -221,6 +221,7 @@ namespace Game.Tests
                 h.finger.gameObject.AddComponent<SpriteRenderer>();
             });
             Look = Add<TrooperLook>(InsetCam, t => t.HeadControl = head);
+            InsetCam.GetComponent<GazeCaster>().GazeLayer = 1; // the Default layer, where the orders are
             Build<HelpControl>("Help", h => Wire(h, "BatteryPip", "RSSI_100", "RSSI_75", "RSSI_50", "RSSI_25", "RSSI_0", "Title", "Help"));
             Menu = Build<ContextualMenuBilngcontroller>("Menu", m =>
             {
@@ -325,13 +326,12 @@ namespace Game.Tests
             throw new InvalidOperationException("no objective " + nth);
         }
 
-        // The inset camera's gaze rests on the object: the caster's ray hits it on two physics
-        // steps (the first only tells it who looks).
+        // The inset camera's gaze rests on the object: it stands ahead of the camera, in the ray
+        // of the caster's physics steps.
         protected void Gaze(GameObject target)
         {
             FrameLoop.Step();
-            GazeCaster caster = InsetCam.GetComponent<GazeCaster>();
-            for (int i = 0; i < 2; i++) caster.ObservedObject = target.GetComponent<GazeObject>().Observered(caster);
+            target.transform.position = InsetCam.transform.position + InsetCam.transform.forward * 2f;
         }
 
         protected static ShortButton Short(string name)

@@ -1,6 +1,7 @@
 // Engine stand-in: the frame loop that the player and the tests drive. Each Step runs Start,
-// Update, the due Invokes and coroutines, LateUpdate, end-of-frame coroutines, the queued
-// destroys and a queued scene load, on a clock that advances by the step's time.
+// FixedUpdate once for each physics step of Time.fixedDeltaTime now due, Update, the due Invokes
+// and coroutines, LateUpdate, end-of-frame coroutines, the queued destroys and a queued scene
+// load, on a clock that advances by the step's time.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -22,6 +23,7 @@ namespace UnityEngine
 
         static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         static readonly List<KeyValuePair<Object, float>> s_DestroyQueue = new List<KeyValuePair<Object, float>>();
+        static float s_FixedTime;
 
         internal static void Register(MonoBehaviour mb) { s_Behaviours.Add(mb); }
 
@@ -33,6 +35,9 @@ namespace UnityEngine
         {
             Time.Advance(deltaTime);
             RunStarts();
+            for (; s_FixedTime + Time.fixedDeltaTime <= Time.time; s_FixedTime += Time.fixedDeltaTime)
+                foreach (MonoBehaviour mb in Snapshot())
+                    if (Ready(mb)) mb.CallNoArg("FixedUpdate");
             foreach (MonoBehaviour mb in Snapshot())
                 if (Ready(mb)) mb.CallNoArg("Update");
             if (SystemsUpdate != null) SystemsUpdate(Time.deltaTime);
@@ -82,6 +87,7 @@ namespace UnityEngine
             s_Behaviours.Clear();
             s_DestroyQueue.Clear();
             Time.Reset();
+            s_FixedTime = 0f;
             Application.persistentDataPath = persistentDataPath;
             Directory.CreateDirectory(persistentDataPath);
             PlayerPrefs.Reload();
