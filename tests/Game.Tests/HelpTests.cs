@@ -200,8 +200,23 @@ namespace Game.Tests
             return l;
         }
 
+        // The world canvas and HelpService with its billboard prefab, kept under an inactive holder for
+        // the dialogs' prefabs.
+        internal static GameObject HelpAssets()
+        {
+            new GameObject("WorldCanvas").AddComponent<WorldCanvasService>();
+            GameObject assets = Root("assets");
+            GameObject billboard = Child(assets, "billboard");
+            billboard.AddComponent<Image>();
+            HelpBillboard board = billboard.AddComponent<HelpBillboard>();
+            board.lerper = Lerper<ImageColorLerper>(billboard, 0.1f);
+            board.lerper.OnDoneEvent.AddListener(board.OnDone);
+            new GameObject("HelpService").AddComponent<HelpService>().billboardPrefab = billboard;
+            return assets;
+        }
+
         // The billboard, question and answer prefabs of a help dialog, as assets under an inactive holder.
-        static HelpDialog Dialog(GameObject assets, string question, string answer)
+        internal static HelpDialog Dialog(GameObject assets, string question, string answer)
         {
             HelpDialog d = ScriptableObject.CreateInstance<HelpDialog>();
             d.question_key = question;
@@ -226,15 +241,7 @@ namespace Game.Tests
         {
             Services();
             MainCamera();
-            new GameObject("WorldCanvas").AddComponent<WorldCanvasService>();
-            GameObject assets = Root("assets");
-            GameObject billboard = Child(assets, "billboard");
-            billboard.AddComponent<Image>();
-            HelpBillboard board = billboard.AddComponent<HelpBillboard>();
-            board.lerper = Lerper<ImageColorLerper>(billboard, 0.1f);
-            board.lerper.OnDoneEvent.AddListener(board.OnDone);
-            HelpService help = new GameObject("HelpService").AddComponent<HelpService>();
-            help.billboardPrefab = billboard;
+            GameObject assets = HelpAssets();
             DialogService dialogs = new GameObject("DialogService").AddComponent<DialogService>();
 
             DialogService.DialogResponse first = new DialogService.DialogResponse { dialog = ScriptableObject.CreateInstance<DialogItem>() };

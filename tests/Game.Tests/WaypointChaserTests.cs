@@ -94,6 +94,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GazeOpensTheCharactersHelpHintOnce()
+        {
+            GameObject assets = HelpTests.HelpAssets();
+            HelpService.Activated = true;
+            WaypointChaserController c = Chaser();
+            c.help0 = HelpTests.Dialog(assets, "MISSION_HELP", "OK");
+            c.gameObject.AddComponent<BoxCollider>();
+            ScreenParts.MainCamera().gameObject.AddComponent<ZalleRia.GazeCaster>().GazeInteractionLayer = 1;
+
+            FrameLoop.Run(1f);
+            Assert.Single(Object.FindObjectsOfType<HelpBillboard>());
+        }
+
+        [Fact]
         public void RoamingPicksTheNextWaypointOnArrivalAndStunsOnce()
         {
             WaypointChaserController c = Chaser(new Vector3(0, 0, 1), new Vector3(0, 0, 2));

@@ -1,5 +1,7 @@
-// Engine stand-in: colliders, rigidbodies and physics queries; nothing is simulated; rays hit box colliders (other casts hit nothing), and collider shapes answer bounds and point tests.
+// Engine stand-in: colliders, rigidbodies and physics queries; nothing is simulated; rays and sphere sweeps hit box colliders (other casts hit nothing), and collider shapes answer bounds and point tests.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -201,12 +203,10 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
         {
             hitInfo = new RaycastHit();
-            bool triggers = queryTriggerInteraction == QueryTriggerInteraction.Collide || (queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
             bool found = false;
-            foreach (BoxCollider c in Object.FindObjectsOfType<BoxCollider>())
+            foreach (BoxCollider c in Queried(layerMask, queryTriggerInteraction))
             {
                 float d; Vector3 n;
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && !triggers)) continue;
                 if (!c.Intersect(ray, out d, out n) || d > maxDistance || (found && d >= hitInfo.distance)) continue;
                 hitInfo = new RaycastHit { collider = c, distance = d, normal = n, point = ray.GetPoint(d) };
                 found = true;
@@ -218,12 +218,37 @@ namespace UnityEngine
         public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { hitInfo = new RaycastHit(); return false; }
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { hitInfo = new RaycastHit(); return false; }
         public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return new RaycastHit[0]; }
-        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return new RaycastHit[0]; }
+        // Every box collider, chosen as for Raycast, that a sphere of the radius meets as it moves along the ray
+        // within the distance (one it overlaps at the start at distance 0).
+        public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal)
+        {
+            Ray ray = new Ray(origin, direction);
+            List<RaycastHit> hits = new List<RaycastHit>();
+            foreach (BoxCollider c in Queried(layerMask, queryTriggerInteraction))
+            {
+                // The gap between sphere and box shrinks then grows along the ray: find where it is least, then where it first closes.
+                Func<float, float> gap = t => Vector3.Distance(ray.GetPoint(t), c.ClosestPoint(ray.GetPoint(t))) - radius;
+                float lo = 0f, hi = Math.Max(0f, Math.Min(maxDistance, Vector3.Dot(c.bounds.center - origin, ray.direction) + c.bounds.extents.magnitude));
+                for (int i = 0; i < 40; i++) { float m = (lo + hi) / 2f; if (gap(m) > gap(m + 1e-4f)) lo = m; else hi = m; }
+                if (gap(hi) > 0f) continue;
+                if (gap(0f) <= 0f) hi = 0f;
+                for (lo = 0f; hi - lo > 1e-4f; ) { float m = (lo + hi) / 2f; if (gap(m) > 0f) lo = m; else hi = m; }
+                hits.Add(new RaycastHit { collider = c, distance = hi });
+            }
+            return hits.ToArray();
+        }
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return false; }
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { hitInfo = new RaycastHit(); return false; }
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers, QueryTriggerInteraction queryTriggerInteraction = QueryTriggerInteraction.UseGlobal) { return new Collider[0]; }
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true) { }
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
+
+        // The enabled box colliders on active objects in the mask, triggers among them as asked.
+        static IEnumerable<BoxCollider> Queried(int layerMask, QueryTriggerInteraction queryTriggerInteraction)
+        {
+            bool triggers = queryTriggerInteraction == QueryTriggerInteraction.Collide || (queryTriggerInteraction == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            return Object.FindObjectsOfType<BoxCollider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && (!c.isTrigger || triggers));
+        }
     }
 
     // ---- 2D
