@@ -18,7 +18,6 @@ namespace UnityEngine
             return result == null ? default(T) : (T)result;
         }
 
-        public void Call(string methodName, params object[] args) { }
         public void Dispose() { }
     }
 

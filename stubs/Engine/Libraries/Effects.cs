@@ -10,7 +10,6 @@ public class LightningBoltScript : MonoBehaviour
 
 public class CollisionInfo
 {
-    public RaycastHit Hit;
 }
 
 public class EffectSettings : MonoBehaviour

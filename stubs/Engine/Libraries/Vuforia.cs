@@ -14,13 +14,12 @@ namespace Vuforia
 
     public class TrackableBehaviour : MonoBehaviour
     {
-        public enum Status { NO_POSE, LIMITED, DETECTED, TRACKED, EXTENDED_TRACKED }
+        public enum Status { NO_POSE, DETECTED, TRACKED, EXTENDED_TRACKED }
 
         readonly List<ITrackableEventHandler> m_Handlers = new List<ITrackableEventHandler>();
         Status m_Status = Status.NO_POSE;
 
         public string TrackableName { get { return name; } }
-        public Status CurrentStatus { get { return m_Status; } }
 
         public void RegisterTrackableEventHandler(ITrackableEventHandler handler)
         {
@@ -40,8 +39,6 @@ namespace Vuforia
 
     public class VuforiaRuntime
     {
-        public static void Init() { }
-
         static void AttachVuforiaToMainCamera(Scene scene, LoadSceneMode mode) { }
     }
 }
