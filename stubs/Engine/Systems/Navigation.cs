@@ -9,23 +9,10 @@ namespace UnityEngine.AI
         bool m_HasPath;
 
         public float speed { get; set; } = 3.5f;
-        public float angularSpeed { get; set; } = 120f;
-        public float acceleration { get; set; } = 8f;
         public float stoppingDistance { get; set; }
-        public float radius { get; set; } = 0.5f;
-        public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
-        public bool autoBraking { get; set; } = true;
         public bool updatePosition { get; set; } = true;
         public bool updateRotation { get; set; } = true;
         public bool isStopped { get; set; }
-        public bool isOnNavMesh { get { return isActiveAndEnabled; } }
-        public bool pathPending { get { return false; } }
-        public bool hasPath { get { return m_HasPath; } }
-        public Vector3 velocity { get; set; }
-        public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
-        public Vector3 steeringTarget { get { return m_HasPath ? m_Destination : transform.position; } }
-        public int areaMask { get; set; } = -1;
 
         public Vector3 destination
         {
@@ -42,34 +29,27 @@ namespace UnityEngine.AI
             if (!s_Walking.Contains(this)) s_Walking.Add(this);
             return true;
         }
-        public void ResetPath() { m_HasPath = false; velocity = Vector3.zero; }
-        public bool Warp(Vector3 newPosition) { transform.position = newPosition; velocity = Vector3.zero; return true; }
-        public void Move(Vector3 offset) { transform.position += offset; }
-        public void Stop() { isStopped = true; }
-        public void Resume() { isStopped = false; }
 
         // One frame of walking: straight at the destination at speed, the path done on arrival.
         internal void Tick(float dt)
         {
             if (!m_HasPath) return;
-            if (!isActiveAndEnabled || isStopped || dt <= 0f) { velocity = Vector3.zero; return; }
+            if (!isActiveAndEnabled || isStopped || dt <= 0f) return;
             Vector3 pos = transform.position;
             Vector3 to = m_Destination - pos;
             float dist = to.magnitude;
             if (dist <= 1e-4f)
             {
-                velocity = Vector3.zero;
                 m_HasPath = false;
                 return;
             }
             float step = speed * dt;
             Vector3 dir = to / dist;
             Vector3 next = step >= dist ? m_Destination : pos + dir * step;
-            velocity = dir * speed;
             if (updatePosition) transform.position = next;
             Vector3 flat = new Vector3(dir.x, 0f, dir.z);
             if (updateRotation && flat.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.LookRotation(flat);
-            if (step >= dist) { velocity = Vector3.zero; m_HasPath = false; }
+            if (step >= dist) m_HasPath = false;
         }
 
         // The agents with a destination, moved by the frame loop after the scripts' Update.
@@ -87,14 +67,8 @@ namespace UnityEngine.AI
     // The baking component of the navigation package.
     public class NavMeshSurface : MonoBehaviour
     {
-        public int agentTypeID { get; set; }
-        public LayerMask layerMask { get; set; } = -1;
-        public bool overrideVoxelSize { get; set; }
-        public float voxelSize { get; set; }
         public int bakeCount { get; private set; }
 
         public void BuildNavMesh() { bakeCount++; }
-        public void RemoveData() { }
-        public void AddData() { }
     }
 }
