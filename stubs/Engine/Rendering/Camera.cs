@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Color = 2, Depth = 3, Nothing = 4 }
+    public enum CameraClearFlags { Skybox = 1, Depth = 3 }
 
     public class Camera : Behaviour
     {
@@ -15,10 +15,8 @@ namespace UnityEngine
         public float farClipPlane { get; set; } = 1000f;
         public bool orthographic { get; set; }
         public float orthographicSize { get; set; } = 5f;
-        public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
         public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19215687f, 0.3019608f, 0.4745098f, 0f);
         public RenderTexture targetTexture { get; set; }
         // The viewport, as fractions of the screen (or of the target texture).
         public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
@@ -154,29 +152,14 @@ namespace UnityEngine
             }
             return true;
         }
-
-        // Nothing is drawn; the camera's scripts still hear OnPreRender and OnPostRender.
-        public void Render()
-        {
-            if (gameObject == null) return;
-            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
-                if (mb.isActiveAndEnabled) mb.CallNoArg("OnPreRender");
-            foreach (MonoBehaviour mb in GetComponents<MonoBehaviour>())
-                if (mb.isActiveAndEnabled) mb.CallNoArg("OnPostRender");
-        }
     }
-
-    public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
 
     public sealed class Light : Behaviour
     {
-        public LightType type { get; set; } = LightType.Point;
-        public Color color { get; set; } = Color.white;
         public float intensity { get; set; } = 1f;
-        public float range { get; set; } = 10f;
     }
 
-    public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
+    public enum FogMode { ExponentialSquared = 3 }
 
     public static class RenderSettings
     {
@@ -193,8 +176,6 @@ namespace UnityEngine
 
     public static class Graphics
     {
-        public static void Blit(Texture source, RenderTexture dest) { }
         public static void Blit(Texture source, RenderTexture dest, Material mat) { }
-        public static void Blit(Texture source, RenderTexture dest, Material mat, int pass) { }
     }
 }

@@ -11,20 +11,13 @@ namespace UnityEngine
     public class GUIStyle
     {
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other)
-        {
-            if (other == null) return;
-            fontSize = other.fontSize;
-            normal = new GUIStyleState { textColor = other.normal.textColor };
-        }
-        public string name { get; set; } = "";
         public int fontSize { get; set; }
         public GUIStyleState normal { get; set; } = new GUIStyleState();
     }
 
     public sealed class GUISkin : ScriptableObject
     {
-        public GUIStyle label { get; set; } = new GUIStyle { name = "label" };
+        public GUIStyle label { get; set; } = new GUIStyle();
     }
 
     public static class GUI
@@ -35,7 +28,6 @@ namespace UnityEngine
             get { if (s_Skin == null) s_Skin = ScriptableObject.CreateInstance<GUISkin>(); return s_Skin; }
             set { s_Skin = value; }
         }
-        public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
     }
 
@@ -48,17 +40,11 @@ namespace UnityEngine
     public static class GUILayout
     {
         public static void Label(string text) { }
-        public static void Label(string text, GUIStyle style) { }
     }
 
     public static class Gizmos
     {
         public static Color color { get; set; } = Color.white;
         public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawRay(Vector3 from, Vector3 direction) { }
     }
 }

@@ -1,4 +1,4 @@
-// Engine stand-in: shaders and materials (plain holders of named properties; global shader keywords).
+// Engine stand-in: shaders and materials (plain holders of named properties).
 using System;
 using System.Collections.Generic;
 
@@ -9,7 +9,6 @@ namespace UnityEngine
         static readonly Dictionary<string, Shader> s_Shaders = new Dictionary<string, Shader>();
         static readonly Dictionary<string, int> s_Ids = new Dictionary<string, int>();
         static readonly List<string> s_Names = new List<string>();
-        static readonly HashSet<string> s_GlobalKeywords = new HashSet<string>();
 
         Shader() { }
 
@@ -43,9 +42,7 @@ namespace UnityEngine
         }
         internal static string NameOfID(int id) { return id >= 1 && id <= s_Names.Count ? s_Names[id - 1] : "#" + id; }
 
-        public static void EnableKeyword(string keyword) { s_GlobalKeywords.Add(keyword); }
-        public static void DisableKeyword(string keyword) { s_GlobalKeywords.Remove(keyword); }
-        public static bool IsKeywordEnabled(string keyword) { return s_GlobalKeywords.Contains(keyword); }
+        public static void EnableKeyword(string keyword) { }
     }
 
     public class Material : Object
@@ -73,7 +70,6 @@ namespace UnityEngine
             return m;
         }
 
-        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
         // -1 means "the shader's queue", as in the engine.
         public int renderQueue
         {
@@ -84,29 +80,17 @@ namespace UnityEngine
         public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
 
-        public bool HasProperty(string name) { return m_Properties.ContainsKey(name); }
-        public bool HasProperty(int nameID) { return HasProperty(Shader.NameOfID(nameID)); }
-
         T Get<T>(string name, T fallback) { object v; return m_Properties.TryGetValue(name, out v) && v is T ? (T)v : fallback; }
 
         public void SetFloat(string name, float value) { m_Properties[name] = value; }
         public void SetFloat(int nameID, float value) { SetFloat(Shader.NameOfID(nameID), value); }
-        public float GetFloat(string name) { return Get(name, 0f); }
-        public float GetFloat(int nameID) { return GetFloat(Shader.NameOfID(nameID)); }
 
         public void SetColor(string name, Color value) { m_Properties[name] = value; }
-        public void SetColor(int nameID, Color value) { SetColor(Shader.NameOfID(nameID), value); }
         public Color GetColor(string name) { return Get(name, name == "_Color" ? Color.white : new Color(0, 0, 0, 0)); }
-        public Color GetColor(int nameID) { return GetColor(Shader.NameOfID(nameID)); }
 
         public void SetVector(string name, Vector4 value) { m_Properties[name] = value; }
-        public void SetVector(int nameID, Vector4 value) { SetVector(Shader.NameOfID(nameID), value); }
-        public Vector4 GetVector(string name) { return Get(name, Vector4.zero); }
-        public Vector4 GetVector(int nameID) { return GetVector(Shader.NameOfID(nameID)); }
 
         public void SetTexture(string name, Texture value) { m_Properties[name] = value; }
-        public void SetTexture(int nameID, Texture value) { SetTexture(Shader.NameOfID(nameID), value); }
         public Texture GetTexture(string name) { return Get<Texture>(name, null); }
-        public Texture GetTexture(int nameID) { return GetTexture(Shader.NameOfID(nameID)); }
     }
 }

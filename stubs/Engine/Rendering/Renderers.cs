@@ -4,7 +4,8 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+    // The project imports this namespace and uses none of it.
+    public enum ShadowCastingMode { }
 }
 
 namespace UnityEngine
@@ -34,28 +35,12 @@ namespace UnityEngine
                 m_Shared[0] = value;
             }
         }
-        public Material[] sharedMaterials
-        {
-            get { EnsureMaterial(); return (Material[])m_Shared.Clone(); }
-            set { m_Shared = value == null ? new Material[0] : (Material[])value.Clone(); }
-        }
 
         // The first read makes a copy that belongs to this renderer alone; later reads return that copy.
         public Material material
         {
             get { return MaterialAt(0); }
             set { sharedMaterial = value; }
-        }
-        public Material[] materials
-        {
-            get
-            {
-                EnsureMaterial();
-                Material[] result = new Material[m_Shared.Length];
-                for (int i = 0; i < result.Length; i++) result[i] = MaterialAt(i);
-                return result;
-            }
-            set { sharedMaterials = value; }
         }
         Material MaterialAt(int i)
         {
@@ -149,17 +134,14 @@ namespace UnityEngine
     public struct CombineInstance
     {
         public Mesh mesh { get; set; }
-        public int subMeshIndex { get; set; }
         public Matrix4x4 transform { get; set; }
     }
 
     public sealed class Mesh : Object
     {
         Vector3[] m_Vertices = new Vector3[0];
-        int[] m_Triangles = new int[0];
 
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
-        public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = value == null ? new int[0] : (int[])value.Clone(); } }
         public Bounds bounds { get; set; }
 
         public void RecalculateBounds()
@@ -172,20 +154,15 @@ namespace UnityEngine
 
         // Joins the meshes, each carried through its matrix, into this one.
         public void CombineMeshes(CombineInstance[] combine) { CombineMeshes(combine, true, true); }
-        public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes) { CombineMeshes(combine, mergeSubMeshes, true); }
         public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
         {
             List<Vector3> verts = new List<Vector3>();
-            List<int> tris = new List<int>();
             foreach (CombineInstance ci in combine)
             {
                 if (ci.mesh == null) continue;
-                int offset = verts.Count;
                 foreach (Vector3 v in ci.mesh.m_Vertices) verts.Add(useMatrices ? ci.transform.MultiplyPoint3x4(v) : v);
-                foreach (int t in ci.mesh.m_Triangles) tris.Add(t + offset);
             }
             m_Vertices = verts.ToArray();
-            m_Triangles = tris.ToArray();
             RecalculateBounds();
         }
     }

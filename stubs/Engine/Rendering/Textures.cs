@@ -5,16 +5,14 @@ using System.IO.Compression;
 
 namespace UnityEngine
 {
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, R16 = 9, DXT1 = 10, DXT5 = 12, RGBA4444 = 13, BGRA32 = 14, RGBAHalf = 17, RGBAFloat = 20 }
-    public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-    public enum TextureWrapMode { Repeat = 0, Clamp = 1, Mirror = 2, MirrorOnce = 3 }
+    public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum FilterMode { Point = 0, Bilinear = 1 }
 
     public class Texture : Object
     {
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
     }
 
     // Pixels are kept 8 bits a channel, row by row from the bottom-left corner, as the engine orders them.
@@ -47,20 +45,11 @@ namespace UnityEngine
         // What a pixel keeps once stored in this format.
         Color32 Store(Color32 c)
         {
-            if (format == TextureFormat.RGB24 || format == TextureFormat.RGB565 || format == TextureFormat.DXT1) c.a = 255;
+            if (format == TextureFormat.RGB24) c.a = 255;
             else if (format == TextureFormat.Alpha8) { c.r = c.g = c.b = 255; }
             return c;
         }
 
-        int Index(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0) return -1;
-            if (wrapMode == TextureWrapMode.Repeat) { x = ((x % m_Width) + m_Width) % m_Width; y = ((y % m_Height) + m_Height) % m_Height; }
-            else { x = Math.Max(0, Math.Min(m_Width - 1, x)); y = Math.Max(0, Math.Min(m_Height - 1, y)); }
-            return y * m_Width + x;
-        }
-
-        public Color GetPixel(int x, int y) { int i = Index(x, y); return i < 0 ? new Color(0, 0, 0, 0) : (Color)m_Pixels[i]; }
         public void SetPixel(int x, int y, Color color)
         {
             if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
@@ -97,8 +86,6 @@ namespace UnityEngine
 
         // Uploading to the GPU: nothing to do here, the pixels are already where they are read from.
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
 
         // Copies a block of the active render texture (which holds no drawing: black) to (destX, destY).
         public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
@@ -128,7 +115,6 @@ namespace UnityEngine
                     case TextureFormat.Alpha8: data[o] = c.a; break;
                     case TextureFormat.RGB24: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; break;
                     case TextureFormat.ARGB32: data[o] = c.a; data[o + 1] = c.r; data[o + 2] = c.g; data[o + 3] = c.b; break;
-                    case TextureFormat.BGRA32: data[o] = c.b; data[o + 1] = c.g; data[o + 2] = c.r; data[o + 3] = c.a; break;
                     default: data[o] = c.r; data[o + 1] = c.g; data[o + 2] = c.b; data[o + 3] = c.a; break;
                 }
             }
@@ -148,7 +134,6 @@ namespace UnityEngine
                     case TextureFormat.Alpha8: c = new Color32(255, 255, 255, data[o]); break;
                     case TextureFormat.RGB24: c = new Color32(data[o], data[o + 1], data[o + 2], 255); break;
                     case TextureFormat.ARGB32: c = new Color32(data[o + 1], data[o + 2], data[o + 3], data[o]); break;
-                    case TextureFormat.BGRA32: c = new Color32(data[o + 2], data[o + 1], data[o], data[o + 3]); break;
                     default: c = new Color32(data[o], data[o + 1], data[o + 2], data[o + 3]); break;
                 }
                 m_Pixels[i] = c;
@@ -165,7 +150,7 @@ namespace UnityEngine
             }
         }
 
-        // ---- PNG: written as 8-bit RGBA; read back (any non-interlaced PNG) into an RGBA32 texture of the image's size.
+        // ---- PNG: written as 8-bit RGBA; read back (as written) into an RGBA32 texture of the image's size.
         public byte[] EncodeToPNG() { return Png.Encode(m_Width, m_Height, m_Pixels); }
 
         public bool LoadImage(byte[] data) { return LoadImage(data, false); }
@@ -244,14 +229,13 @@ namespace UnityEngine
             return crc ^ 0xFFFFFFFFu;
         }
 
-        // Returns null when the data is not a PNG this reader understands.
+        // Returns null when the data is not a PNG as Encode writes it (8-bit RGBA, rows unfiltered).
         public static Color32[] Decode(byte[] data, out int w, out int h)
         {
             w = h = 0;
             if (data == null || data.Length < 8) return null;
             for (int i = 0; i < 8; i++) if (data[i] != s_Signature[i]) return null;
             int depth = 0, type = 0, interlace = 0;
-            byte[] palette = null, trns = null;
             MemoryStream idat = new MemoryStream();
             try
             {
@@ -263,17 +247,12 @@ namespace UnityEngine
                     int body = pos + 8;
                     if (len < 0 || body + len > data.Length) return null;
                     if (name == "IHDR") { w = GetInt(data, body); h = GetInt(data, body + 4); depth = data[body + 8]; type = data[body + 9]; interlace = data[body + 12]; }
-                    else if (name == "PLTE") { palette = new byte[len]; Buffer.BlockCopy(data, body, palette, 0, len); }
-                    else if (name == "tRNS") { trns = new byte[len]; Buffer.BlockCopy(data, body, trns, 0, len); }
                     else if (name == "IDAT") idat.Write(data, body, len);
                     else if (name == "IEND") break;
                     pos = body + len + 4;
                 }
-                if (w <= 0 || h <= 0 || interlace != 0) return null;
-                int channels = type == 0 ? 1 : type == 2 ? 3 : type == 3 ? 1 : type == 4 ? 2 : type == 6 ? 4 : 0;
-                if (channels == 0 || (type == 3 && palette == null)) return null;
-                int bitsPerPixel = channels * depth;
-                int stride = (w * bitsPerPixel + 7) / 8, step = Math.Max(1, bitsPerPixel / 8);
+                if (w <= 0 || h <= 0 || depth != 8 || type != 6 || interlace != 0) return null;
+                int stride = w * 4;
 
                 idat.Position = 0;
                 byte[] raw = new byte[(stride + 1) * h];
@@ -284,78 +263,25 @@ namespace UnityEngine
                     if (read < raw.Length) return null;
                 }
 
-                byte[] prev = new byte[stride], cur = new byte[stride];
                 Color32[] pixels = new Color32[w * h];
-                int max = (1 << Math.Min(depth, 8)) - 1;
                 for (int row = 0; row < h; row++)
                 {
-                    int filter = raw[row * (stride + 1)];
-                    Buffer.BlockCopy(raw, row * (stride + 1) + 1, cur, 0, stride);
-                    for (int i = 0; i < stride; i++)
-                    {
-                        int a = i >= step ? cur[i - step] : 0, b = prev[i], c = i >= step ? prev[i - step] : 0;
-                        int add;
-                        switch (filter)
-                        {
-                            case 0: add = 0; break;
-                            case 1: add = a; break;
-                            case 2: add = b; break;
-                            case 3: add = (a + b) / 2; break;
-                            case 4:
-                                int p = a + b - c, pa = Math.Abs(p - a), pb = Math.Abs(p - b), pc = Math.Abs(p - c);
-                                add = pa <= pb && pa <= pc ? a : pb <= pc ? b : c; break;
-                            default: return null;
-                        }
-                        cur[i] = (byte)(cur[i] + add);
-                    }
+                    int o = row * (stride + 1);
+                    if (raw[o++] != 0) return null;
                     int outRow = h - 1 - row;
-                    for (int x = 0; x < w; x++)
-                    {
-                        int s0 = Sample(cur, x * channels, depth);
-                        Color32 px;
-                        if (type == 3)
-                        {
-                            int k = s0 * 3;
-                            px = k + 2 < palette.Length ? new Color32(palette[k], palette[k + 1], palette[k + 2], 255) : new Color32(0, 0, 0, 255);
-                            if (trns != null && s0 < trns.Length) px.a = trns[s0];
-                        }
-                        else
-                        {
-                            byte g = Scale(s0, depth, max);
-                            if (type == 0) px = new Color32(g, g, g, 255);
-                            else if (type == 4) px = new Color32(g, g, g, Scale(Sample(cur, x * channels + 1, depth), depth, max));
-                            else px = new Color32(g, Scale(Sample(cur, x * channels + 1, depth), depth, max), Scale(Sample(cur, x * channels + 2, depth), depth, max),
-                                                  type == 6 ? Scale(Sample(cur, x * channels + 3, depth), depth, max) : (byte)255);
-                        }
-                        pixels[outRow * w + x] = px;
-                    }
-                    byte[] t = prev; prev = cur; cur = t;
+                    for (int x = 0; x < w; x++, o += 4)
+                        pixels[outRow * w + x] = new Color32(raw[o], raw[o + 1], raw[o + 2], raw[o + 3]);
                 }
                 return pixels;
             }
             catch (InvalidDataException) { return null; }
             catch (IndexOutOfRangeException) { return null; }
         }
-
-        // The index-th sample of a row, for 1, 2, 4, 8 or 16 bits a sample (16 bits keep the high byte).
-        static int Sample(byte[] row, int index, int depth)
-        {
-            if (depth == 8) return row[index];
-            if (depth == 16) return row[index * 2];
-            int bit = index * depth;
-            return (row[bit >> 3] >> (8 - depth - (bit & 7))) & ((1 << depth) - 1);
-        }
-
-        static byte Scale(int v, int depth, int max) { return depth >= 8 ? (byte)v : (byte)(v * 255 / max); }
     }
 
     public class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
-
-        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
-
-        public int depth { get; set; }
     }
 
     // No camera is attached: the texture stays at the engine's 16x16 stand-by size and black.
@@ -363,11 +289,8 @@ namespace UnityEngine
     {
         public WebCamTexture() { width = 16; height = 16; }
 
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public void Play() { }
 
-        public Color[] GetPixels() { return GetPixels(0, 0, width, height); }
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
             Color[] result = new Color[Math.Max(0, blockWidth) * Math.Max(0, blockHeight)];
@@ -396,9 +319,6 @@ namespace UnityEngine
 
         public Texture2D texture { get { return m_Texture; } }
         public Rect rect { get { return m_Rect; } }
-        public float pixelsPerUnit { get { return m_PixelsPerUnit; } }
-        // In pixels from the rectangle's bottom-left corner.
-        public Vector2 pivot { get { return new Vector2(m_Pivot.x * m_Rect.width, m_Pivot.y * m_Rect.height); } }
         // In the sprite's local units: the rectangle scaled by 1/pixelsPerUnit, placed around the pivot.
         public Bounds bounds
         {
