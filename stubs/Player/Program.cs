@@ -50,7 +50,7 @@ namespace PlayerStandIn
 
             Stopwatch clock = Stopwatch.StartNew();
             double last = 0;
-            while (!Application.quitRequested)
+            while (true)
             {
                 string line;
                 while (lines.TryTake(out line))
@@ -64,7 +64,6 @@ namespace PlayerStandIn
                 last = now;
                 Thread.Sleep(Math.Max(0, 16 - (int)((clock.Elapsed.TotalSeconds - now) * 1000)));
             }
-            return 0;
         }
     }
 }

@@ -18,32 +18,16 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return m_GameObject.GetComponent<T>(); }
         public Component GetComponent(Type type) { return m_GameObject.GetComponent(type); }
-        public Component GetComponent(string type) { return m_GameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return m_GameObject.GetComponents<T>(); }
-        public void GetComponents<T>(List<T> results) { m_GameObject.GetComponents(results); }
-        public Component[] GetComponents(Type type) { return m_GameObject.GetComponents(type); }
         public T GetComponentInChildren<T>() { return m_GameObject.GetComponentInChildren<T>(); }
         public T GetComponentInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentInChildren<T>(includeInactive); }
-        public Component GetComponentInChildren(Type type) { return m_GameObject.GetComponentInChildren(type); }
         public T[] GetComponentsInChildren<T>() { return m_GameObject.GetComponentsInChildren<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_GameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { m_GameObject.GetComponentsInChildren(includeInactive, results); }
-        public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return m_GameObject.GetComponentsInChildren(type, includeInactive); }
         public T GetComponentInParent<T>() { return m_GameObject.GetComponentInParent<T>(); }
-        public Component GetComponentInParent(Type type) { return m_GameObject.GetComponentInParent(type); }
-        public T[] GetComponentsInParent<T>() { return m_GameObject.GetComponentsInParent<T>(); }
-        public T[] GetComponentsInParent<T>(bool includeInactive) { return m_GameObject.GetComponentsInParent<T>(includeInactive); }
         public bool CompareTag(string tag) { return m_GameObject.CompareTag(tag); }
 
         public void SendMessage(string methodName) { m_GameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { m_GameObject.SendMessage(methodName, value); }
-        public void SendMessage(string methodName, SendMessageOptions options) { m_GameObject.SendMessage(methodName, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options) { m_GameObject.SendMessage(methodName, value, options); }
-        public void BroadcastMessage(string methodName) { m_GameObject.BroadcastMessage(methodName); }
-        public void BroadcastMessage(string methodName, object parameter) { m_GameObject.BroadcastMessage(methodName, parameter); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) { m_GameObject.BroadcastMessage(methodName, parameter, options); }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { m_GameObject.SendMessageUpwards(methodName, value, options); }
     }
 
     public class Behaviour : Component
@@ -70,8 +54,6 @@ namespace UnityEngine
         internal bool m_Awoken, m_Live, m_Started;
         internal List<Coroutine> m_Coroutines = new List<Coroutine>();
         internal List<FrameLoop.PendingInvoke> m_Invokes = new List<FrameLoop.PendingInvoke>();
-
-        public bool useGUILayout { get; set; }
 
         internal void ResetLifeCycle()
         {
@@ -110,7 +92,6 @@ namespace UnityEngine
             MethodInfo m = Messages.FindNoArg(GetType(), method);
             return m == null ? null : Messages.Call(this, m, null);
         }
-        internal bool HasMethod(string method) { return Messages.FindNoArg(GetType(), method) != null; }
 
         public static void print(object message) { Debug.Log(message); }
 
@@ -134,18 +115,11 @@ namespace UnityEngine
             MethodInfo m = Messages.Find(GetType(), methodName, value);
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             IEnumerator routine = (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value });
-            Coroutine co = StartCoroutine(routine);
-            if (co != null) co.m_MethodName = methodName;
-            return co;
+            return StartCoroutine(routine);
         }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
         public void StopCoroutine(IEnumerator routine)
         {
             foreach (Coroutine co in m_Coroutines.ToArray()) if (co.m_Routine == routine) co.Stop();
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in m_Coroutines.ToArray()) if (co.m_MethodName == methodName) co.Stop();
         }
         public void StopAllCoroutines()
         {
@@ -156,10 +130,6 @@ namespace UnityEngine
         // ---- Invoke by method name after a delay (scaled time), once or repeating.
         public void Invoke(string methodName, float time) { m_Invokes.Add(new FrameLoop.PendingInvoke(methodName, Time.time + time, -1f)); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { m_Invokes.Add(new FrameLoop.PendingInvoke(methodName, Time.time + time, repeatRate)); }
-        public void CancelInvoke() { m_Invokes.Clear(); }
-        public void CancelInvoke(string methodName) { m_Invokes.RemoveAll(i => i.Method == methodName); }
-        public bool IsInvoking() { return m_Invokes.Count > 0; }
-        public bool IsInvoking(string methodName) { return m_Invokes.Exists(i => i.Method == methodName); }
     }
 
     public class ScriptableObject : Object
@@ -179,6 +149,5 @@ namespace UnityEngine
             if (onEnable != null) Messages.Call(so, onEnable, null);
             return so;
         }
-        public void SetDirty() { }
     }
 }

@@ -11,8 +11,6 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        public virtual void RemoveAllListeners() { }
-
         // The copy an instantiated object gets: its own listener list, where a listener on an
         // object inside the copied tree calls that object's copy (as the engine remaps persistent calls).
         internal UnityEventBase CopyFor(Func<object, object> map)
@@ -36,7 +34,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) { m_Listeners.Add(call); }
         internal override void CopyListeners(UnityEventBase from, Func<object, object> map) { foreach (UnityAction a in ((UnityEvent)from).m_Listeners) m_Listeners.Add(Rebind(a, map)); }
         public void RemoveListener(UnityAction call) { m_Listeners.Remove(call); }
-        public override void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke() { foreach (UnityAction a in m_Listeners.ToArray()) a(); }
     }
 
@@ -47,7 +44,6 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) { m_Listeners.Add(call); }
         internal override void CopyListeners(UnityEventBase from, Func<object, object> map) { foreach (UnityAction<T0> a in ((UnityEvent<T0>)from).m_Listeners) m_Listeners.Add(Rebind(a, map)); }
         public void RemoveListener(UnityAction<T0> call) { m_Listeners.Remove(call); }
-        public override void RemoveAllListeners() { m_Listeners.Clear(); }
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in m_Listeners.ToArray()) a(arg0); }
     }
 
@@ -55,10 +51,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1, T2> : UnityEventBase
     {
         readonly List<UnityAction<T0, T1, T2>> m_Listeners = new List<UnityAction<T0, T1, T2>>();
-        public void AddListener(UnityAction<T0, T1, T2> call) { m_Listeners.Add(call); }
         internal override void CopyListeners(UnityEventBase from, Func<object, object> map) { foreach (UnityAction<T0, T1, T2> a in ((UnityEvent<T0, T1, T2>)from).m_Listeners) m_Listeners.Add(Rebind(a, map)); }
-        public void RemoveListener(UnityAction<T0, T1, T2> call) { m_Listeners.Remove(call); }
-        public override void RemoveAllListeners() { m_Listeners.Clear(); }
-        public void Invoke(T0 arg0, T1 arg1, T2 arg2) { foreach (UnityAction<T0, T1, T2> a in m_Listeners.ToArray()) a(arg0, arg1, arg2); }
     }
 }

@@ -1,5 +1,5 @@
 // Engine stand-in: GameObject with name, tag, layer, active state and components, the finders by
-// name and tag, and messages sent by method name (SendMessage, BroadcastMessage).
+// name and tag, and messages sent by method name (SendMessage).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,9 +22,7 @@ namespace UnityEngine
 
         public string tag { get; set; }
         public int layer { get; set; }
-        public bool isStatic { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         public GameObject(string name, params Type[] components) : this(name, true)
         {
@@ -52,7 +50,6 @@ namespace UnityEngine
 
         public GameObject gameObject { get { return this; } }
         public Transform transform { get { return m_Transform; } }
-        public Scene scene { get { return SceneManager.SceneFromHandle(m_Scene); } }
 
         internal void ReplaceTransform(Transform t)
         {
@@ -78,7 +75,6 @@ namespace UnityEngine
                 return p == null || p.gameObject.activeInHierarchy;
             }
         }
-        [Obsolete] public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {
@@ -172,14 +168,7 @@ namespace UnityEngine
                 if (type.IsInstanceOfType(c) && IsAlive(c)) return c;
             return null;
         }
-        public Component GetComponent(string type)
-        {
-            foreach (Component c in m_Components)
-                if ((c.GetType().Name == type || c.GetType().FullName == type) && IsAlive(c)) return c;
-            return null;
-        }
         public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
-        public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
         public Component[] GetComponents(Type type)
         {
             return m_Components.Where(c => type.IsInstanceOfType(c) && IsAlive(c)).ToArray();
@@ -187,15 +176,12 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
         public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-        public Component GetComponentInChildren(Type type) { return GetComponentInChildren(type, false); }
         public Component GetComponentInChildren(Type type, bool includeInactive)
         {
             return GetComponentsInChildren(type, includeInactive).FirstOrDefault();
         }
         public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-        public void GetComponentsInChildren<T>(bool includeInactive, List<T> results) { results.Clear(); results.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-        public Component[] GetComponentsInChildren(Type type) { return GetComponentsInChildren(type, false); }
         public Component[] GetComponentsInChildren(Type type, bool includeInactive)
         {
             List<Component> found = new List<Component>();
@@ -218,14 +204,6 @@ namespace UnityEngine
                 if (c != null) return c;
             }
             return null;
-        }
-        public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
-        public T[] GetComponentsInParent<T>(bool includeInactive)
-        {
-            List<T> found = new List<T>();
-            for (Transform t = transform; t != null; t = t.m_Parent)
-                if (includeInactive || t.gameObject.activeInHierarchy) found.AddRange(t.gameObject.GetComponents<T>());
-            return found.ToArray();
         }
 
         public bool CompareTag(string tag) { return this.tag == tag; }
@@ -261,23 +239,6 @@ namespace UnityEngine
         {
             if (!Deliver(methodName, value) && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
-        }
-        public void BroadcastMessage(string methodName) { BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, object parameter) { BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver); }
-        public void BroadcastMessage(string methodName, SendMessageOptions options) { BroadcastMessage(methodName, null, options); }
-        public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-        {
-            List<GameObject> tree = new List<GameObject>();
-            CollectTree(tree);
-            bool any = false;
-            foreach (GameObject g in tree) if (g.activeInHierarchy) any |= g.Deliver(methodName, parameter);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-        }
-        public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            bool any = false;
-            for (Transform t = transform; t != null; t = t.m_Parent) any |= t.gameObject.Deliver(methodName, value);
-            if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessageUpwards " + methodName + " has no receiver!");
         }
 
         internal bool Deliver(string methodName, object value)

@@ -7,24 +7,19 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single = 0, Additive = 1 }
+    public enum LoadSceneMode { Single = 0 }
 
     public struct Scene
     {
         readonly int m_Handle;
         internal Scene(int handle) { m_Handle = handle; }
-        public int handle { get { return m_Handle; } }
         public string name { get { return SceneManager.NameOf(m_Handle); } }
-        public int buildIndex { get { return -1; } }
         public bool isLoaded { get { return m_Handle == SceneManager.s_ActiveScene || m_Handle == SceneManager.DontDestroyOnLoadScene; } }
-        public bool IsValid() { return m_Handle != 0; }
         public GameObject[] GetRootGameObjects()
         {
             int h = m_Handle;
             return GameObject.s_All.Where(g => Object.IsAlive(g) && g.transform.m_Parent == null && g.m_Scene == h).ToArray();
         }
-        public static bool operator ==(Scene a, Scene b) { return a.m_Handle == b.m_Handle; }
-        public static bool operator !=(Scene a, Scene b) { return a.m_Handle != b.m_Handle; }
         public override bool Equals(object other) { return other is Scene && ((Scene)other).m_Handle == m_Handle; }
         public override int GetHashCode() { return m_Handle; }
     }
@@ -35,7 +30,6 @@ namespace UnityEngine.SceneManagement
         static readonly List<string> s_Names = new List<string> { "", "DontDestroyOnLoad" };
         internal static int s_ActiveScene = Handle("main");
         static string s_PendingLoad;
-        static AsyncOperation s_PendingOperation;
 
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         public static event UnityAction<Scene> sceneUnloaded;
@@ -50,37 +44,21 @@ namespace UnityEngine.SceneManagement
             return s_Names.Count - 1;
         }
         internal static string NameOf(int handle) { return handle > 0 && handle < s_Names.Count ? s_Names[handle] : ""; }
-        internal static Scene SceneFromHandle(int handle) { return new Scene(handle); }
 
-        public static int sceneCount { get { return 1; } }
         public static Scene GetActiveScene() { return new Scene(s_ActiveScene); }
-        public static Scene GetSceneByName(string name)
-        {
-            return NameOf(s_ActiveScene) == name ? new Scene(s_ActiveScene) : new Scene(0);
-        }
 
         // The load happens at the end of the frame, as in the engine.
         public static void LoadScene(string sceneName) { LoadScene(sceneName, LoadSceneMode.Single); }
         public static void LoadScene(string sceneName, LoadSceneMode mode)
         {
             s_PendingLoad = sceneName;
-            s_PendingOperation = null;
-        }
-        public static AsyncOperation LoadSceneAsync(string sceneName) { return LoadSceneAsync(sceneName, LoadSceneMode.Single); }
-        public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
-        {
-            s_PendingLoad = sceneName;
-            s_PendingOperation = new AsyncOperation();
-            return s_PendingOperation;
         }
 
         internal static void RunPendingLoad()
         {
             if (s_PendingLoad == null) return;
             string name = s_PendingLoad;
-            AsyncOperation op = s_PendingOperation;
             s_PendingLoad = null;
-            s_PendingOperation = null;
             Scene old = GetActiveScene();
             foreach (GameObject go in GameObject.s_All.ToArray())
                 if (Object.IsAlive(go) && go.transform.m_Parent == null && go.m_Scene != DontDestroyOnLoadScene)
@@ -88,10 +66,8 @@ namespace UnityEngine.SceneManagement
             if (sceneUnloaded != null) sceneUnloaded(old);
             s_ActiveScene = Handle(name);
             history.Add(name);
-            Time.LevelLoaded();
             if (activeSceneChanged != null) activeSceneChanged(old, GetActiveScene());
             if (sceneLoaded != null) sceneLoaded(GetActiveScene(), LoadSceneMode.Single);
-            if (op != null) op.isDone = true;
         }
 
         internal static void Reset(string firstScene)

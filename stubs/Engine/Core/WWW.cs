@@ -1,5 +1,5 @@
 // Engine stand-in: WWW and WWWForm doing real HTTP through HttpClient. The request starts when the
-// WWW is made; isDone, progress, text, bytes, error and responseHeaders are read as it completes.
+// WWW is made; isDone, progress, text, bytes and error are read as it completes.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -14,7 +14,6 @@ namespace UnityEngine
         readonly List<KeyValuePair<string, string>> m_Fields = new List<KeyValuePair<string, string>>();
 
         public void AddField(string fieldName, string value) { m_Fields.Add(new KeyValuePair<string, string>(fieldName, value)); }
-        public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 
         // A new dictionary each time, as in the engine.
         public Dictionary<string, string> headers
@@ -35,19 +34,15 @@ namespace UnityEngine
     {
         static readonly HttpClient s_Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
 
-        readonly string m_Url;
         volatile bool m_Done;
         byte[] m_Bytes = new byte[0];
         string m_Error;
         float m_Progress;
-        Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 
         public WWW(string url) : this(url, null, null) { }
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-        public WWW(string url, byte[] postData) : this(url, postData, null) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
-            m_Url = url;
             HttpRequestMessage request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
             string contentType = "application/x-www-form-urlencoded";
             if (headers != null)
@@ -70,10 +65,6 @@ namespace UnityEngine
             {
                 using (HttpResponseMessage response = await s_Client.SendAsync(request, HttpCompletionOption.ResponseHeadersRead))
                 {
-                    Dictionary<string, string> headers = new Dictionary<string, string>();
-                    foreach (var h in response.Headers.Concat(response.Content.Headers)) headers[h.Key.ToUpperInvariant()] = string.Join(",", h.Value);
-                    headers["STATUS"] = "HTTP/1.1 " + (int)response.StatusCode + " " + response.ReasonPhrase;
-                    m_ResponseHeaders = headers;
                     long? length = response.Content.Headers.ContentLength;
                     using (System.IO.Stream stream = await response.Content.ReadAsStreamAsync())
                     using (System.IO.MemoryStream buffer = new System.IO.MemoryStream())
@@ -99,17 +90,11 @@ namespace UnityEngine
         }
 
         public override bool keepWaiting { get { return !m_Done; } }
-        public string url { get { return m_Url; } }
         public bool isDone { get { return m_Done; } }
         public float progress { get { return m_Done ? 1f : m_Progress; } }
         public string error { get { return m_Done ? m_Error : null; } }
         public byte[] bytes { get { return m_Done ? m_Bytes : new byte[0]; } }
         public string text { get { return m_Done ? Encoding.UTF8.GetString(m_Bytes) : ""; } }
-        public int bytesDownloaded { get { return m_Bytes.Length; } }
-        public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
         public void Dispose() { }
-
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s); }
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s); }
     }
 }
