@@ -30,18 +30,7 @@ namespace UnityEngine
         List<Keyframe> m_Curve = new List<Keyframe>();
 
         public AnimationCurve() { }
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-
-        // Copies in and out, sorted by time.
-        public Keyframe[] keys
-        {
-            get { return Sorted().ToArray(); }
-            set { m_Curve = new List<Keyframe>(value ?? new Keyframe[0]); Sorted(); }
-        }
-
-        public int length => Sorted().Count;
-
-        public Keyframe this[int index] => Sorted()[index];
+        public AnimationCurve(params Keyframe[] keys) { m_Curve = new List<Keyframe>(keys ?? new Keyframe[0]); }
 
         // The key list may also be filled directly (e.g. by an asset loader), so it is kept sorted lazily.
         List<Keyframe> Sorted()
@@ -56,19 +45,6 @@ namespace UnityEngine
                 }
             }
             return m_Curve;
-        }
-
-        public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-
-        // Returns the index of the new key, or -1 when a key already exists at that time.
-        public int AddKey(Keyframe key)
-        {
-            Sorted();
-            int i = 0;
-            while (i < m_Curve.Count && m_Curve[i].time < key.time) i++;
-            if (i < m_Curve.Count && m_Curve[i].time == key.time) return -1;
-            m_Curve.Insert(i, key);
-            return i;
         }
 
         // Outside the key range the curve holds the first/last value.
