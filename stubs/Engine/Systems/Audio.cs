@@ -77,12 +77,11 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-    // Keeps the exposed parameters that are set, and the snapshot last moved to.
+    // Keeps the snapshots by name, and the weights of the last transition.
     public class AudioMixer : Object
     {
         readonly Dictionary<string, AudioMixerSnapshot> m_Snapshots = new Dictionary<string, AudioMixerSnapshot>();
 
-        public AudioMixerSnapshot currentSnapshot { get; internal set; }
         public float[] lastTransitionWeights { get; private set; }
 
         public AudioMixerSnapshot FindSnapshot(string name)
@@ -98,10 +97,6 @@ namespace UnityEngine.Audio
         public void TransitionToSnapshots(AudioMixerSnapshot[] snapshots, float[] weights, float timeToReach)
         {
             lastTransitionWeights = weights;
-            if (snapshots == null || weights == null || snapshots.Length == 0) return;
-            int best = 0;
-            for (int i = 1; i < snapshots.Length && i < weights.Length; i++) if (weights[i] > weights[best]) best = i;
-            currentSnapshot = snapshots[best];
         }
     }
 

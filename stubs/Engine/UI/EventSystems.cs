@@ -1,8 +1,13 @@
-// Engine stand-in: UnityEngine.EventSystems (the current EventSystem; nothing is selected here).
+// Engine stand-in: UnityEngine.EventSystems (the current EventSystem and its selected object, pointer event data).
 using System.Collections.Generic;
 
 namespace UnityEngine.EventSystems
 {
+    public class PointerEventData
+    {
+        public PointerEventData(EventSystem eventSystem) { }
+    }
+
     public abstract class UIBehaviour : MonoBehaviour
     {
     }
@@ -26,7 +31,7 @@ namespace UnityEngine.EventSystems
             }
         }
 
-        public GameObject currentSelectedGameObject { get { return null; } }
+        public GameObject currentSelectedGameObject { get; internal set; }
 
         void OnEnable() { current = this; }
         void OnDisable() { s_Systems.Remove(this); }

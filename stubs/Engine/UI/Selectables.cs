@@ -13,10 +13,24 @@ namespace UnityEngine.UI
         public Graphic targetGraphic { get; set; }
         public Image image { get { return targetGraphic as Image; } set { targetGraphic = value; } }
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
+
+        // A press selects the control in the current EventSystem, when it can be used.
+        public virtual void OnPointerDown(PointerEventData eventData)
+        {
+            if (m_Interactable && EventSystem.current != null) EventSystem.current.currentSelectedGameObject = gameObject;
+        }
     }
 
     public class Button : Selectable
     {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        public virtual void OnPointerClick(PointerEventData eventData)
+        {
+            if (isActiveAndEnabled && interactable) onClick.Invoke();
+        }
     }
 
     public class Toggle : Selectable
