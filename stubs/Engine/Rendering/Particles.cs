@@ -89,8 +89,6 @@ namespace UnityEngine
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
 
-        float Now { get { return Time.time; } }
-
         // Seconds from Play to the end of emission, and to the death of the last particle it emits over time.
         float EmissionEnd { get { return m_Main.startDelay.constantMax + m_Main.duration; } }
         float PlayEnd { get { return EmissionEnd + (m_Emission.enabled && m_Emission.rateOverTime.constantMax > 0f ? m_Main.startLifetime.constantMax : 0f); } }
@@ -102,7 +100,7 @@ namespace UnityEngine
             {
                 if (!m_Playing) return false;
                 if (m_Main.loop) return true;
-                if (Now - m_PlayStart < PlayEnd) return true;
+                if (Time.time - m_PlayStart < PlayEnd) return true;
                 return particleCount > 0;
             }
         }
@@ -111,8 +109,7 @@ namespace UnityEngine
         {
             get
             {
-                float now = Now;
-                m_DeathTimes.RemoveAll(t => t <= now);
+                m_DeathTimes.RemoveAll(t => t <= Time.time);
                 return m_DeathTimes.Count;
             }
         }
@@ -152,7 +149,7 @@ namespace UnityEngine
         {
             Own();
             int room = m_Main.maxParticles - particleCount;
-            for (int i = 0; i < Math.Min(count, room); i++) m_DeathTimes.Add(Now + lifetime);
+            for (int i = 0; i < Math.Min(count, room); i++) m_DeathTimes.Add(Time.time + lifetime);
         }
     }
 }
