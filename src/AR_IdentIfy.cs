@@ -137,6 +137,7 @@ public class AR_IdentIfy : MonoBehaviour, IGazeable
     // Update is called once per frame
     void Update()
     {
+        checkHelp();
         if (!Active) { return; }                 // end if not active
         BallAnchor.Rotate(BallAnchor.up, RotSpeed * Time.deltaTime);
         // Read in local space so that it matches BallCheck and the goal angle, which are also 0 to
