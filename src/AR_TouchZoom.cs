@@ -93,9 +93,10 @@ public class AR_TouchZoom : MonoBehaviour {
                 transform.parent = WorldAnchor;
                 float y = WorldAnchor.localScale.y;
                 CenterDistance /= y;
-                // Scale changes each frame by the vertical drag direction; y can reach zero or go
-                // negative when zooming out far enough.
-                y += Amount * Time.deltaTime * ScaleSpeed;
+                // Scale changes each frame by the vertical drag direction; a step that would take
+                // y to zero or below is skipped.
+                float NewY = y + Amount * Time.deltaTime * ScaleSpeed;
+                if (NewY > 0) y = NewY;
 
                 WorldAnchor.localScale = Vector3.one * y;
                 transform.parent = Parent;
