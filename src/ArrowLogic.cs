@@ -27,16 +27,17 @@ public class ArrowLogic : CoreUIBase
             return;
         }
 
-        // waiting holds the time the pause began, but the check measures from the start of the
-        // move, so the pause ends wait seconds after the move began.
-        if (waiting > 0 && (Time.realtimeSinceStartup - timer > wait))
+        // waiting holds the time the pause began, and the check measures from that moment,
+        // so the pause ends wait seconds after it began.
+        if (waiting > 0 && (Time.realtimeSinceStartup - waiting > wait))
         {
             waiting = 0;
             running = false;
             return;
         }
 
-        move();
+        if (waiting == 0)
+            move();
     }
 
     public override void initialize()
