@@ -52,7 +52,7 @@ public class Attack : MonoBehaviour
 	/// Also the pip count; refreshHealthPips assumes exactly 10.
 	/// </summary>
 	int playerHitPointsStart = 10;
-	bool bGodMode = true;
+	bool bGodMode = false;
 
 	//MICRO ACTION VARIABLES
 	MicroActionLogic MAL;
@@ -519,8 +519,9 @@ public class Attack : MonoBehaviour
 
 	public void TimeRanOut()
 	{
-		// With god mode on the round never times out and the player takes no damage.
-		if( bGodMode ) return;
+		// With god mode on the round never times out and the player takes no damage; a round that
+		// already ended is not failed again.
+		if( bGodMode || Finished ) return;
 
 		Debug.Log( "Time ran out!" );
 		Finished = true;
