@@ -34,7 +34,7 @@ public class AttackTarget : MonoBehaviour
 				return;
 			else 
 			{	// resume timing for remaining duration
-				timeStart += timePauseStart;
+				timeStart += timeDiff;
 				pauseDuration = 0;
 			}
 		}
