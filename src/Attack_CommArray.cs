@@ -4,8 +4,9 @@ public class Attack_CommArray : MonoBehaviour
 {
 	private void Start()
 	{
-		// Overwrites the serialized reference and gives null if no CommArray is on this object.
-		_CommArray = GetComponent<CommArray>();
+		// Falls back to a CommArray on this object when no reference was serialized.
+		if (_CommArray == null)
+			_CommArray = GetComponent<CommArray>();
 	}
 
 	/// <summary>
