@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -230,12 +231,10 @@ public class Bling : MonoBehaviour {
 			y = biStart.y;
 		}
 		transform.localPosition = new Vector3 (x, y, transform.localPosition.z);
-		if (biStart.sx != fDummy) {
-			if (biStart.sy != fDummy) {
-				transform.localScale = new Vector3 (biStart.sx, biStart.sy, transform.localScale.z);
-			} else {
-				transform.localScale = new Vector3 (biStart.sx, biStart.sx, transform.localScale.z);
-			}
+		if (biStart.sx != fDummy || biStart.sy != fDummy) {
+			float sx = (biStart.sx != fDummy) ? biStart.sx : transform.localScale.x;
+			float sy = (biStart.sy != fDummy) ? biStart.sy : transform.localScale.y;
+			transform.localScale = new Vector3 (sx, sy, transform.localScale.z);
 		}
 		if (biStart.r != fDummy) {
 			transform.localEulerAngles = new Vector3 (transform.localEulerAngles.x, transform.localEulerAngles.y, biStart.r);
@@ -1094,7 +1093,7 @@ public class Bling : MonoBehaviour {
 		if (string.IsNullOrEmpty (strParam)) {
 			return false;
 		}
-		bool b = float.TryParse (strParam, out param);
+		bool b = float.TryParse (strParam, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out param);
 		return b;
 	}
 
