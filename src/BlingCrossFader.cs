@@ -68,7 +68,9 @@ private bool bDead;
 		go1.transform.localScale = Vector3.one;
 		go1.layer = gameObject.layer;
 		
+		sr1.sortingLayerID = sr0.sortingLayerID;
 		sr1.sortingOrder = sr0.sortingOrder;
+		sr1.color = sr0.color;
 
 		sr1.sprite = anim.frames[AnimFrameFrom];
 

@@ -17,6 +17,7 @@ namespace UnityEngine
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
+        public int sortingLayerID { get; set; }
 
         // A renderer made from code draws with the engine's default material until one is given.
         void EnsureMaterial()
