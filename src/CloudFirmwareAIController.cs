@@ -47,6 +47,10 @@ public class CloudFirmwareModules : ScriptableObject
 			string u  = (string)N["list"][i]["url"];
 
 			int index = moduleIndex(cloud_name);
+			if (index < 0)
+			{
+				continue;
+			}
 			modules[index].url = u;
 			modules[index].version = System.Convert.ToInt32(vt);
 		}	
@@ -62,7 +66,7 @@ public class CloudFirmwareModules : ScriptableObject
 			}
 		}
 
-		return 0;
+		return -1;
 	}
 
 	public void print()
