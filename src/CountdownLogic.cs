@@ -127,6 +127,7 @@ public class CountdownLogic : ConnectivityUIBase
     public override void transitionOff()
     {
         base.transitionOff();
+        CancelInvoke("_transon");
         _transoff();
     }
 }

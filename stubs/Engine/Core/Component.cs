@@ -130,6 +130,7 @@ namespace UnityEngine
         // ---- Invoke by method name after a delay (scaled time), once or repeating.
         public void Invoke(string methodName, float time) { m_Invokes.Add(new FrameLoop.PendingInvoke(methodName, Time.time + time, -1f)); }
         public void InvokeRepeating(string methodName, float time, float repeatRate) { m_Invokes.Add(new FrameLoop.PendingInvoke(methodName, Time.time + time, repeatRate)); }
+        public void CancelInvoke(string methodName) { m_Invokes.RemoveAll(i => i.Method == methodName); }
     }
 
     public class ScriptableObject : Object
