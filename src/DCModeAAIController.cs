@@ -206,7 +206,7 @@ public class DCModeAAIController : ConnectivityAIStateController
         {
             // Bytes 6 and 7 of the reply become the trooper number in hex, two characters each;
             // for example 0x1A and 0x2B give "1A2B". A reply shorter than 8 bytes would throw.
-            string trooper_no = string.Format("{0, 2:X}{1, 2:X}", response[6], response[7]);
+            string trooper_no = string.Format("{0:X2}{1:X2}", response[6], response[7]);
             Debug.Log("trooper number " + trooper_no + "from  from byte order ");
             ProfileService.TrooperNumber = trooper_no;
             refreshNetworkList();
