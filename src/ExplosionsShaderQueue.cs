@@ -32,6 +32,13 @@ public class ExplosionsShaderQueue : MonoBehaviour {
 		GetComponent<Projector>().material.renderQueue += AddQueue;
 	}
 
+	//Reapply queue after reactivation
+	void OnEnable() {
+		if (rend != null) {
+			rend.sharedMaterial.renderQueue += AddQueue;
+		}
+	}
+
 	//Recover queue
 	void OnDisable() {
 		if (rend != null) {
