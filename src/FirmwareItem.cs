@@ -208,7 +208,7 @@ public class FirmwareItem {
 	{
 		callback = callback_;
 
-		if (string.IsNullOrEmpty(downloaded) || robot_version >= cloud_version){
+		if (string.IsNullOrEmpty(downloaded) || robot_version >= device_version){
 			_debug = "no update needed for " + name + " robot = " + robot_version + " device_version = " + device_version;
 			callback(false);
 			return;
@@ -257,9 +257,12 @@ public class FirmwareItem {
 
 		meter.Download (url, path, Color.white, delegate(bool r) {
 
-			device_version = cloud_version;
+			if(r)
+			{
+				device_version = cloud_version;
 
-			downloaded = prefix + device_version + ".bin";
+				downloaded = prefix + device_version + ".bin";
+			}
 
 			Refresh();
 
