@@ -8,6 +8,7 @@ public class FlyByPlane : MonoBehaviour,ICorePoolable
     public Transform Target;
     private Vector3 LastForward;
     private Vector3 TargetLastPostion;
+    private GameObject ContentPrefab;
 
     private Vector3 OffSet;
     public Vector3 RotScale = Vector3.one;
@@ -34,7 +35,15 @@ public class FlyByPlane : MonoBehaviour,ICorePoolable
         transform.LookAt(Target, Vector3.up);
         LastForward = transform.forward;
         // Content now refers to the spawned instance under SpwanPoint.
-        Content = Instantiate(Content, SpwanPoint);
+        if (ContentPrefab == null)
+        {
+            ContentPrefab = Content;
+        }
+        else
+        {
+            Destroy(Content);
+        }
+        Content = Instantiate(ContentPrefab, SpwanPoint);
         CORE_LerpHelperBase[] lerpHelpers = Content.GetComponentsInChildren<CORE_LerpHelperBase>();
         for(int i = 0;i < lerpHelpers.Length;i++)
         {
