@@ -38,14 +38,14 @@ public class GameState : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Returns 1.78 whenever an instance exists and ignores the UberAspectMaxStretch field.
+	/// Returns the UberAspectMaxStretch field whenever an instance exists.
 	/// </summary>
 	public static float UberAspectStretchMax {
 		get {
 			if(instance == null) {
 				return 2.0655556f;
 			}else {
-				return 1.78f;
+				return instance.UberAspectMaxStretch;
 			}
 		}
 	}
