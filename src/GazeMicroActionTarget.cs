@@ -226,6 +226,7 @@ public class GazeMicroActionTarget : MonoBehaviour
     public void TurnOn()
     {
         IsOn = true;
+        fired = false;
         ActiveAndEnabled = true;
         isTargetable = true;
         if (MyGazeObject == null)
