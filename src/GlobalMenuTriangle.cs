@@ -35,7 +35,7 @@ public class GlobalMenuTriangle : MonoBehaviour
 		{
 			run();
 		}
-		else if (waiting > 0.0f && Time.realtimeSinceStartup - timer > wait)
+		else if (waiting > 0.0f && Time.realtimeSinceStartup - waiting > wait)
 		{
 			waiting = 0.0f;
 			running = false;
@@ -53,8 +53,11 @@ public class GlobalMenuTriangle : MonoBehaviour
 		// frame put it, which may fall a little short of dest.
 		if (scalar > 1.0f)
 		{
-			wait = Random.Range(1.5f, 3.0f);
-			waiting = Time.realtimeSinceStartup;
+			if (waiting <= 0.0f)
+			{
+				wait = Random.Range(1.5f, 3.0f);
+				waiting = Time.realtimeSinceStartup;
+			}
 		}
 		else
 		{
