@@ -62,7 +62,7 @@ public class IDReg_LineupPanel : MonoBehaviour
     void Update()
     {
         // Timeout
-        if (bListeningForCallback && Time.realtimeSinceStartup - timeStartedListening >= TrainTime)
+        if (bListeningForCallback && Time.realtimeSinceStartup - timeStartedListening >= TrainTime / 1000f)
         {
             OnBackButton();
         }
