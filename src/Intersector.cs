@@ -31,6 +31,7 @@ public static bool Hit (SectLineSegment seg0, SectLineSegment seg1) {
 	if (seg0.Angle == Mathf.PI/2.0f) {
 		if (seg1.Angle == Mathf.PI/2.0f) {
 			// Both line segments are vertical so we're checking a 1d line segment
+			if (seg0.P0.x != seg1.P0.x) return false; // Verticals at different x never meet
 			List<float> list = new List<float>();
 			if (HitRange (seg0.P0.y, seg1.P0.y, seg1.P1.y)) list.Add (seg0.P0.y);
 			if (HitRange (seg0.P1.y, seg1.P0.y, seg1.P1.y)) list.Add (seg0.P1.y);
