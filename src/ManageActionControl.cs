@@ -18,6 +18,7 @@ public class ManageActionControl : MonoBehaviour
     public ActionSelectorControl selector;
     private Texture2D video_tex;
     private Vector2 pivot = new Vector2(0.5f, 0.5f);
+    private Sprite video_sprite;
 
     public RawImage rawimage;
     public Image arimage;
@@ -160,7 +161,10 @@ public class ManageActionControl : MonoBehaviour
         {
             video_tex = t;
             Rect tmp = new Rect(0, 0, (float)video_tex.width, (float)video_tex.height);
-            arimage.sprite = Sprite.Create(video_tex, tmp, pivot, 1.0f);
+            if (video_sprite != null)
+                Destroy(video_sprite);
+            video_sprite = Sprite.Create(video_tex, tmp, pivot, 1.0f);
+            arimage.sprite = video_sprite;
         }
         );
     }
