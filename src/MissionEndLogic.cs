@@ -109,7 +109,6 @@ public class MissionEndLogic : MonoBehaviour {
 			CompleatedActions += 2;
 			break;
 		case 3:
-			AccessThreeON.SetActive (true);
 			CompleatedActions += 3;
 			EngageOneON.SetActive (true);
 			EngageTwoON.SetActive (true);
@@ -144,7 +143,6 @@ public class MissionEndLogic : MonoBehaviour {
 			CompleatedActions += 2;
 			break;
 		case 3:
-			AccessThreeON.SetActive (true);
 			CompleatedActions += 3;
 			StrikeOneON.SetActive (true);
 			StrikeTwoON.SetActive (true);
