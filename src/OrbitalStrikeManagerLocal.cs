@@ -45,6 +45,7 @@ public class OrbitalStrikeManagerLocal : MonoBehaviour
 	private float timer;
 
 	public int ObjectDestoyCount = 0;
+	private int baseDestroyCount = -1;
 
 
 	////////////////POOL/////////////////
@@ -134,6 +135,22 @@ public class OrbitalStrikeManagerLocal : MonoBehaviour
 			WholeObjectHolder = GameObject.FindGameObjectWithTag("WholeObjects");
 			// This is integer division, e.g. Shots 10 and 3 children gives 10/2/3 = 1.
 			ObjectDestoyCount = Shots/2/DestroyedObjectHolder.transform.childCount;
+		}
+
+		if(baseDestroyCount < 0)
+		{
+			baseDestroyCount = ObjectDestoyCount;
+		}
+
+		// Scenery and threshold are only restored when no barrage is running.
+		if(CanFire && DestroyedObjectHolder != null)
+		{
+			for (int i = 0; i < DestroyedObjectHolder.transform.childCount; i++)
+			{
+				DestroyedObjectHolder.transform.GetChild(i).gameObject.SetActive(false);
+				WholeObjectHolder.transform.GetChild(i).gameObject.SetActive(true);
+			}
+			ObjectDestoyCount = baseDestroyCount;
 		}
 		
 		for (int i = 0; i < _SmokeEffectList.Count; i++)
