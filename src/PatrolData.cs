@@ -426,6 +426,12 @@ public class PatrolData : MonoBehaviour
         // add pause
         PatrolDataList.Add(new PatrolDataClass(Patrol.PAUSE, Password));
 
+        // A previous PAUSE or ACTION cell keeps its heading in BackupDirection.
+        if (prevButton.Directions == PatrolDirection.PAUSE || prevButton.Directions == PatrolDirection.ACTION)
+        {
+            AddStepBetween(prevButton.BackupDirection, currentButton.BackupDirection);
+        }
+
         // is the prev direction START
         if (prevButton.Directions == PatrolDirection.START)
         {
@@ -520,6 +526,12 @@ public class PatrolData : MonoBehaviour
         // add action
         SaveAction(currentButton);
 
+        // A previous PAUSE or ACTION cell keeps its heading in BackupDirection.
+        if (prevButton.Directions == PatrolDirection.PAUSE || prevButton.Directions == PatrolDirection.ACTION)
+        {
+            AddStepBetween(prevButton.BackupDirection, currentButton.BackupDirection);
+        }
+
         // is the prev direction START
         if (prevButton.Directions == PatrolDirection.START)
         {
@@ -599,6 +611,34 @@ public class PatrolData : MonoBehaviour
             }
         }
 
+    }
+
+    private void AddStepBetween(PatrolDirection from, PatrolDirection to)
+    {
+        if (from != PatrolDirection.UP && from != PatrolDirection.DOWN &&
+            from != PatrolDirection.LEFT && from != PatrolDirection.RIGHT)
+        {
+            return;
+        }
+
+        if (from == to)
+        {
+            PatrolDataList.Add(new PatrolDataClass(Patrol.WALK));
+        }
+        else if ((from == PatrolDirection.UP && to == PatrolDirection.RIGHT) ||
+                 (from == PatrolDirection.RIGHT && to == PatrolDirection.DOWN) ||
+                 (from == PatrolDirection.DOWN && to == PatrolDirection.LEFT) ||
+                 (from == PatrolDirection.LEFT && to == PatrolDirection.UP))
+        {
+            PatrolDataList.Add(new PatrolDataClass(Patrol.TURN_RIGHT));
+        }
+        else if ((from == PatrolDirection.UP && to == PatrolDirection.LEFT) ||
+                 (from == PatrolDirection.LEFT && to == PatrolDirection.DOWN) ||
+                 (from == PatrolDirection.DOWN && to == PatrolDirection.RIGHT) ||
+                 (from == PatrolDirection.RIGHT && to == PatrolDirection.UP))
+        {
+            PatrolDataList.Add(new PatrolDataClass(Patrol.TURN_LEFT));
+        }
     }
 
     /// <summary>
