@@ -53,7 +53,7 @@ public class PatrolFacePanel : MonoBehaviour
 			_visible = true;
 			TimerService.Add(0.5f, (r)=>
 			{
-				_show();	
+				if (_visible) _show();	
     		});
 		}
 	}
