@@ -597,11 +597,13 @@ public class PatrolGridButton : MonoBehaviour
 			if(PrevDirection.Directions == PatrolDirection.PAUSE)
 			{
 				PrevDirection.SetToPause(false);
+				PrevDirection.SetToPath();
 			}
 
 			if(PrevDirection.Directions == PatrolDirection.ACTION)
 			{
 				PrevDirection.SetToAction(false);
+				PrevDirection.SetToPath();
 			}
 
 			patrolRouteGrid.CurrentGrid = PrevDirection;
