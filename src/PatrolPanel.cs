@@ -67,6 +67,8 @@ public class PatrolPanel : MonoBehaviour
 			_ActionSellectorPanel.SetActive(true);
 			_Help_Actions.SetActive(true);
 		}
+		_passwordPanelOn = false;
+		_actionPanelOn = false;
 		gameObject.SetActive(false);
 
 		// Runs after the UI is restored and this panel is deactivated.
