@@ -66,7 +66,8 @@ public class PatrolPerformPanel : MonoBehaviour
 			{
 			 	if(sel != null)
 			 	{
-					// Unlike slot 1, this slot's add button is not hidden after a selection.
+					// Like slot 1, this slot's add button is hidden after a selection.
+					addAction2Button.hide();
 					Debug.Log("selector "+sel.iconKey +" "+sel.iconName);
 					addedAction2.show(sel,p => 
 					{
@@ -106,6 +107,8 @@ public class PatrolPerformPanel : MonoBehaviour
 		{
 			addAction1Button.hide();
 			addAction2Button.hide();
+			addedAction1.hide();
+			addedAction2.hide();
 			selector.hide();
 		}
 		
