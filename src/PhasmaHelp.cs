@@ -101,12 +101,13 @@ public class PhasmaHelp : MonoBehaviour
             if (this.current.text.Length == this._text.Length)
             {
                 this.roll = false;
-                // hideContinueButton suppresses the button for the rest of the panel's life,
-                // because keep_continue_hidden is never reset here.
+                // hideContinueButton suppresses the button for the message that finishes next;
+                // keep_continue_hidden is reset here so later messages show it again.
                 if (!this.keep_continue_hidden)
                 {
                     this.showContinueButton();
                 }
+                this.keep_continue_hidden = false;
             }
             else
             {
