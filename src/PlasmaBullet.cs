@@ -8,6 +8,7 @@ public class PlasmaBullet : MonoBehaviour
     [SerializeField] private float _Size = 0.5f;
     private bool _IsRuuning;
     private float timer;
+    private bool _Started;
 
     /// <summary>
     /// With an AudioSource set, FireName comes from its clip name and overrides the inspector
@@ -27,6 +28,7 @@ public class PlasmaBullet : MonoBehaviour
         // Sets a uniform scale, which replaces the prefab's own scale.
         transform.localScale = new Vector3(_Size, _Size, _Size);
         _IsRuuning = true;
+        _Started = true;
     }
 
     private void Update()
@@ -55,7 +57,7 @@ public class PlasmaBullet : MonoBehaviour
     {
         _IsRuuning = true;
 
-        if (!string.IsNullOrEmpty(FireName))
+        if (_Started && !string.IsNullOrEmpty(FireName))
         {
             SoundService.Play(FireName);
         }
