@@ -84,6 +84,7 @@ public class Practice_Scene : MonoBehaviour
 			else
 			{
 				globalMenuSR.enabled = false;
+				arimage.color = Color.white;
 			}
 
 			RobotDeviceCommand.Stream(r);
