@@ -23,6 +23,7 @@ public class Practice_UserInputs : MonoBehaviour
 
 	void Update ()
 	{	
+		InputMode();
 		if(_PlayMode)
 			PlayMode();
 	}
