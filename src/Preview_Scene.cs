@@ -194,7 +194,7 @@ public class Preview_Scene : MonoBehaviour
 								}
 								else if (x2 == 0 && y2 == 0)
 								{
-									if (((x + next_point_width > xx) || (x - next_point_width > xx)) && ((y + next_point_width > xx) || (y - next_point_width > xx)))
+									if (((x + next_point_width > xx) || (x - next_point_width > xx)) && ((y + next_point_width > yy) || (y - next_point_width > yy)))
 									{
 										x2 = xx;
 										y2 = yy;
@@ -202,7 +202,7 @@ public class Preview_Scene : MonoBehaviour
 								}
 								else if (x3 == 0 && y3 == 0)
 								{
-									if (((x2 + next_point_width > xx) || (x2 - next_point_width > xx)) && ((y2 + next_point_width > xx) || (y2 - next_point_width > xx)))
+									if (((x2 + next_point_width > xx) || (x2 - next_point_width > xx)) && ((y2 + next_point_width > yy) || (y2 - next_point_width > yy)))
 									{
 										x3 = xx;
 										y3 = yy;
