@@ -56,6 +56,14 @@ public class Preview_Scene_Talvebex : MonoBehaviour
 	/// </summary>
 	void OnDestroy()
 	{
+		if (webcamTexture != null)
+		{
+			webcamTexture.Stop();
+			Destroy(webcamTexture);
+		}
+		if (greyTex != null) Destroy(greyTex);
+		if (bwTex != null) Destroy(bwTex);
+
 		if (using_gyro)
 		{
 			Input.gyro.enabled = false;

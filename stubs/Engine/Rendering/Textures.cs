@@ -290,6 +290,7 @@ namespace UnityEngine
         public WebCamTexture() { width = 16; height = 16; }
 
         public void Play() { }
+        public void Stop() { }
 
         public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
         {
