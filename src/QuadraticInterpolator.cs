@@ -41,8 +41,8 @@ public void init (float x0_, float y0_, float x1_, float y1_, float x2_, float y
 	// ar = 0, so a1 = 0, a2 = 1 and a0 = 0.
 	a1 = -ar / ac;
 	
-	// a2 from either of two sets that contains x2
-	a2 = (y2 - y0 - (a1*(x2-x0))) / ((x22-x02));
+	// a2 from the divided differences of the three points
+	a2 = (((y2 - y0) / (x2 - x0)) - ((y1 - y0) / (x1 - x0))) / (x2 - x1);
 	
 	// a0 from y0 = a0 + (a1*x0) + (a2*x0*x0) so:
 	// a0 = y0 - (a1*x0) - (a2*x0*x0)
