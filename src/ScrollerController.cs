@@ -151,8 +151,8 @@ public class ScrollerController : MonoBehaviour
 
         // The callback reports the requested index even when clamping has moved the deck to a
         // different slot.
-        iScrollerIndex = scrollerIndexFromPosition();
-        if (iIndex != iScrollerIndex)
+        int iPrevIndex = iScrollerIndex;
+        if (iIndex != iPrevIndex)
         {
             iScrollerIndex = iIndex; 
             doCallback();
@@ -551,14 +551,18 @@ public class ScrollerController : MonoBehaviour
             float y = this.transform.localPosition.y - posStart0.y;
 
             float fPos = Mathf.Sqrt(x * x + y * y);
+            if (x * ScrollDirection.x + y * ScrollDirection.y < 0.0f)
+            {
+                fPos = -fPos;
+            }
 
             // Distance rounded to the nearest whole lock step: 130 with lockDistance 50 is 2.6,
             // giving 3 steps (150).
             float fFrac = fPos / lockDistance;
             int   iwhole = (int)fFrac;
-            if (fFrac - iwhole >= 0.5f)
+            if (Mathf.Abs(fFrac - iwhole) >= 0.5f)
             {
-                iwhole++;
+                iwhole += (fFrac < 0.0f) ? -1 : 1;
             }
 
             float fNewDist = iwhole * lockDistance;
@@ -566,9 +570,8 @@ public class ScrollerController : MonoBehaviour
             float dx = fNewDist * ScrollDirection.x;
             float dy = fNewDist * ScrollDirection.y;
 
-            // The x component is subtracted while y is added, so this target only matches
-            // scrollerIndexFromPosition for vertical directions.
-            lockPosEnd = new Vector2(posStart0.x - dx, posStart0.y + dy);
+            // Both components are added, so this target matches scrollerIndexFromPosition.
+            lockPosEnd = new Vector2(posStart0.x + dx, posStart0.y + dy);
             lockPosEnd = limitPosition(lockPosEnd); 
         }
 
@@ -672,9 +675,9 @@ public class ScrollerController : MonoBehaviour
 		float p = x * ScrollDirection.x + y * ScrollDirection.y;
 
 		float fPos = Mathf.Sqrt(x * x + y * y);
-		// The distance is made negative only for vertical directions, so horizontal decks never
-		// report negative indices.
-		if (ScrollDirection.x == 0.0f && p < 0.0f)
+		// The distance is made negative behind the start, so such positions report negative
+		// indices.
+		if (p < 0.0f)
         {
             fPos = -fPos;
         }
@@ -682,11 +685,10 @@ public class ScrollerController : MonoBehaviour
         float fFrac = fPos / lockDistance;
         int iwhole = (int)fFrac;
 
-        // Rounds half away from zero by magnitude, so 2.5 gives 3. A negative fraction is moved
-        // toward zero instead, e.g. -2.6 gives -1.
+        // Rounds half away from zero by magnitude, so 2.5 gives 3 and -2.6 gives -3.
         if (Mathf.Abs(fFrac) - Mathf.Abs(iwhole) >= 0.5f)
         {
-            iwhole++;
+            iwhole += (fFrac < 0.0f) ? -1 : 1;
         }
         return iwhole;
     }
@@ -759,9 +761,8 @@ public class ScrollerController : MonoBehaviour
     public void AutoLimit( int iAdjustMin, int iAdjustMax)
     {
         int i; 
-        // Iterates one more than the active count, so this needs at least that many children,
-        // active or not.
-        int count = activeChildCount() + 1; 
+        // Iterates every child and skips the inactive ones.
+        int count = transform.childCount; 
         float fMinLoc = 999999.9f; 
         float fMaxLoc = -999999.9f; 
 
@@ -769,6 +770,10 @@ public class ScrollerController : MonoBehaviour
         {
             float f; 
             Transform child = transform.GetChild(i);
+            if (!child.gameObject.activeInHierarchy)
+            {
+                continue;
+            }
             if (ScrollDirection.x != 0.0f)
             {
                 f = child.localPosition.x; 
