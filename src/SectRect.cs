@@ -167,10 +167,9 @@ public bool Hit (SectRect other) {
 		}
 	}
 	
-	// Edge tests alone miss a rectangle that lies fully inside the other, which is reported as no
-	// hit.
+	// No edges cross, so one rectangle may still lie fully inside the other; test the centers.
 	if (listHits.Count == 0) {
-		return false;
+		return Hit (other.Center) || other.Hit (pCenter);
 	}
 	Intersector.HitPoint = hitsAverage ();
 	return true;
