@@ -263,7 +263,7 @@ public class SwipeService : MonoBehaviour
         }
         else if (d < -s_dist)
         {
-            Debug.Log("Swipe Down");
+            notify(swipedowns);
             return true;
         }
 
