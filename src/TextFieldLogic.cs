@@ -70,6 +70,14 @@ public class TextFieldLogic : ConnectivityUIBase
         start_alpha = cg.alpha;
         dest_alpha = 1f;
 
+        field.enabled = true;
+
+        if (dest_pos != orginal_dest_pos)
+        {
+            start_pos = content_rt.transform.localPosition;
+            dest_pos = orginal_dest_pos;
+        }
+
         transition = true;
         timer = 0f;
     }
@@ -81,7 +89,7 @@ public class TextFieldLogic : ConnectivityUIBase
         start_alpha = cg.alpha;
         dest_alpha = OffAlpha;
 
-        // The field is disabled so it cannot be edited while sliding away; nothing here enables it
+        // The field is disabled so it cannot be edited while sliding away; transitionOn enables it
         // again.
         field.enabled = false;
 
