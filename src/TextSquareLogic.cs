@@ -66,6 +66,11 @@ public class TextSquareLogic : ConnectivityUIBase {
     public override void transitionOn()
     {
         base.transitionOn();
+        if (dest_pos != orginal_dest_pos)
+        {
+            start_pos = content_rt.transform.localPosition;
+            dest_pos = orginal_dest_pos;
+        }
         start_alpha = cg.alpha;
         dest_alpha = 1.0f;
         transition = true;
