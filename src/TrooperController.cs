@@ -45,11 +45,17 @@ public class TrooperController : MonoBehaviour
         SetupTrooper();
     }
 	
+    void OnEnable()
+    {
+        if (TrooperARCamController == null)
+            TrooperARCamController = FindObjectOfType<Inset_OrbitCam>();
+    }
+
     void OnDisable()
     {
         TrooperARCamController = null;
-        // Re-registers the handlers even on disable, and also sets Reset, so the next Update calls
-        // the camera controller that was just nulled.
+        // Re-registers the handlers even on disable, and also sets Reset; the camera controller
+        // is looked up again in OnEnable before the next Update.
         SetupTrooper();
     }
 	// Update is called once per frame
