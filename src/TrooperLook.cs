@@ -199,7 +199,12 @@ public class TrooperLook : MonoBehaviour
 
         if (InsetCam == null)
             {
-            SetUp();
+            GameObject insetCamObject = GameObject.FindGameObjectWithTag("InsetCamera");
+            if (insetCamObject != null)
+                {
+                InsetCam = insetCamObject.transform;
+                SetUp();
+                }
             }
 
         GyroStartRot = Input.gyro.attitude.eulerAngles;
