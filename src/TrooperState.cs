@@ -39,9 +39,10 @@ public class TrooperState : MonoBehaviour {
 
         if (ZalleRia.ServerService.ConnectionCount > 0)
         {
-            // The bar comes from rssi modulo 5 and is then clamped into the sprite array. A
-            // negative rssi gives a negative remainder, which the clamp maps to 0.
-            int bar = sensors.rssi % 5;
+            // rssi is 0 or below; the bar uses HelpControl's signal levels (below 40, 61, 71, 80 in
+            // absolute value give 4, 3, 2, 1 bars, else 0) and is then clamped into the sprite array.
+            int level = Mathf.Abs(sensors.rssi);
+            int bar = level < 40 ? 4 : level < 61 ? 3 : level < 71 ? 2 : level < 80 ? 1 : 0;
             if (bar < 0)
             {
                 bar = 0;
