@@ -174,6 +174,7 @@ public class Viewer : MonoBehaviour
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
 			_RobotState = ViewerRobotStates.None;
+			_WaitPointReaced = false;
 			
 			//Situamos el robot en su posición inicial 
 			StormTrooper.transform.position = Vector3.zero;
