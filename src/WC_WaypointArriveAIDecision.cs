@@ -15,7 +15,7 @@ public class WC_WaypointArriveAIDecision : AI_Decision
 
     private bool hasArrived(WaypointChaserController controller)
     {
-        // Also true before a path is computed, as remainingDistance can read 0 then.
-        return controller.myAgent.remainingDistance <= controller.myAgent.stoppingDistance;
+        // False while a path is still being computed, as remainingDistance can read 0 then.
+        return !controller.myAgent.pathPending && controller.myAgent.remainingDistance <= controller.myAgent.stoppingDistance;
     }
 }

@@ -19,6 +19,8 @@ namespace UnityEngine.AI
             get { return m_HasPath ? m_Destination : transform.position; }
             set { SetDestination(value); }
         }
+        // Paths are worked out at once, so none is ever pending.
+        public bool pathPending { get { return false; } }
         public float remainingDistance { get { return m_HasPath ? Vector3.Distance(transform.position, m_Destination) : 0f; } }
 
         public bool SetDestination(Vector3 target)
