@@ -197,7 +197,8 @@ public class WaypointChaserController : AI_StateController, IGazeable
     {
         started_playing = false;
         MyAnimator.SetTrigger("fire1");
-        audioPlayer.Play(1);
+        if(audioPlayer != null)
+            audioPlayer.Play(1);
         myAgent.isStopped = true;
         stopdust();
         MyAnimator.SetFloat("speed", 0f);
@@ -208,7 +209,8 @@ public class WaypointChaserController : AI_StateController, IGazeable
         started_playing = false;
         MyAnimator.SetTrigger("fire2");
         myAgent.isStopped = true;
-        audioPlayer.Play(2);
+        if(audioPlayer != null)
+            audioPlayer.Play(2);
         stopdust();
         MyAnimator.SetFloat("speed", 0f);
     }
