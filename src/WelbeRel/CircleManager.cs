@@ -39,6 +39,7 @@ namespace WelbeRel{
 		public void Init(int numberOfCircles){
 			circlesPaused = 0;
 			activeCircles = numberOfCircles;
+			this.numberOfCircles = numberOfCircles;
 
 			currentlySelectedCircle = numberOfCircles-1;
 			System.Random rand = new System.Random();
@@ -49,6 +50,7 @@ namespace WelbeRel{
 				
 				// Each ring gets a random step time between the minimum and maximum step duration.
 				circles[i].stepDuration = (float)rand.NextDouble() * (maxRotationStepDuration - minRotationStepDuration) + minRotationStepDuration;
+				circles[i].OnStepTaken -= CheckEndGame;
 				circles[i].OnStepTaken += CheckEndGame;
 				circles[i].Init();
 			}
@@ -96,7 +98,7 @@ namespace WelbeRel{
 					// A ring turning the other way counts its steps in the opposite direction, so
 					// it has to match 12 minus the laser's step.
 					if(currentCircle.randomDir == -1){
-						if (currentCircle.circleStepsMoved != 12 - laser.placedInStep) laserSuccess = false;
+						if (currentCircle.circleStepsMoved != (12 - laser.placedInStep) % 12) laserSuccess = false;
 					}else{
 						if(currentCircle.circleStepsMoved != laser.placedInStep) laserSuccess = false;
 					}
