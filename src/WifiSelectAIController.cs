@@ -34,6 +34,7 @@ public class WifiSelectAIController : ConnectivityAIStateController
         netlist_received = false;
         netlist_requested = false;
         connecting = false;
+        connected = false;
         current_container.transitionOn(null);
     }
 
