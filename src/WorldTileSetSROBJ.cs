@@ -103,11 +103,11 @@ public class WorldTileSetSROBJ : ScriptableObject
         // Integer Random.Range excludes the upper bound, so the index is always within
         // 0..Length-1.
         string BundleSuffix = AmbientTileBundleSets[UnityEngine.Random.Range(0, AmbientTileBundleSets.Length)];
-        // The suffix is written back into the serialized path, so a second call starts from the
-        // already suffixed path, e.g. "Grass/SetA" becomes "Grass/SetA/SetB".
-        AmbientTileAssetPathName = AmbientTileAssetPathName + BundleSuffix;
+        // The suffix is joined into a local path, so the serialized path stays the same between
+        // calls.
+        string AmbientTilePath = AmbientTileAssetPathName + BundleSuffix;
 
-        UnityEngine.Object[] loadedObjects = Resources.LoadAll(AmbientTileAssetPathName);
+        UnityEngine.Object[] loadedObjects = Resources.LoadAll(AmbientTilePath);
 
         Debug.Log( " Count = " + loadedObjects.Length );
 
