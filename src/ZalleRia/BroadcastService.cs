@@ -91,6 +91,7 @@ namespace ZalleRia {
             if (parts[0] == "0") {
                 Debug.Log("Bad address");
             } else {
+                udpclient.EnableBroadcast = true;
                 IPEndPoint sendEndPoint = new IPEndPoint(send_to_address, NetworkService.BroadcastPort);
                 byte[] bytes = Encoding.ASCII.GetBytes(broadcast_message);
                 udpclient.Send(bytes, bytes.Length, sendEndPoint);
