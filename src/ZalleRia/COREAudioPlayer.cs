@@ -75,6 +75,7 @@ namespace ZalleRia
         public void Play(int Index)
         {
             myAudioSource.Stop();
+            StopAllCoroutines();
             myAudioSource.clip = MyClips.ReturnAudioClip(Index);
             myAudioSource.Play();
             // Loop is applied after Play, so the finish watcher only starts for non-looping
@@ -88,6 +89,7 @@ namespace ZalleRia
         public void Play(string Name)
         {
             myAudioSource.Stop();
+            StopAllCoroutines();
             myAudioSource.clip = MyClips.ReturnAudioClip(Name);
             myAudioSource.Play();
             myAudioSource.loop = Loop;
@@ -99,6 +101,7 @@ namespace ZalleRia
         public void PlayNext()
         {
             myAudioSource.Stop();
+            StopAllCoroutines();
             myAudioSource.clip = MyClips.PlayAudioClipNext();
             myAudioSource.Play();
             myAudioSource.loop = Loop;
@@ -110,6 +113,7 @@ namespace ZalleRia
         public void PlayLast()
         {
             myAudioSource.Stop();
+            StopAllCoroutines();
             myAudioSource.clip = MyClips.PlayAudioClipLast();
             myAudioSource.Play();
             myAudioSource.loop = Loop;
@@ -121,6 +125,7 @@ namespace ZalleRia
         public void PlayRandom()
         {
             myAudioSource.Stop();
+            StopAllCoroutines();
             myAudioSource.clip = MyClips.ReturnRandomClip();
             myAudioSource.Play();
             myAudioSource.loop = Loop;
@@ -131,8 +136,8 @@ namespace ZalleRia
         }
         /// <summary>
         /// Polls once per frame until the source stops. A manual Stop also ends the loop and raises
-        /// the event. Starting a new clip does not stop watchers already running, and they keep
-        /// waiting while the new clip plays.
+        /// the event. Starting a new clip stops any watcher already running, so only the newest
+        /// clip raises the event.
         /// </summary>
         IEnumerator Playing()
         {
