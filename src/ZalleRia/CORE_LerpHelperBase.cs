@@ -178,7 +178,7 @@ namespace ZalleRia
                 if (!Forward)
                 {
                     ActiveStepEventIndex = StepEvents.Length - 1;
-                    while (ActiveStepEventIndex >= 0 && StepEvents[ActiveStepEventIndex].StepTime <= step)
+                    while (ActiveStepEventIndex >= 0 && StepEvents[ActiveStepEventIndex].StepTime >= step)
                     {
                         ActiveStepEventIndex--;
                     }
@@ -186,7 +186,7 @@ namespace ZalleRia
                 else
                 {
                     ActiveStepEventIndex = 0;
-                    while (ActiveStepEventIndex < StepEvents.Length && StepEvents[ActiveStepEventIndex].StepTime >= step)
+                    while (ActiveStepEventIndex < StepEvents.Length && StepEvents[ActiveStepEventIndex].StepTime <= step)
                     {
                         ActiveStepEventIndex++;
                     }
@@ -194,9 +194,9 @@ namespace ZalleRia
             }
 
             Timer = ActivationTime * step;
-            // negitive is set to Forward, so Forward = true makes the timer run backward. The
-            // index scan above uses the opposite sense.
-            negitive = Forward;
+            // negitive is the opposite of Forward, so Forward = true makes the timer run forward,
+            // in the same sense as the index scan above.
+            negitive = !Forward;
             Play(Call_Callback);
         }
         void Update()
@@ -254,8 +254,8 @@ namespace ZalleRia
                     if (ActiveStepEventIndex < StepEvents.Length)
                     {
                         // Fires each step event from the current index while its StepTime is at
-                        // least step, then advances past it.
-                        while (ActiveStepEventIndex < StepEvents.Length && StepEvents[ActiveStepEventIndex].StepTime >= step)
+                        // most step, then advances past it.
+                        while (ActiveStepEventIndex < StepEvents.Length && StepEvents[ActiveStepEventIndex].StepTime <= step)
                         {
                             StepEvents[ActiveStepEventIndex].myStepEvent.Invoke();
                             if (DEBUG)
@@ -271,7 +271,7 @@ namespace ZalleRia
                 {
                     if (ActiveStepEventIndex < StepEvents.Length && ActiveStepEventIndex > -1)
                     {
-                        while (ActiveStepEventIndex > -1 && StepEvents[ActiveStepEventIndex].StepTime <= step)
+                        while (ActiveStepEventIndex > -1 && StepEvents[ActiveStepEventIndex].StepTime >= step)
                         {
                             StepEvents[ActiveStepEventIndex].myStepEvent.Invoke();
                             if (DEBUG)
