@@ -58,6 +58,7 @@ public class CORE_ParticleEmiter : MonoBehaviour
         for (int i = 0; i < MyPSO.MyParticleSystems.Length; i++)
         {
             Vector3 EmitPoint;
+            rDIR = Vector3.forward;
             if (MyPSO.MyParticleShapes[i] != null)
             {
                  EmitPoint = MyPSO.MyParticleShapes[i].SpawnInShape(transform.position, ref rDIR, MyPSO.MyParticalShapeValues[i]);
@@ -85,6 +86,7 @@ public class CORE_ParticleEmiter : MonoBehaviour
                     if (TotalTimePassed < MyPSO.MyParticleSystems[i].main.duration || MyPSO.Looping[i])
                     {
                         Vector3 EmitPoint;
+                        rDIR = Vector3.forward;
 
                         if (MyPSO.MyParticleShapes[i] != null)
                         {
@@ -108,6 +110,7 @@ public class CORE_ParticleEmiter : MonoBehaviour
                 while (BlastIndex < MyBlast.Length && MyBlast[BlastIndex].time < TotalTimePassed)
                 {
                     Vector3 EmitPoint;
+                    rDIR = Vector3.forward;
                     if (MyPSO.MyParticleShapes[MyBlast[BlastIndex].SO_PSIndex] != null)
                     {
                          EmitPoint = MyPSO.MyParticleShapes[MyBlast[BlastIndex].SO_PSIndex].SpawnInShape(transform.position,ref rDIR, MyPSO.MyParticalShapeValues[MyBlast[BlastIndex].SO_PSIndex]);
