@@ -23,8 +23,8 @@ namespace ZalleRia
         public override Vector3 SpawnInShape(Vector3 originPoint,ref Vector3 Fwd, SO_ParticleShapeValues shapeValues)
         {
                 Vector3 rDIR = originPoint + Fwd * shapeValues.range;
-                rDIR = Random.insideUnitCircle * shapeValues.radius;
-                Fwd = (originPoint - rDIR).normalized;
+                rDIR += (Vector3)(Random.insideUnitCircle * shapeValues.radius);
+                Fwd = (rDIR - originPoint).normalized;
             return originPoint;
         }
     }
