@@ -114,6 +114,7 @@ namespace ZalleRia
 
         void dismissButtons()
         {
+            CancelInvoke("nextButton");
             current_button = helpAnswers.Count - 1;
             dismissNextButton();
         }
