@@ -34,6 +34,12 @@ namespace ZalleRia {
             scanclient = new UdpClient(udp_port);
         }
 
+        void OnDestroy() {
+            if (scanclient != null) {
+                scanclient.Close();
+            }
+        }
+
         // Update is called once per frame
         void Update() {
             if (state == State.BROADCASTING) {
@@ -90,7 +96,12 @@ namespace ZalleRia {
         void Receive(IAsyncResult ar) {
             // Points to sender
             IPEndPoint RemoteIpEndPoint = new IPEndPoint(IPAddress.Any, udp_port);
-            byte[] receiveBytes = instance.scanclient.EndReceive(ar, ref RemoteIpEndPoint);
+            byte[] receiveBytes;
+            try {
+                receiveBytes = scanclient.EndReceive(ar, ref RemoteIpEndPoint);
+            } catch (ObjectDisposedException) {
+                return;
+            }
             // Convert data to ASCII
             string receiveString = Encoding.ASCII.GetString(receiveBytes);
             if (GameBroadcast.IsFromLobby("fallen", receiveString)) {
@@ -100,7 +111,7 @@ namespace ZalleRia {
                     lobbies.Add(lobby);
                 }
             }
-            instance.scan();
+            scan();
         }
 
         void scan() {
@@ -126,6 +137,7 @@ namespace ZalleRia {
 
         void fire() {
             UdpClient udpclient = new UdpClient();
+            udpclient.EnableBroadcast = true;
             string ip_address = NetworkService.IPAddress;
             string[] parts = ip_address.Split('.');
             string subnet_broadcast = parts[0] + "." + parts[1] + "." + parts[2] + ".255";
