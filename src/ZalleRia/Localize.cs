@@ -12,7 +12,7 @@ namespace ZalleRia {
         }
 
         void Start() {
-            _key = _text.text;
+            if (_key == null) _key = _text.text;
             if (englishOnly) {
                 _text.text = LocalService.EnglishText(_key);
             } else {
