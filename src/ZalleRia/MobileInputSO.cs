@@ -121,6 +121,8 @@ namespace ZalleRia
 
                 if (TouchCount > 1)
                 {
+                    bool pinchStarted = !ActiveFingerRotation;
+
                     ActiveFingerRotation = true;
 
                     ActiveFingerPinch = true;
@@ -136,12 +138,17 @@ namespace ZalleRia
 
                     PinchDistance = PinchVectorDistance.magnitude;
 
-                    // The vector is One minus Two, so adding half of it to TouchOne points past
-                    // TouchOne rather than at the midpoint; e.g. One (0.6,0.5), Two (0.4,0.5)
-                    // gives (0.7,0.5).
-                    PinchCenterPoint = TouchOne + (PinchVectorDistance / 2);
+                    // The vector is One minus Two, so subtracting half of it from TouchOne gives
+                    // the midpoint; e.g. One (0.6,0.5), Two (0.4,0.5) gives (0.5,0.5).
+                    PinchCenterPoint = TouchOne - (PinchVectorDistance / 2);
 
                     PinchDistance = Mathf.Abs(PinchDistance);
+
+                    if (pinchStarted)
+                    {
+                        LastPinchVectorDistance = PinchVectorDistance;
+                        PinchDistanceLast = PinchDistance;
+                    }
 
                     // This is the magnitude of the change in the finger vector, so it is never
                     // negative and holds no direction; the sign is set below from the change in
@@ -155,8 +162,8 @@ namespace ZalleRia
                         PinchDelta = -PinchDelta;
                     }
 
-                    // Last values are updated only while two fingers are down, so the first frame
-                    // of a new pinch compares against the end of the previous pinch.
+                    // Last values are updated only while two fingers are down; the first frame of
+                    // a new pinch seeds them from its own values above.
                     PinchDistanceLast = PinchDistance;
 
                     LastPinchVectorDistance = PinchVectorDistance;
@@ -167,6 +174,8 @@ namespace ZalleRia
                     // vector, giving degrees in the range -180..180.
                     FingerRotation = Vector3.SignedAngle(Vector3.up, vect, Vector3.up);
 
+                    if (pinchStarted)
+                        FingerRotationLast = FingerRotation;
                     FingerRotationDelta = FingerRotationLast - FingerRotation;
 
                     FingerRotationLast = FingerRotation;
