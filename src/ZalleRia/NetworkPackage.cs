@@ -81,6 +81,11 @@ namespace ZalleRia {
 
         public void addString(string s) {
             byte[] s_bytes = Encoding.ASCII.GetBytes(s);
+            int needed = index + s_bytes.Length + 2;
+            if (needed > current_array_size) {
+                current_array_size = needed;
+                Array.Resize(ref send_bytes, current_array_size);
+            }
             // store includes null at end
             send_bytes[index] = (byte)(s_bytes.Length + 1);
             index++;
