@@ -18,16 +18,15 @@ namespace ZalleRia {
 		int _clipIndex = -1;
 
 		/// <summary>
-		/// Hands the behaviour the underscored copies, which hold the values as they stood at the
-		/// last OnValidate.
+		/// Hands the behaviour the serialized values, which OnValidate keeps to one mode.
 		/// </summary>
 		public override Playable CreatePlayable(PlayableGraph graph, GameObject go)
 		{
 			var playable = ScriptPlayable<PlayAudioBehaviour>.Create(graph, 0);
 			var b = playable.GetBehaviour();
-			b.clipName = _clipName;
-			b.clipIndex = _clipIndex;
-			b.randomClip = _randomClip;
+			b.clipName = clipName;
+			b.clipIndex = clipIndex;
+			b.randomClip = randomClip;
 			b.sendMsgTo = sendMsgTo;
 
 			return playable;
