@@ -114,9 +114,11 @@ public class PoolingService : MonoBehaviour
 			}
 		}
 		Debug.LogWarning ("ADDING TO " + RequestedObject.Prefab.name + "'S OBJECT POOL!!");
-		// AddToList leaves the new object inactive, and this return does not activate it.
+		// AddToList leaves the new object inactive, so it is activated here before it is returned.
 		poolObjectInfos[RequestedObject.MyPoolIndex].AddToList (1);
-		return poolObjectInfos[RequestedObject.MyPoolIndex].PoolObjects[poolObjectInfos[RequestedObject.MyPoolIndex].PoolObjects.Count - 1];
+		GameObject _NewObject = poolObjectInfos[RequestedObject.MyPoolIndex].PoolObjects[poolObjectInfos[RequestedObject.MyPoolIndex].PoolObjects.Count - 1];
+		_NewObject.SetActive (true);
+		return _NewObject;
 
 	}
 
