@@ -168,9 +168,8 @@ public class ResourceService
 
 			DirectoryInfo info = new DirectoryInfo(resource_path);
 
-			// An exact match with Directory: a folder that carries any other attribute as well is
-			// treated as an asset.
-			if(info.Attributes == FileAttributes.Directory)
+			// A folder is recognised by the Directory flag, whatever other attributes it carries.
+			if((info.Attributes & FileAttributes.Directory) == FileAttributes.Directory)
 			{
 				type = ItemType.FOLDER;
 			}
@@ -186,12 +185,13 @@ public class ResourceService
 		}
 
 		/// <summary>
-		/// Cuts at the first place the extension text occurs, not the last.
+		/// Cuts the extension text off the end, when the text ends with it.
 		/// </summary>
 		private string remove_ext(string p, string e)
 		{
-			int end = p.IndexOf(e);
-			return p.Substring(0, end);
+			if(!p.EndsWith(e, System.StringComparison.Ordinal))
+				return p;
+			return p.Substring(0, p.Length - e.Length);
 		}
 
 		/// <summary>
@@ -263,8 +263,9 @@ public class ResourceService
 			string[] fileNames = System.IO.Directory.GetFiles (this.resource_path);
 			for (int i = 0; i < fileNames.Length; i++) {
 				string ext = Item.extention (fileNames [i]);
-				// Unity .meta files sit beside every asset and are kept out of the tree.
-				if (ext != "meta") {
+				// Unity .meta files sit beside every asset and are kept out of the tree, as is the
+				// resource.json that Save writes.
+				if (ext != "meta" && Path.GetFileName (fileNames [i]) != "resource.json") {
 					Item child_node = new Item (fileNames [i]);
 					child_node.parent = this;
 					this.children.Add (child_node);
