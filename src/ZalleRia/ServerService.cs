@@ -63,6 +63,8 @@ public class ServerService : MonoBehaviour {
 
 		void OnDestroy() {
 			close(string.Empty);
+			if (listener != null)
+				listener.Close();
 		}
 
 		/// <summary>
@@ -164,7 +166,15 @@ public class ServerService : MonoBehaviour {
 		/// </summary>
 		public static void AcceptCallback(IAsyncResult ar) {
 			Socket listener = (Socket) ar.AsyncState;
-			Socket handler = listener.EndAccept(ar);
+			Socket handler;
+			try {
+				handler = listener.EndAccept(ar);
+			} catch (ObjectDisposedException) {
+				return;
+			} catch (SocketException) {
+				// The listener was closed while this accept was pending.
+				return;
+			}
 			instance.newconnections.Add(handler);
 			instance.accept_state = AcceptState.GOT_ONE;
 		}
@@ -269,7 +279,7 @@ public class ServerService : MonoBehaviour {
 				for (int i = 0;i < cnt;i++) {
 					// Setting j = c ends the inner search after the first match, so each cancel
 					// removes at most one entry.
-					for (int j = 0 ; j < c;j++) {
+					for (int j = 0 ; j < callbacks.Count;j++) {
 						if (callbacks[j] == cancel_callbacks[i]) {
 							callbacks.RemoveAt(j);
 							j = c;
