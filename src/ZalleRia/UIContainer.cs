@@ -80,8 +80,8 @@ public class UIContainer : MonoBehaviour
 		for(int i = 0; i < list.Length;i++)
 		{
 		GameObject go = GameObject.Instantiate(list[i].prefab, list[i].rt);
-			// Sets the local position from the parent's world position.
-			go.transform.localPosition = list[i].rt.position;
+			// Places the child at the parent's local origin.
+			go.transform.localPosition = Vector3.zero;
 		CoreUIBase cui = go.GetComponent<CoreUIBase>();
 		cui.props = list[i].element;
 		cui.initialize();
