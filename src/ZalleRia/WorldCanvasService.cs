@@ -21,7 +21,8 @@ namespace ZalleRia
 
         private void OnDestroy()
         {
-            instance = null;
+            if (instance == this)
+                instance = null;
         }
 
         public static GameObject Add(GameObject prefab, Vector3 position, Quaternion rotation)
