@@ -37,9 +37,8 @@ public class PatrolActPanel : MonoBehaviour
         if (!_visible)
         {
             _visible = true;
-            // The delay still runs if hide is called before it ends, so the buttons can appear
-            // after hiding.
-            TimerService.Add(0.5f, (bool r) => { _show(); });
+            // The buttons appear after the delay unless hide was called before it ended.
+            TimerService.Add(0.5f, (bool r) => { if (_visible) _show(); });
         }
     }
 

@@ -37,7 +37,7 @@ public class PatrolLookPanel : MonoBehaviour
 		if (_visible == false)
 		{
 			_visible = true;
-			TimerService.Add(.5f, r => _show()); 
+			TimerService.Add(.5f, r => { if (_visible) _show(); }); 
 		}
 		
 	}

@@ -43,7 +43,7 @@ public class PatrolMovePanel : MonoBehaviour
 		if (_visible == false)
 		{
 			_visible = true;
-			TimerService.Add(.5f, r => _show()); 
+			TimerService.Add(.5f, r => { if (_visible) _show(); }); 
 		}
 		
 	}

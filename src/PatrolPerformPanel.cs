@@ -47,7 +47,7 @@ public class PatrolPerformPanel : MonoBehaviour
 						{
 							addedAction1.hide();
 							// Removing the action brings back the slot's add button after 0.2 s.
-							TimerService.Add(0.2f, t => _show1()); 
+							TimerService.Add(0.2f, t => { if (_visible) _show1(); }); 
 						}
 					}
 					);
@@ -78,7 +78,7 @@ public class PatrolPerformPanel : MonoBehaviour
 						else
 						{
 							addedAction2.hide();
-							TimerService.Add(0.2f, t => _show2()); 
+							TimerService.Add(0.2f, t => { if (_visible) _show2(); }); 
 						}
 					}
 					);
@@ -96,7 +96,7 @@ public class PatrolPerformPanel : MonoBehaviour
 			_visible = true;
 			// Slots appear 0.5 s after the first show(). Repeated calls do not queue the timer
 			// again.
-			TimerService.Add(.5f, r => _show()); 
+			TimerService.Add(.5f, r => { if (_visible) _show(); }); 
 		}
 		
 	}
