@@ -17,9 +17,8 @@ public class WCAI_CheckDistance : AI_Action {
     }
 
     public void CheckDistance( WaypointChaserController controller) {
-        // remainingDistance can be 0 while a path is still being computed, which would also pick a
-        // new waypoint.
-        if (controller.myAgent.remainingDistance <= controller.myAgent.stoppingDistance) {
+        // Skipped while a path is still being computed, as remainingDistance can read 0 then.
+        if (!controller.myAgent.pathPending && controller.myAgent.remainingDistance <= controller.myAgent.stoppingDistance) {
             // grab the next point
             if (controller.RandomIndex) {
                 controller.Index = Random.Range(0, controller.waypoints.Count);
