@@ -27,6 +27,7 @@ public class OrbitalStrike : MonoBehaviour
 
 	private float _LifeSpan = 3.0f;														///< Время жизни
 	private bool _Moving = true;														///< Статус
+	private bool _Started;
 	#endregion
 
 	/// <summary>
@@ -42,17 +43,18 @@ public class OrbitalStrike : MonoBehaviour
 		LaserQuad2.SetActive(true);
 		LaserQuad3.SetActive(true);
 		LaserQuad4.SetActive(true);
-		SoundService.Play(ShotSoundEffectName);
+		if (_Started) SoundService.Play(ShotSoundEffectName);
 	}
 
 	// Use this for initialization
 	private void Start () 
 	{
-		// The first OnEnable has already played the serialized name; Start then replaces it with
-		// the clip name and plays again.
+		// The first shot's sound is played here, with the clip name; later enables play it in
+		// OnEnable.
 		this.ShotSoundEffectName = GetComponent<AudioSource>().clip.name;
 		SoundService.Add(GetComponent<AudioSource>());
 		SoundService.Play(ShotSoundEffectName);
+		_Started = true;
 	}
 	
 	// Update is called once per frame
