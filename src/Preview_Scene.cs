@@ -50,6 +50,15 @@ public class Preview_Scene : MonoBehaviour
 		image.texture = webcamTexture;
 	}
 
+	void OnDestroy()
+	{
+		if (webcamTexture != null)
+		{
+			webcamTexture.Stop();
+			Destroy(webcamTexture);
+		}
+	}
+
 	// Update is called once per frame
 	void Update()
 	{
