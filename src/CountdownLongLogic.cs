@@ -91,6 +91,12 @@ public class CountdownLongLogic : ConnectivityUIBase
         start_alpha = cg.alpha;
         dest_alpha = 1f;
 
+        if (dest_pos != orginal_dest_pos)
+        {
+            start_pos = content_rt.transform.localPosition;
+            dest_pos = orginal_dest_pos;
+        }
+
         transition = true;
         timer = 0f;
 
