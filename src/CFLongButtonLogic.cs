@@ -163,6 +163,7 @@ public class CFLongButtonLogic : ConnectivityUIBase
         {
             visible = false;
             base.transitionOff();
+            CancelInvoke("assemble");
             disassemble();
         }
     }
