@@ -65,7 +65,8 @@ namespace ZalleRia
 
         private void OnDestroy()
         {
-            instance = null;
+            if (instance == this)
+                instance = null;
         }
 
 

@@ -90,6 +90,8 @@ namespace ZalleRia
 
         private void OnDestroy()
         {
+            if (instance != this)
+                return;
             instance.dismissDone = null;
             instance = null;
         }

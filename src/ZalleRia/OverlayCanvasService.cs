@@ -20,7 +20,8 @@ namespace ZalleRia
 
         private void OnDestroy()
         {
-            instance = null;
+            if (instance == this)
+                instance = null;
         }
 
         /// <summary>
