@@ -360,6 +360,10 @@ public class Firmware_Scene : MonoBehaviour {
 			{
 				slot = (int)Modules.ACTION;
 			}
+			else
+			{
+				continue;
+			}
 
 			modules[slot].cloud_version = System.Convert.ToInt32(version);
 			modules[slot].url = url;
