@@ -145,8 +145,8 @@ public class ConsoleConnected_Scene : MonoBehaviour {
             int n41 = (int)b[6];
             int n42 = (int)b[7];
 
-            // Each byte is padded to width 2 with spaces, not zeros, e.g. 5 gives " 5".
-            string serial_string = string.Format("{0, 2:X}{1, 2:X}", n41, n42);
+            // Each byte is two hex digits, e.g. 5 gives "05".
+            string serial_string = string.Format("{0:X2}{1:X2}", n41, n42);
             Debug.Log("trooper number " + serial_string + "from  from byte order ");
             ProfileService.TrooperNumber = serial_string;
 

@@ -90,10 +90,10 @@ public class WifiSelectAIController : ConnectivityAIStateController
 		Debug.Log("Sending Raw Data for Byte Order");
 		
 		ClientService.SendRaw(data, delegate(byte[] b) {
-			// Bytes 6 and 7 form the serial; each becomes hex padded to width 2, so 0x0A and 0xFF
-			// give " AFF".
+			// Bytes 6 and 7 form the serial; each becomes two hex digits, so 0x0A and 0xFF
+			// give "0AFF".
 			if (b != null && b.Length >= 8) {
-				string string_of_numbers = string.Format("{0, 2:X}{1, 2:X}", b[6], b[7]);
+				string string_of_numbers = string.Format("{0:X2}{1:X2}", b[6], b[7]);
 				Debug.Log("trooper number " + string_of_numbers + "from  from byte order " );
 				ProfileService.TrooperNumber = string_of_numbers;
 			}

@@ -158,8 +158,8 @@ public class Wifi_Scene : MonoBehaviour {
          // Bytes 6 and 7 of the reply hold the trooper number; shorter replies skip it but still
          // ask for the network list.
          if (b.Length >= 8) {
-            // Each byte prints as hex padded to width 2, e.g. 0x0A and 0x3F give " A3F".
-            string trooper = string.Format("{0, 2:X}{1, 2:X}", b[6], b[7]);
+            // Each byte prints as two hex digits, e.g. 0x0A and 0x3F give "0A3F".
+            string trooper = string.Format("{0:X2}{1:X2}", b[6], b[7]);
             Debug.Log("trooper number " + trooper + "from  from byte order ");
             ProfileService.TrooperNumber = trooper;
          }
