@@ -36,6 +36,7 @@ public class CORE_ParticleEmiter : MonoBehaviour
     public void PlayParticleSystem()
     {
         isPlaying = true;
+        StopAllCoroutines();
         StartCoroutine(EmitParticals());
     }
 
