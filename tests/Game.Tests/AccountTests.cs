@@ -259,6 +259,22 @@ namespace Game.Tests
             Assert.False(Served("GET /Firmware/wifi_3.bin"));
         }
 
+        [Fact]
+        public void CloudFirmwareSkipsAListedTypeItHasNoModuleFor()
+        {
+            byte[] m4 = Firmware("m4_5.bin", 20000);
+            Firmware("mc_7.bin", 300); // a motor file; the modules here are Wi-Fi and CPU only
+            File.WriteAllBytes(Path.Combine(DataPath, "wifi_3.bin"), new byte[100]);
+            CloudFirmwareAIController firmware = CloudFirmware(cloud.FirmwareListUrl);
+            firmware.cloud.moduleByName("wifi").version = 3; // the Wi-Fi file already on the phone, not listed
+
+            Assert.True(FrameLoop.RunUntil(() => firmware.done, 10f, true));
+
+            Assert.Equal(m4, File.ReadAllBytes(Path.Combine(DataPath, "m4_5.bin")));
+            Assert.False(Served("GET /Firmware/mc_7.bin"));
+            Assert.False(File.Exists(Path.Combine(DataPath, "wifi_7.bin")));
+        }
+
         [Theory]
         [InlineData("", "CloudFirmwareFailedState")]
         [InlineData("TK-421", "CloudFirmwareDoneAIState")]

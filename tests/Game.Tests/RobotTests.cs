@@ -17,7 +17,7 @@ namespace Game.Tests
     // stand-in over loopback. The state graphs and the scene objects are scene data, built here.
     public class RobotTests : Stage
     {
-        readonly RobotDevice robot;
+        RobotDevice robot;
         readonly CloudService cloud;
         readonly AI_State remain = ScriptableObject.CreateInstance<AI_State>();
         readonly ConnectivityNavigationState nav = ScriptableObject.CreateInstance<ConnectivityNavigationState>();
@@ -138,9 +138,17 @@ namespace Game.Tests
         }
 
         // ---- job 1: direct connect, started from Settings' direct-connect path
-        [Fact]
-        public void DirectConnectConfiguresTheRobotThenFindsItOnItsOwnNetwork()
+        [Theory]
+        [InlineData("1A2B")]
+        [InlineData("0A2B")] // a leading zero digit
+        public void DirectConnectConfiguresTheRobotThenFindsItOnItsOwnNetwork(string trooper)
         {
+            if (trooper != robot.RobotNumber)
+            {
+                robot.Stop(); // the same robot's ports, another robot's number
+                robot = new RobotDevice(new RobotOptions { RobotNumber = trooper, DiscoveryPort = robot.DiscoveryListenPort, ApPort = robot.ApListenPort, Label = "robot", AppPort = ServerService.AppPort });
+                robot.Start();
+            }
             GameObject canvas = new GameObject("Canvas");
             canvas.AddComponent<Canvas>();
             canvas.AddComponent<ScreenspaceCanvasService>();
@@ -168,7 +176,7 @@ namespace Game.Tests
             Assert.True(Run(() => nav.current == "RobotFirmware"));
             Assert.Equal(new ushort[] { 10, 500, 504 }, robot.Received.Where(r => r.Side == "ap").Select(r => r.Command));
             Assert.True(robot.DirectConnectRequested);
-            Assert.Equal("1A2B", ProfileService.TrooperNumber);
+            Assert.Equal(trooper, ProfileService.TrooperNumber);
             Assert.False(ClientService.IsConnected);
             Assert.Equal(1, ServerService.ConnectionCount);
             Assert.True(ProfileService.DirectConnected);
@@ -207,6 +215,36 @@ namespace Game.Tests
             Assert.Equal("pa ss", added.Password);
             Assert.True(nav.adding_network);
             Assert.Equal("CoffeeShop", nav.ssid);
+            Assert.False(ClientService.IsConnected);
+        }
+
+        [Fact]
+        public void WifiSelectRunAgainSendsTheNextNetworkBeforeItIsDone()
+        {
+            AI_State connect = State("WifiSelectConnectState", null, new AI_Action[] { Make<WifiSelectConnectAIAction>(null) },
+                Go(Make<WifiSelectConnectedAIDecision>(null), State("WifiSelectGotoSearchState")));
+            AI_State password = State("WifiSelectPasswordState", Screen("WifiSelectPassword", "PASSWORD", "CONNECT"), null, Go(Tapped("CONNECT"), connect));
+            AI_State list = State("WifiSelectListState", Screen("WifiSelectSSID", "NETWORK_LIST", "CONTINUE", "REFRESH"),
+                new AI_Action[] { Make<WifiSelectNetworkListAIAction>(null), Make<WifiSelectWasSelectedAIAction>(null) }, Go(Tapped("CONTINUE"), password));
+            WifiSelectAIController c = Controller<WifiSelectAIController>("WifiSelect",
+                State("WifiSelectIntroState", Screen("WifiSelectIntro", "NEXT"), null, Go(Tapped("NEXT"), list)));
+            void Choose(string ssid)
+            {
+                ClientService.Connect();
+                Assert.True(Run(() => ClientService.IsConnected));
+                c.StartUpAI(null);
+                Element(c, "NEXT").invoke();
+                Assert.True(Run(() => c.netlist_received));
+                c.listbox.props.key2 = ssid;
+                Element(c, "CONTINUE").invoke();
+                Assert.True(Run(() => c.currentState == password));
+                Element(c, "CONNECT").invoke();
+                Assert.True(Run(() => c.done));
+            }
+
+            Choose("CoffeeShop");
+            Choose("OfficeNetwork");
+            Assert.Equal(new[] { "CoffeeShop", "OfficeNetwork" }, robot.AddedNetworks.Select(n => n.Ssid));
             Assert.False(ClientService.IsConnected);
         }
 
@@ -406,6 +444,29 @@ namespace Game.Tests
             Assert.Equal(4, cloud.moduleByName("audio").robot_version);
         }
 
+        // The firmware screen with a meter for each module, as its scene holds them
+        static Firmware_Scene FirmwareScene()
+        {
+            Firmware_Scene scene = new GameObject("Firmware_Scene").AddComponent<Firmware_Scene>();
+            scene.doneCanvas = new GameObject("doneCanvas");
+            scene.helpText = Ui<Localize>("help");
+            scene.meters = Modules.Select(n =>
+            {
+                DownloadMeter m = new GameObject(n).AddComponent<DownloadMeter>();
+                m.pip = new GameObject("pip");
+                m.pip.AddComponent<SpriteRenderer>();
+                m.pipBackground = new GameObject("pipBackground");
+                m.pipBackground.AddComponent<SpriteRenderer>();
+                m.title = Ui<Text>("title");
+                m.title_info = Ui<Text>("title_info");
+                m.ok = new GameObject("ok");
+                m.cancel = new GameObject("cancel");
+                m.upArrow = new GameObject("upArrow");
+                return m;
+            }).ToArray();
+            return scene;
+        }
+
         [Fact]
         public void FirmwareSceneDownloadsTheNewerFileFromTheCloudAndUploadsIt()
         {
@@ -416,29 +477,36 @@ namespace Game.Tests
             {
                 server.Start();
                 CloudService.CSSettings.FirmwareListUrl = server.FirmwareListUrl;
-                Firmware_Scene scene = new GameObject("Firmware_Scene").AddComponent<Firmware_Scene>();
-                scene.doneCanvas = new GameObject("doneCanvas");
-                scene.helpText = Ui<Localize>("help");
-                scene.meters = Modules.Select(n =>
-                {
-                    DownloadMeter m = new GameObject(n).AddComponent<DownloadMeter>();
-                    m.pip = new GameObject("pip");
-                    m.pip.AddComponent<SpriteRenderer>();
-                    m.pipBackground = new GameObject("pipBackground");
-                    m.pipBackground.AddComponent<SpriteRenderer>();
-                    m.title = Ui<Text>("title");
-                    m.title_info = Ui<Text>("title_info");
-                    m.ok = new GameObject("ok");
-                    m.cancel = new GameObject("cancel");
-                    m.upArrow = new GameObject("upArrow");
-                    return m;
-                }).ToArray();
+                Firmware_Scene scene = FirmwareScene();
                 RobotConnected();
 
                 Assert.True(Run(() => scene.doneCanvas.activeSelf));
                 AssertUploaded(file);
                 Assert.Equal(file, System.IO.File.ReadAllBytes(System.IO.Path.Combine(DataPath, "audio_4.bin")));
                 Assert.True(ProfileService.JustDidUpdate);
+            }
+        }
+
+        [Fact]
+        public void FirmwareSceneSkipsAListedFileTheCloudCannotServeAndUploadsTheRest()
+        {
+            ClientService.local_address = "127.0.0.2"; // on the home network, so the cloud is asked
+            string folder = System.IO.Path.Combine(DataPath, "cloud");
+            byte[] file = AudioFile(folder);
+            string gone = System.IO.Path.Combine(folder, "kw_6.bin"); // newer than the robot's keyword version 5
+            System.IO.File.WriteAllBytes(gone, new byte[100]);
+            using (CloudStandIn.CloudServer server = new CloudStandIn.CloudServer(0, folder))
+            {
+                // The cloud lists the file, then no longer has it: its download gets a 404.
+                server.RequestServed += line => { if (line.StartsWith("GET /Firmware/LatestVersion")) System.IO.File.Delete(gone); };
+                server.Start();
+                CloudService.CSSettings.FirmwareListUrl = server.FirmwareListUrl;
+                Firmware_Scene scene = FirmwareScene();
+                RobotConnected();
+
+                Assert.True(Run(() => scene.doneCanvas.activeSelf));
+                Assert.Contains(server.RequestLog, l => l.StartsWith("GET /Firmware/kw_6.bin -> 404"));
+                AssertUploaded(file);
             }
         }
 
@@ -565,6 +633,26 @@ namespace Game.Tests
         }
 
         // ---- the rules the jobs rest on
+        [Fact]
+        public void ServerServiceCallbackCancelledTwiceLeavesTheOthersListening()
+        {
+            ServerService.Callback cancelled = ServerService.Receive(2, string.Empty, c => { });
+            byte[] hello = null;
+            ServerService.Receive(2, string.Empty, c => hello = c.buffer);
+            List<string> exceptions = new List<string>();
+            Application.LogCallback logged = (message, stack, type) => { if (type == LogType.Exception) exceptions.Add(message); };
+            Application.logMessageReceived += logged;
+            ServerService.Cancel(cancelled);
+            ServerService.Cancel(cancelled);
+            FrameLoop.Step();
+            Application.logMessageReceived -= logged;
+
+            Assert.Empty(exceptions);
+            RobotConnected();
+            Assert.True(Run(() => hello != null));
+            Assert.Equal(new byte[] { 0x1A, 0x2B }, hello.Skip(6).Take(2));
+        }
+
         [Theory]
         [InlineData("127.0.0.1", true, true)]
         [InlineData("127.0.0.2", true, false)]  // the phone is not on the robot's access point
