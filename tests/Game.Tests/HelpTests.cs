@@ -269,5 +269,21 @@ namespace Game.Tests
             Assert.Equal("Join that network on your phone, then try again.", next.GetComponentInChildren<Text>().text);
             Assert.True(HelpService.BeingHelped(next.hs_id));
         }
+
+        [Fact]
+        public void BubbleDismissedWhileItsAnswersAppearClosesAndReportsDone()
+        {
+            Services();
+            MainCamera();
+            HelpDialog d = Dialog(HelpAssets(), "CANNOT_CONNECT_HELP_PROMPT", "YES");
+            d.answers = new[] { new HelpDialog.Answer { key = "YES" }, new HelpDialog.Answer { key = "NO" } };
+            uint done = 0;
+            HelpService.instance.dismissDone = id => done = id;
+            uint hs = HelpService.HelpMe(new HelpService.Target { dialog = d, transform = new GameObject("robot").transform, offset = Vector3.up });
+            HelpAnswerButton first = Object.FindObjectOfType<HelpBillboard>().GetComponentsInChildren<HelpAnswerButton>(true)[0];
+            Assert.True(FrameLoop.RunUntil(() => first.gameObject.activeSelf, 1f));
+            HelpService.Dismiss(hs);
+            Assert.True(FrameLoop.RunUntil(() => done == hs, 4f));
+        }
     }
 }

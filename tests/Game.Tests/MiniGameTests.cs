@@ -90,6 +90,17 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void SquadAttackRunningOutOfTimeFails()
+        {
+            TacticalScene(77, false);
+            Mac.AttackAction = SquadAttackPrefab();
+            Attack attack = Order(MicroActionController.ActionType.Attack).GetComponent<Attack>();
+            Assert.True(FrameLoop.RunUntil(() => attack.Finished, 25f));
+            Ended(false);
+            Assert.False(Mac.ActionOnTime);
+        }
+
+        [Fact]
         public void SquadAttackFallBackFails()
         {
             TacticalScene(77, false);

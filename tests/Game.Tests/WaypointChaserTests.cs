@@ -94,6 +94,23 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ChaserWithoutAnAudioPlayerStopsWhenTapped()
+        {
+            WaypointChaserController c = Chaser(new Vector3(0, 0, 0), new Vector3(0, 0, 3));
+            c.audioPlayer = null;
+            AI_State walk = State(new AI_Action[] { A<WC_NextWaypointAIAction>() });
+            AI_State hit = State(new AI_Action[] { A<WC_WaypointTappedAIAction>() });
+            walk.transitions = new[] { When(A<WC_WaypointTappedAIDecision>(), hit) };
+            c.currentState = walk;
+            FrameLoop.Step();
+            c.OnTouchUp();
+            FrameLoop.Step();
+            FrameLoop.Step();
+            Assert.Same(hit, c.currentState);
+            Assert.True(c.myAgent.isStopped && c.fired);
+        }
+
+        [Fact]
         public void GazeOpensTheCharactersHelpHintOnce()
         {
             GameObject assets = HelpTests.HelpAssets();
