@@ -1,3 +1,4 @@
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -71,6 +72,29 @@ namespace Game.Tests
             BlingMaster.PlayBling("Script", go);
             FrameLoop.Run(seconds - 0.01f);
             Assert.Equal(calls, probe.calls);
+        }
+
+        [Fact]
+        public void DecimalValuesRunTheSameUnderACommaDecimalCulture()
+        {
+            CultureInfo saved = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Services();
+                GameObject root = Root("screen");
+                GameObject go = Child(root, "go");
+                Probe probe = go.AddComponent<Probe>();
+                Bling(go, "Script", "t=0.2", "x=1.5", "t=0", "call=ping");
+                Activate(root);
+                FrameLoop.Step();
+
+                BlingMaster.PlayBling("Script", go);
+                FrameLoop.Run(0.5f);
+                Assert.Equal(1.5f, go.transform.localPosition.x, 3);
+                Assert.Equal(1, probe.calls);
+            }
+            finally { CultureInfo.CurrentCulture = saved; }
         }
 
         [Theory]

@@ -191,6 +191,8 @@ namespace Game.Tests
         [InlineData("0,2 1,2 2,2 2,3", "PAUSE WALK WALK TURN_LEFT WALK")]
         [InlineData("2,0 2,1 1,1", "PAUSE WALK TURN_LEFT WALK")]
         [InlineData("2,2", "PAUSE")]
+        [InlineData("4,2 3,2 2,2 1,2 3,2 2,2", "PAUSE WALK PAUSE WALK PAUSE WALK WALK")]
+        [InlineData("4,2 3,2 2,2 1,2 3,2 2,2 2,2", "PAUSE WALK PAUSE WALK WALK WALK")]
         public void RouteOnTheGridBecomesPatrolSteps(string taps, string steps)
         {
             Make<ActionService>();

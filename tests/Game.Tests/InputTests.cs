@@ -220,6 +220,52 @@ namespace Game.Tests
             Assert.Equal((float)index, deck.transform.localPosition.y, 3);
         }
 
+        [Fact]
+        public void ScrollerReleasedBehindItsStartLocksToTheNegativeStep()
+        {
+            TapScreen();
+            Probe probe = MakeProbe();
+            GameObject deck = Root("deck");
+            deck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 10f);
+            ScrollerController scroller = deck.AddComponent<ScrollerController>();
+            scroller.ScrollLimitMin = -10f;
+            scroller.lockDistance = 1f;
+            scroller.ShowTapArea = false;
+            scroller.CallbackObject = probe.gameObject;
+            for (int i = 0; i < 3; i++) Child(deck, "card" + i);
+            Activate(deck);
+            FrameLoop.Step();
+
+            Touch(OnScreen(0f, 0f), TouchPhase.Began);
+            for (int i = 0; i < 3; i++) Touch(OnScreen(0f, -2.6f), TouchPhase.Moved);
+            Touch(OnScreen(0f, -2.6f), TouchPhase.Ended);
+            Assert.True(FrameLoop.RunUntil(() => probe.calls == 1, 1f));
+            Assert.Equal(-3, probe.last);
+            Assert.Equal(-3f, deck.transform.localPosition.y, 3);
+        }
+
+        class CountingInput : CORE_ControlerInputSOBase
+        {
+            public int updates;
+            public override void UpdateController() { updates++; }
+        }
+
+        [Fact]
+        public void InputServiceDisabledAndEnabledAgainStillUpdatesItsControllerEachFrame()
+        {
+            GameObject go = Root("input");
+            CountingInput input = ScriptableObject.CreateInstance<CountingInput>();
+            go.AddComponent<Core_InputServiceBase>().ControlerInput = input;
+            Activate(go);
+            FrameLoop.Step();
+
+            go.SetActive(false);
+            go.SetActive(true);
+            FrameLoop.Step();
+            FrameLoop.Step();
+            Assert.Equal(3, input.updates);
+        }
+
         // A UIContainer slot holding one element prefab, built as the connectivity screens build them.
         static CoreUIBase Contained<T>(UIElement.Props props, System.Action<T, GameObject> build) where T : CoreUIBase
         {
