@@ -26,7 +26,7 @@ public class GlobalTickerText : MonoBehaviour
 	}
 	/// <summary>
 	/// Returns how many characters to add next. Tags are skipped whole: counter follows '&lt;'
-	/// against '&gt;', and rkl follows opening against closing tags. For example, with
+	/// against '&gt;', and open_close follows opening against closing tags. For example, with
 	/// "&lt;b&gt;Hi&lt;/b&gt;" the scan stops at the '&gt;' of "&lt;/b&gt;", having walked through
 	/// the tag pair. Must not be called once the text is fully shown, because cText[h] would then
 	/// be read past the end.
@@ -38,7 +38,7 @@ public class GlobalTickerText : MonoBehaviour
 		{
 			char c;
 			int counter = 0;
-			int rkl = 0;
+			int open_close = 0;
 			for (; h < text.Length; h++)
 			{
 				c = cText[h];
@@ -49,11 +49,11 @@ public class GlobalTickerText : MonoBehaviour
 					{
 						if (cText[h + 1] == '/')
 						{
-							rkl--;
+							open_close--;
 						}
 						else
 						{
-							rkl++;
+							open_close++;
 						}
 					}
 				}
@@ -61,7 +61,7 @@ public class GlobalTickerText : MonoBehaviour
 				{
 					counter--;
 				}
-				if (rkl == 0 && counter == 0)
+				if (open_close == 0 && counter == 0)
 				{
 					break;
 				}
@@ -102,7 +102,7 @@ public class GlobalTickerText : MonoBehaviour
 		else
 		{
 			int counter = 0;
-			int rkl = 0;
+			int open_close = 0;
 			// The loop stops at h > 0, so a tag that starts at index 0 is never fully counted.
 			for (; h > 0; h--)
 			{
@@ -117,15 +117,15 @@ public class GlobalTickerText : MonoBehaviour
 					{
 						if (cText[h + 1] == '/')
 						{
-							rkl++;
+							open_close++;
 						}
 						else
 						{
-							rkl--;
+							open_close--;
 						}
 					}
 				}
-				if (rkl == 0 && counter == 0)
+				if (open_close == 0 && counter == 0)
 				{
 					break;
 				}
