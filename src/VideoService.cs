@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Collections.Generic;
 using UnityEngine;
-using Java = UnityEngine;
 using ZalleRia;
 
 public class VideoService : MonoBehaviour {
@@ -326,7 +325,7 @@ public class VideoService : MonoBehaviour {
             frame_index = index;
             frame_count = count;
             frame_id = id;
-            Java.Debug.Log("index = " + index + " count = " + count + " id = " + id);
+            UnityEngine.Debug.Log("index = " + index + " count = " + count + " id = " + id);
             if (size < 9 || size > c.buffer.Length) {
                 read_buffer_offset = 0;
                 return;
@@ -365,7 +364,7 @@ public class VideoService : MonoBehaviour {
 
     public static void Stream(Action<Texture2D> stream_callback_) {
         if (instance == null) {
-            Java.Debug.LogWarning("Stream stream_callback_ null instance!");
+            UnityEngine.Debug.LogWarning("Stream stream_callback_ null instance!");
             return;
         }
         instance.stream(stream_callback_);
