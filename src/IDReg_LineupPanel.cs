@@ -109,7 +109,7 @@ public class IDReg_LineupPanel : MonoBehaviour
 
         // Registers once per attempt; the handler unregisters itself before acting, so one reply
         // is handled only once.
-        cbListening = ZalleRia.ServerService.Receive((ushort)2023,
+        cbListening = ZalleRia.ServerService.Receive((ushort)ActionCompilerCommand.Cmd.WAIT_TRAIN,
                                                       string.Empty,  (ZalleRia.ServerService.Callback c) =>
         {
             is_training = false;

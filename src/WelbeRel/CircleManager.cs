@@ -98,7 +98,7 @@ namespace WelbeRel{
 					// A ring turning the other way counts its steps in the opposite direction, so
 					// it has to match 12 minus the laser's step.
 					if(currentCircle.randomDir == -1){
-						if (currentCircle.circleStepsMoved != (12 - laser.placedInStep) % 12) laserSuccess = false;
+						if (currentCircle.circleStepsMoved != (HackMinigameManager.circleStepDivisions - laser.placedInStep) % HackMinigameManager.circleStepDivisions) laserSuccess = false;
 					}else{
 						if(currentCircle.circleStepsMoved != laser.placedInStep) laserSuccess = false;
 					}

@@ -16,7 +16,7 @@ namespace WelbeRel{
 			// Steps 0 and 12 are never used, so the laser step stays between 1 and 11 and a ring
 			// must move to line up.
 			if(randomStep == 0) randomStep++;
-			if(randomStep == 12) randomStep--;
+			if(randomStep == HackMinigameManager.circleStepDivisions) randomStep--;
 
 			GetComponent<Laser>().placedInStep = randomStep;
 			transform.Rotate(Vector3.forward * randomStep * 360f/HackMinigameManager.circleStepDivisions);
