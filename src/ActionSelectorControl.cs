@@ -120,7 +120,7 @@ public class ActionSelectorControl : MonoBehaviour
 		
 		
 				// Instantiate the prefab object
-				asd.goIcon = (GameObject)Instantiate (scrollItemTemplate);
+				asd.goIcon = Instantiate (scrollItemTemplate);
 				asd.goIcon.transform.SetParent (scrollerController.transform);
 				asd.goIcon.transform.localPosition = new Vector3 (curPosX, curPosY);
 				asd.goIcon.transform.localScale = scrollItemTemplate.transform.localScale;

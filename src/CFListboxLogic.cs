@@ -174,9 +174,9 @@ public class CFListboxLogic : ConnectivityUIBase
         {
             var tp = template_rt.localPosition;
             tp.y -= i * 68;
-            tp.z = (float)100;
+            tp.z = 100f;
 
-            GameObject go = (GameObject)GameObject.Instantiate(template, Vector3.zero, Quaternion.identity, listbox_content_rt.transform);
+            GameObject go = GameObject.Instantiate(template, Vector3.zero, Quaternion.identity, listbox_content_rt.transform);
             go.transform.localPosition = tp;
 
             children.Add(go.GetComponent<CFListboxItem>());

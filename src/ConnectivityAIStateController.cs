@@ -104,7 +104,7 @@ public class ConnectivityAIStateController : AI_StateController
 
 		GameObject prefab = (currentState as AIConnectivityState).ui_container;
 		if (prefab != null) {
-			GameObject instance = (GameObject)Instantiate (prefab, transform);
+			GameObject instance = Instantiate (prefab, transform);
 			UIContainer container_ = instance.GetComponent<UIContainer>();
 			container_.initialize();
 

@@ -17,7 +17,7 @@ public class ConsoleConnected_Scene : MonoBehaviour {
 
         
     private ConsoleConnected_Scene.State state;
-    private byte LITTLE_ENDIAN = (byte)0;
+    private byte LITTLE_ENDIAN = 0;
     private ushort DIRECT_CONNECT = 504;
     private ushort NETWORK_LIST = 500;
     private ushort DISCONNECT = 501;
@@ -100,10 +100,10 @@ public class ConsoleConnected_Scene : MonoBehaviour {
     private void refreshNetworkList()
     {
         byte[] buf = new byte[4];
-        buf[0] = (byte)0;
-        buf[1] = (byte)0;
-        buf[2] = (byte)0;
-        buf[3] = (byte)0;
+        buf[0] = 0;
+        buf[1] = 0;
+        buf[2] = 0;
+        buf[3] = 0;
 
         Debug.Log("Sending Request for Network List");
 
@@ -130,20 +130,20 @@ public class ConsoleConnected_Scene : MonoBehaviour {
         byte order = isLittleEndian ? LITTLE_ENDIAN : BIG_ENDIAN;
 
         byte[] buf = new byte[6];
-        buf[0] = (byte)6;
-        buf[1] = (byte)0;
-        buf[2] = (byte)0;
-        buf[3] = (byte)0;
+        buf[0] = 6;
+        buf[1] = 0;
+        buf[2] = 0;
+        buf[3] = 0;
 
-        buf[4] = (byte)BYTE_ORDER;
-        buf[5] = (byte)order;
+        buf[4] = BYTE_ORDER;
+        buf[5] = order;
 
         Debug.Log("Sending Raw Data for Byte Order");
         ClientService.SendRaw(buf, (byte[] b) => {
 
             // Bytes 6 and 7 of the reply become the trooper number as hex; a shorter reply throws.
-            int n41 = (int)b[6];
-            int n42 = (int)b[7];
+            int n41 = b[6];
+            int n42 = b[7];
 
             // Each byte is two hex digits, e.g. 5 gives "05".
             string serial_string = string.Format("{0:X2}{1:X2}", n41, n42);
@@ -168,7 +168,7 @@ public class ConsoleConnected_Scene : MonoBehaviour {
     {
 
         byte[] buf = new byte[1];
-        buf[0] = (byte)1;
+        buf[0] = 1;
 
         ClientService.Send(DIRECT_CONNECT, buf, (byte[] b) => {
             Debug.Log("DirectConnect sent");

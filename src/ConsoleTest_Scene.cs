@@ -81,7 +81,7 @@ public class ConsoleTest_Scene : MonoBehaviour {
    void showDirectButton() {
       directButton.show(delegate(bool r) {
          connectSetupText.text = "Sent Direct Connect";
-         byte[] data = { (byte) 1 };
+         byte[] data = { 1 };
          // Set before sending so the state shows a request is in flight until the reply arrives.
          state = State.DIRECT_CONNECT_SENT;
          ClientService.Send(DIRECT_CONNECT, data, delegate(byte[] b) {

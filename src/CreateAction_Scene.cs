@@ -227,7 +227,7 @@ public class CreateAction_Scene : MonoBehaviour
 
         for (int a = 0; a < _DialogActionList.Count; a++)
         {
-            GameObject _go = GameObject.Instantiate(_AudioButtonPrefab) as GameObject;
+            GameObject _go = GameObject.Instantiate(_AudioButtonPrefab);
 
             _go.GetComponent<CreateAction_UI_AudioButton>().Key = _DialogActionList[a];
             _go.GetComponent<CreateAction_UI_AudioButton>().SetText(_DialogActions[_DialogActionList[a]]);
@@ -248,7 +248,7 @@ public class CreateAction_Scene : MonoBehaviour
 
         for (int a = 0; a < _DialogGeneralList.Count; a++)
         {
-            GameObject _go = GameObject.Instantiate(_AudioButtonPrefab) as GameObject;
+            GameObject _go = GameObject.Instantiate(_AudioButtonPrefab);
 
             _go.GetComponent<CreateAction_UI_AudioButton>().Key = _DialogGeneralList[a];
             _go.GetComponent<CreateAction_UI_AudioButton>().SetText(_DialogGenerals[_DialogGeneralList[a]]);
@@ -269,7 +269,7 @@ public class CreateAction_Scene : MonoBehaviour
 
         for (int a = 0; a < _DialogReconList.Count; a++)
         {
-            GameObject _go = GameObject.Instantiate(_AudioButtonPrefab) as GameObject;
+            GameObject _go = GameObject.Instantiate(_AudioButtonPrefab);
 
             _go.GetComponent<CreateAction_UI_AudioButton>().Key = _DialogReconList[a];
             _go.GetComponent<CreateAction_UI_AudioButton>().SetText(_DialogRecons[_DialogReconList[a]]);
@@ -290,7 +290,7 @@ public class CreateAction_Scene : MonoBehaviour
 
         for (int a = 0; a < _DialogSecurityList.Count; a++)
         {
-            GameObject _go = GameObject.Instantiate(_AudioButtonPrefab) as GameObject;
+            GameObject _go = GameObject.Instantiate(_AudioButtonPrefab);
 
             _go.GetComponent<CreateAction_UI_AudioButton>().Key = _DialogSecurityList[a];
             _go.GetComponent<CreateAction_UI_AudioButton>().SetText(_DialogSecurities[_DialogSecurityList[a]]);
@@ -321,7 +321,7 @@ public class CreateAction_Scene : MonoBehaviour
         {
             for (int a = 0; a < _ActionList.Count; a++)
             {
-                GameObject _go = GameObject.Instantiate(_ActionButtonPrefab) as GameObject;
+                GameObject _go = GameObject.Instantiate(_ActionButtonPrefab);
 
                 _go.transform.SetParent(_ActionButtonsRoot.transform);
                 _go.transform.localPosition = new Vector3(0f, _PosY, 0f);

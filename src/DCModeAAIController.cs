@@ -194,11 +194,11 @@ public class DCModeAAIController : ConnectivityAIStateController
 
         byte platform = isLittleEndian ? LITTLE_ENDIAN : BIG_ENDIAN;
         byte[] data = new byte[6];
-        data[0] = (byte)(6);
+        data[0] = 6;
         data[1] = 0;
         data[2] = 0;
         data[3] = 0;
-        data[4] = (byte)BYTE_ORDER;
+        data[4] = BYTE_ORDER;
         data[5] = platform;
 
         Debug.Log("Sending Raw Data for Byte Order");

@@ -21,7 +21,7 @@ public class GameObjectPool : MonoBehaviour
 
             for (int i = 0; i < _poolSize; i++)
             {
-                GameObject item = Instantiate(_prefab) as GameObject;
+                GameObject item = Instantiate(_prefab);
                 poolDictionary[poolKey].Enqueue(item);
                 
                 item.transform.SetParent(pool.transform);

@@ -21,7 +21,7 @@ public class GameObjectPoolList : MonoBehaviour
 
             for (int i = 0; i < _poolSize; i++)
             {
-                GameObject item = Instantiate(_prefab) as GameObject;
+                GameObject item = Instantiate(_prefab);
                 poolDictionary[poolKey].Add(item);
 
                 item.transform.SetParent(pool.transform);
@@ -60,7 +60,7 @@ public class GameObjectPoolList : MonoBehaviour
             }
 
             // Every item is active, so the pool grows by one permanently.
-            GameObject newObj = Instantiate(prefab) as GameObject;
+            GameObject newObj = Instantiate(prefab);
             poolDictionary[poolKey].Add(newObj);
 
             // Reuses the first item's parent as the pool container, which needs a pool size above
@@ -101,7 +101,7 @@ public class GameObjectPoolList : MonoBehaviour
 
             }
 
-            GameObject newObj = Instantiate(prefab) as GameObject;
+            GameObject newObj = Instantiate(prefab);
             poolDictionary[poolKey].Add(newObj);
 
             newObj.transform.SetParent(poolDictionary[poolKey][0].transform.parent);

@@ -112,13 +112,13 @@ public class OrbitalStrikeManagerLocal : MonoBehaviour
 		{
 			return;
 		}
-		GameObject effect = Instantiate (_SmokeEffectPrefab, _position, Quaternion.identity, transform) as GameObject;
+		GameObject effect = Instantiate (_SmokeEffectPrefab, _position, Quaternion.identity, transform);
 		_SmokeEffectList.Add(effect);
 	}
 	
 	public void CreateDebri(int _index, Vector3 _position)
 	{
-		GameObject obj = Instantiate(_DebrisPrefabList[_index], _position + new Vector3(0, 1, 0), Quaternion.identity) as GameObject;
+		GameObject obj = Instantiate(_DebrisPrefabList[_index], _position + new Vector3(0, 1, 0), Quaternion.identity);
 		Destroy (obj, 3f);
 		Rigidbody rb = obj.GetComponent<Rigidbody>();
 

@@ -141,7 +141,7 @@ public class PatrolActionSelectorContro : MonoBehaviour
                 asd.iconKey = listData[i].id;
                 asd.iconName = listData[i].name;
 
-                asd.goIcon = GameObject.Instantiate(scrollItemTemplate) as GameObject;
+                asd.goIcon = GameObject.Instantiate(scrollItemTemplate);
                 asd.goIcon.transform.SetParent(scrollerController.transform);
                 asd.goIcon.transform.localPosition = new Vector3(x, y);
                 asd.goIcon.transform.localScale = scrollItemTemplate.transform.localScale;

@@ -175,7 +175,7 @@ public class PatrolPasswordGrid : MonoBehaviour
 		pos.x *= scale;
 		pos.y *= scale;
 
-		GameObject item = Object.Instantiate(gridButton0.gameObject) as GameObject;
+		GameObject item = Object.Instantiate(gridButton0.gameObject);
 
 		item.transform.SetParent(this.transform);
 

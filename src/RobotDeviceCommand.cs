@@ -92,12 +92,12 @@ public class RobotDeviceCommand : MonoBehaviour {
     }
     public static void VideoStreamOn()
     {
-        instance.videostream((byte)1);
+        instance.videostream(1);
     }
 
     public static void VideoStreamOff()
     {
-        instance.videostream((byte)0);
+        instance.videostream(0);
     }
 
     /// <summary>
@@ -119,7 +119,7 @@ public class RobotDeviceCommand : MonoBehaviour {
         packet[pos] = on;
         pos++;
         ZalleRia.ServerService.SendRaw(string.Empty, packet);
-        _streaming = (on == (byte)1) ? true : false;
+        _streaming = on == 1;
     }
 
     bool _streaming = false;
@@ -132,8 +132,8 @@ public class RobotDeviceCommand : MonoBehaviour {
         set
         {
             bool on = value;
-            if (on) instance.videostream((byte)1);
-            else instance.videostream((byte)0);
+            if (on) instance.videostream(1);
+            else instance.videostream(0);
         }
     }
 
@@ -174,11 +174,11 @@ public class RobotDeviceCommand : MonoBehaviour {
     {
         if (on_)
         {
-            videostream((byte)1);
+            videostream(1);
         }
         else
         {
-            videostream((byte)0);
+            videostream(0);
         }
     }
 

@@ -114,7 +114,7 @@ public class RobotFirmwareAIController : ConnectivityAIStateController
 	/// </summary>
 	public void check() {
 		cloud.cleaRobotVersions();
-		version_callback = ServerService.Receive((ushort)510, string.Empty, (cb) => {
+		version_callback = ServerService.Receive(510, string.Empty, (cb) => {
 
 			Debug.Log("GOT version");
 
@@ -176,15 +176,15 @@ public class RobotFirmwareAIController : ConnectivityAIStateController
 	/// error. All three are removed together in clearCallbacks.
 	/// </summary>
 	private void wait_ack() {
-		block_ack_callback = ServerService.Receive((ushort)512,string.Empty,(cb) =>{
+		block_ack_callback = ServerService.Receive(512,string.Empty,(cb) =>{
 			block_next();
 		});
 			
-		file_ack_callback = ServerService.Receive((ushort)513,string.Empty,(cb) =>{
+		file_ack_callback = ServerService.Receive(513,string.Empty,(cb) =>{
 			file_done();
 		});
 
-		error_ack_callback = ServerService.Receive((ushort)514,string.Empty,(cb) =>{
+		error_ack_callback = ServerService.Receive(514,string.Empty,(cb) =>{
 			error();
 		});
 

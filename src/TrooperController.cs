@@ -122,16 +122,16 @@ public class TrooperController : MonoBehaviour
     {
         Connect = false;
         Reset = true;
-        ServerService.Receive((ushort)78, string.Empty, (System.Action<ServerService.Callback>)(c =>
+        ServerService.Receive(78, string.Empty, c =>
         {
             // The heading is read as a float at byte offset 20 of the message buffer.
             this.bodyHeading_deg = BitConverter.ToSingle(c.buffer, 20);
         }
-        ));
+        );
 
-        ServerService.Receive((ushort)1020, string.Empty, (System.Action<ServerService.Callback>)(c =>
+        ServerService.Receive(1020, string.Empty, c =>
         {
         }
-        ));
+        );
     }
 }

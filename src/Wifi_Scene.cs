@@ -77,7 +77,7 @@ public class Wifi_Scene : MonoBehaviour {
 
     void showDirectButton() {
        directConnectButton.show(delegate (bool r) {
-          byte[] data = { (byte)1 };
+          byte[] data = { 1 };
           ClientService.Send(DIRECT_CONNECT, data, delegate (byte[] b) {
              Debug.Log("DirectConnect sent");
              ClientService.Disconnect();
