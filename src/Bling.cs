@@ -1059,8 +1059,7 @@ public class Bling : MonoBehaviour {
 		if (string.IsNullOrEmpty (strLine)) {
 			return string.Empty;
 		}
-		string str = strLine.Replace (" ", string.Empty);
-		return str;
+		return strLine.Replace (" ", string.Empty);
 	}
 
 	/// <summary>
@@ -1093,8 +1092,7 @@ public class Bling : MonoBehaviour {
 		if (string.IsNullOrEmpty (strParam)) {
 			return false;
 		}
-		bool b = float.TryParse (strParam, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out param);
-		return b;
+		return float.TryParse (strParam, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out param);
 	}
 
 	private bool getParamInt(string strLine, out int param) {
@@ -1110,8 +1108,7 @@ public class Bling : MonoBehaviour {
 		if (string.IsNullOrEmpty (strParam)) {
 			return false;
 		}
-		bool b = int.TryParse(strParam, out param);
-		return b;
+		return int.TryParse(strParam, out param);
 	}
 
 	/// <summary>

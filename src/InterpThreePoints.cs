@@ -93,8 +93,7 @@ public class InterpThreePoints
             }
         }
 
-        List<Vector2> lp = new List<Vector2> { new Vector2( lx[0], ly[0] ), new Vector2( lx[1], ly[1] ), new Vector2( lx[2], ly[2] ) };
-        return lp;
+        return new List<Vector2> { new Vector2( lx[0], ly[0] ), new Vector2( lx[1], ly[1] ), new Vector2( lx[2], ly[2] ) };
     }
 
     public float y( float x ) {

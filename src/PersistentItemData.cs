@@ -51,26 +51,22 @@ public class UesablePowerUps {          //AU, ATK, DU, DD
     /// </summary>
     public bool[] getAttackInfo() {
 
-        bool[] list = {armorUp[0],attackUp[0],difficultyUp[0],difficultyDown[0]};
-        return list;
+        return new bool[] {armorUp[0],attackUp[0],difficultyUp[0],difficultyDown[0]};
 
     }
     public bool[] getDestroyInfo() {
 
-        bool[] list = { armorUp[1], attackUp[1], difficultyUp[1], difficultyDown[1] };
-        return list;
+        return new bool[] { armorUp[1], attackUp[1], difficultyUp[1], difficultyDown[1] };
 
     }
     public bool[] getStrikeInfo() {
 
-        bool[] list = { armorUp[2], attackUp[2], difficultyUp[2], difficultyDown[2] };
-        return list;
+        return new bool[] { armorUp[2], attackUp[2], difficultyUp[2], difficultyDown[2] };
 
     }
     public bool[] getHackInfo() {
         
-        bool[] list = { armorUp[3], attackUp[3], difficultyUp[3], difficultyDown[3] };
-        return list;
+        return new bool[] { armorUp[3], attackUp[3], difficultyUp[3], difficultyDown[3] };
 
     }
 

@@ -115,8 +115,7 @@ public class Rotater : MonoBehaviour {
 	// Will return the amount of angle from thetaCurrent to thetaStart+thetaTurn
 	public float getAngleRemaining (float thetaStart, float thetaTurn, float thetaCurrent) {
 		float result = addAngles (thetaStart, thetaTurn);
-		float remain = diffAngles (thetaCurrent, result);
-		return remain;	
+		return diffAngles (thetaCurrent, result);
 	}
 	
 	public void seek (float theta, float duration) {

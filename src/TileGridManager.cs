@@ -134,7 +134,7 @@ public class TileGridManager : MonoBehaviour
         GameObject test = GameObject.FindGameObjectWithTag("WorldLight");
         if (test != null)
         {
-            Light tempDID = Light.Instantiate(TileSet.PlanetDirectionalLight, test.transform.position, test.transform.rotation);
+            Light.Instantiate(TileSet.PlanetDirectionalLight, test.transform.position, test.transform.rotation);
         }
     }
     /// <summary>

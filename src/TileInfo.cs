@@ -274,8 +274,7 @@ public class TileInfo : MonoBehaviour {
     }
 
     public IntVector2 GetGridPOS(){
-        IntVector2 IosGridPos = new IntVector2(TileX, TileY);
-        return IosGridPos;
+        return new IntVector2(TileX, TileY);
     }
 
 

@@ -495,19 +495,16 @@ public class VideoService : MonoBehaviour {
         }
 
         public string printstrGYRO() {
-            string s = string.Format("GYRO DATA = GX: {0} GY: {1} GZ: {2}", gx, gy, gz);
-            return s;
+            return string.Format("GYRO DATA = GX: {0} GY: {1} GZ: {2}", gx, gy, gz);
         }
 
 
         public string printstrAcell() {
-            string s = string.Format("ACELL DATA = AX: {0} AY: {1} AZ: {2}",  ax, ay, az);
-            return s;
+            return string.Format("ACELL DATA = AX: {0} AY: {1} AZ: {2}",  ax, ay, az);
         }
 
         public string printstrSteps() {
-            string s = string.Format("STEPS = {0}",  steps);
-            return s;
+            return string.Format("STEPS = {0}",  steps);
         }
     }
 

@@ -71,8 +71,7 @@ namespace ZalleRia {
             node["id"] = NetworkService.AppGUID;
             node["endian"] = endian;
             node[NetworkService.RobotLabel] = robot_number;
-            string message = node.ToString();
-            return message;
+            return node.ToString();
         }
 
         void fire() {

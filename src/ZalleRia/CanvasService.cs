@@ -9,8 +9,7 @@ namespace ZalleRia
     {
         protected GameObject add(GameObject prefab, Vector3 position, Quaternion rotation)
         {
-            GameObject g = GameObject.Instantiate(prefab, position, rotation, transform);
-            return g;
+            return GameObject.Instantiate(prefab, position, rotation, transform);
         }
 
         /// <summary>

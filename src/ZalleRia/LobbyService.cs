@@ -130,8 +130,7 @@ namespace ZalleRia {
                 node[NetworkService.RobotLabel] = "LOBBY";
                 node["game"] = game_name;
                 node["player"] = player_name;
-                string message = node.ToString();
-                return message;
+                return node.ToString();
             }
         }
 

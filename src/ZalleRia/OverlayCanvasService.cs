@@ -29,8 +29,7 @@ namespace ZalleRia
         /// </summary>
         public static GameObject Add(GameObject prefab, Vector3 position, Quaternion rotation)
         {
-            GameObject g = instance.add(prefab, position, rotation);
-            return g;
+            return instance.add(prefab, position, rotation);
         }
 
 

@@ -335,8 +335,7 @@ public class ResourceService
 
 	public static SO_Resource Load(Item item)
 	{ 
-		SO_Resource t = (SO_Resource)Resources.Load(item.path);
-		return t;
+		return (SO_Resource)Resources.Load(item.path);
 
 	}
 

@@ -27,8 +27,7 @@ namespace ZalleRia
 
         public static GameObject Add(GameObject prefab, Vector3 position, Quaternion rotation)
         {
-            GameObject g = instance.add(prefab, position, rotation);
-            return g;
+            return instance.add(prefab, position, rotation);
         }
 
         public static GameObject ReAdd(GameObject g, Vector3 position, Quaternion rotation)
