@@ -195,15 +195,17 @@ namespace Game.Tests
         }
 
         [Theory]
-        [InlineData(2.6f, 3)]
-        [InlineData(-1.5f, 0)]
-        public void ScrollerFollowsTheDragThenLocksToTheNearestStep(float dragTo, int index)
+        [InlineData(2.6f, 3, 0f)]
+        [InlineData(-1.5f, 0, 0f)]
+        [InlineData(-2.6f, -3, -10f)] // behind the start, with room there
+        public void ScrollerFollowsTheDragThenLocksToTheNearestStep(float dragTo, int index, float limitMin)
         {
             TapScreen();
             Probe probe = MakeProbe();
             GameObject deck = Root("deck");
             deck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 10f);
             ScrollerController scroller = deck.AddComponent<ScrollerController>();
+            scroller.ScrollLimitMin = limitMin;
             scroller.lockDistance = 1f;
             scroller.ShowTapArea = false;
             scroller.CallbackObject = probe.gameObject;
@@ -213,35 +215,11 @@ namespace Game.Tests
 
             Touch(OnScreen(0f, 0f), TouchPhase.Began);
             for (int i = 0; i < 3; i++) Touch(OnScreen(0f, dragTo), TouchPhase.Moved);
-            Assert.Equal(Mathf.Max(dragTo, 0f), deck.transform.localPosition.y, 3);
+            Assert.Equal(Mathf.Max(dragTo, limitMin), deck.transform.localPosition.y, 3);
             Touch(OnScreen(0f, dragTo), TouchPhase.Ended);
             Assert.True(FrameLoop.RunUntil(() => probe.calls == 1, 1f));
             Assert.Equal(index, probe.last);
             Assert.Equal((float)index, deck.transform.localPosition.y, 3);
-        }
-
-        [Fact]
-        public void ScrollerReleasedBehindItsStartLocksToTheNegativeStep()
-        {
-            TapScreen();
-            Probe probe = MakeProbe();
-            GameObject deck = Root("deck");
-            deck.AddComponent<BoxCollider2D>().size = new Vector2(4f, 10f);
-            ScrollerController scroller = deck.AddComponent<ScrollerController>();
-            scroller.ScrollLimitMin = -10f;
-            scroller.lockDistance = 1f;
-            scroller.ShowTapArea = false;
-            scroller.CallbackObject = probe.gameObject;
-            for (int i = 0; i < 3; i++) Child(deck, "card" + i);
-            Activate(deck);
-            FrameLoop.Step();
-
-            Touch(OnScreen(0f, 0f), TouchPhase.Began);
-            for (int i = 0; i < 3; i++) Touch(OnScreen(0f, -2.6f), TouchPhase.Moved);
-            Touch(OnScreen(0f, -2.6f), TouchPhase.Ended);
-            Assert.True(FrameLoop.RunUntil(() => probe.calls == 1, 1f));
-            Assert.Equal(-3, probe.last);
-            Assert.Equal(-3f, deck.transform.localPosition.y, 3);
         }
 
         class CountingInput : CORE_ControlerInputSOBase

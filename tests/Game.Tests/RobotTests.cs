@@ -216,36 +216,20 @@ namespace Game.Tests
             Assert.True(nav.adding_network);
             Assert.Equal("CoffeeShop", nav.ssid);
             Assert.False(ClientService.IsConnected);
-        }
 
-        [Fact]
-        public void WifiSelectRunAgainSendsTheNextNetworkBeforeItIsDone()
-        {
-            AI_State connect = State("WifiSelectConnectState", null, new AI_Action[] { Make<WifiSelectConnectAIAction>(null) },
-                Go(Make<WifiSelectConnectedAIDecision>(null), State("WifiSelectGotoSearchState")));
-            AI_State password = State("WifiSelectPasswordState", Screen("WifiSelectPassword", "PASSWORD", "CONNECT"), null, Go(Tapped("CONNECT"), connect));
-            AI_State list = State("WifiSelectListState", Screen("WifiSelectSSID", "NETWORK_LIST", "CONTINUE", "REFRESH"),
-                new AI_Action[] { Make<WifiSelectNetworkListAIAction>(null), Make<WifiSelectWasSelectedAIAction>(null) }, Go(Tapped("CONTINUE"), password));
-            WifiSelectAIController c = Controller<WifiSelectAIController>("WifiSelect",
-                State("WifiSelectIntroState", Screen("WifiSelectIntro", "NEXT"), null, Go(Tapped("NEXT"), list)));
-            void Choose(string ssid)
-            {
-                ClientService.Connect();
-                Assert.True(Run(() => ClientService.IsConnected));
-                c.StartUpAI(null);
-                Element(c, "NEXT").invoke();
-                Assert.True(Run(() => c.netlist_received));
-                c.listbox.props.key2 = ssid;
-                Element(c, "CONTINUE").invoke();
-                Assert.True(Run(() => c.currentState == password));
-                Element(c, "CONNECT").invoke();
-                Assert.True(Run(() => c.done));
-            }
-
-            Choose("CoffeeShop");
-            Choose("OfficeNetwork");
+            // Run again after that connection: the next network reaches the robot before it is done.
+            ClientService.Connect();
+            Assert.True(Run(() => ClientService.IsConnected));
+            c.StartUpAI(null);
+            Element(c, "NEXT").invoke();
+            Assert.True(Run(() => c.netlist_received));
+            c.listbox.props.key2 = "OfficeNetwork";
+            Element(c, "CONTINUE").invoke();
+            Assert.True(Run(() => c.currentState == password));
+            Element(c, "CONNECT").invoke();
+            Assert.True(Run(() => c.done));
+            Assert.False(ClientService.IsConnected); // the robot has answered
             Assert.Equal(new[] { "CoffeeShop", "OfficeNetwork" }, robot.AddedNetworks.Select(n => n.Ssid));
-            Assert.False(ClientService.IsConnected);
         }
 
         // The same job through Wifi_Scene: the robot's networks as rows of the WifiList, one picked
