@@ -135,8 +135,7 @@ namespace Game.Tests
             return true;
         }
 
-        // The app's connections close with its server object; its listener, on a free port, is
-        // left waiting, as the app never closes it.
+        // The app's connections and its listener close with its server object.
         public override void Dispose()
         {
             if (Robot != null) Robot.Dispose();

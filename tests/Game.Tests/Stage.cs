@@ -120,9 +120,6 @@ namespace Game.Tests
 
         public virtual void Dispose()
         {
-            // The lobby's socket on its fixed port, which the app never closes.
-            LobbyService lobby = UnityEngine.Object.FindObjectOfType<LobbyService>();
-            if (lobby != null && lobby.scanclient != null) lobby.scanclient.Close();
             FrameLoop.Reset("none", DataPath);
             try { Directory.Delete(DataPath, true); } catch (IOException) { }
         }
