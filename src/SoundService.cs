@@ -1277,6 +1277,12 @@ public class SoundService : MonoBehaviour
 			return false;
 		}
 
+		// with no fade to wait for, stop it now
+		if (fadeDuration <= 0 || si.volume == 0)
+		{
+			return this.stop(strName);
+		}
+
 		// fade to silence
 		bool ret = this.volume(strName, 0, fadeDuration);
 		si.bStopAfterFade = true;
@@ -1537,8 +1543,10 @@ public class SoundService : MonoBehaviour
 			if (si.bStopAfterFade == true)
 			{
 				// Stopping by name reaches the first entry found under this name, which may not be
-				// this SoundInfo when duplicates exist.
+				// this SoundInfo when duplicates exist. The volume from before the fade comes back
+				// for the next play.
 				this.stop(si.name);
+				si.volume = si.fadeVolumeStart;
 			}
 
 			return false;

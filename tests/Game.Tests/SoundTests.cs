@@ -41,7 +41,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FadeStopLowersTheVolumeOverTheFadeThenStops()
+        public void FadeStopLowersTheVolumeOverTheFadeThenStopsAndTheNextPlayIsHeardAgain()
         {
             SoundService(new[] { Clip("SWTheme", 60f) }, new AudioClip[0]);
             SoundService.Play("SWTheme");
@@ -50,6 +50,11 @@ namespace Game.Tests
             Assert.InRange(SoundService.Volume("SWTheme"), 0.45f, 0.55f);
             Assert.True(SoundService.Playing("SWTheme"));
             FrameLoop.Run(0.55f);
+            Assert.False(SoundService.Playing("SWTheme"));
+
+            Assert.True(SoundService.Play("SWTheme"));
+            Assert.Equal(1f, SoundService.AudioSourceGet("SWTheme").volume);
+            Assert.True(SoundService.FadeStop("SWTheme", 0f));
             Assert.False(SoundService.Playing("SWTheme"));
         }
 
