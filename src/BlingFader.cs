@@ -90,13 +90,11 @@ private bool bDead;
 			return;
 		}
 		
-		float frac = elapsed / duration;
+		float frac = Interpo.FracToMode(elapsed / duration, interpMode);
 		
-		// Example: start 1, target 0, frac 0.25 gives 0.75 before the interpolation mode is
-		// applied.
-		float alpRaw = ((1.0f - frac) * alphaStart) + (frac * alphaTarget);
-		
-		float alp = Interpo.FracToMode(alpRaw, interpMode);
+		// Example: start 1, target 0, frac 0.25 after the interpolation mode is applied gives
+		// 0.75.
+		float alp = ((1.0f - frac) * alphaStart) + (frac * alphaTarget);
 		
 		setAlpha(alp);
 	}

@@ -103,12 +103,13 @@ namespace Game.Tests
         [InlineData("sf", 0.0625f)]
         [InlineData("sfs", 0.125f)]
         [InlineData("fsf", 0.354f)]
-        public void InterpModeShapesTheMove(string mode, float quarterWay)
+        public void InterpModeShapesTheMoveAndTheFade(string mode, float quarterWay)
         {
             Services();
             GameObject root = Root("screen");
             GameObject go = Child(root, "go");
-            Bling(go, "Move", "t=1", "interp=" + mode, "x=1");
+            SpriteRenderer sr = Sprite(go);
+            Bling(go, "Move", "t=1", "interp=" + mode, "x=1", "a=0");
             Activate(root);
             FrameLoop.Step();
 
@@ -117,6 +118,7 @@ namespace Game.Tests
             float start = Time.realtimeSinceStartup;
             FrameLoop.RunUntil(() => Time.realtimeSinceStartup >= start + 0.25f - 0.001f, 1f);
             Assert.InRange(go.transform.localPosition.x, quarterWay - 0.01f, quarterWay + 0.01f);
+            Assert.InRange(sr.color.a, 1f - quarterWay - 0.01f, 1f - quarterWay + 0.01f);
         }
 
         [Fact]
