@@ -47,6 +47,19 @@ public class TouchInputManager : Singleton<TouchInputManager>
 
     void Update()
     {
+        // Reset the double tap timer; it runs in frames without a touch too.
+        if (doubleTapTimer > 0)
+        {
+            doubleTapTimer -= Time.deltaTime;
+        } else {    // For Tapped Single Taps....
+            if (potentialDoubleTap == true)
+            {
+                if (OnTapped != null  && OnTapped != null)
+                    OnTapped();
+                potentialDoubleTap = false;
+            }
+        }
+
         //------------------------------
         //  Check for Single Touch so far
         //------------------------------
@@ -90,20 +103,6 @@ public class TouchInputManager : Singleton<TouchInputManager>
 
             CalculateDeltaSwipe();
             CalculateSwipe();
-        }
-        
-
-        // Reset the double tap timer
-        if (doubleTapTimer > 0)
-        {
-            doubleTapTimer -= Time.deltaTime;
-        } else {    // For Tapped Single Taps....
-            if (potentialDoubleTap == true)
-            {
-                if (OnTapped != null  && OnTapped != null)
-                    OnTapped();
-                potentialDoubleTap = false;
-            }
         }
 
     }

@@ -145,6 +145,27 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TouchManagerReportsALoneTapOnceTheDoubleTapTimeHasPassed()
+        {
+            TouchInputManager touch = new GameObject("TouchInputManager").AddComponent<TouchInputManager>();
+            int taps = 0, doubles = 0;
+            touch.OnTapped += () => taps++;
+            touch.OnDoubleTapped += () => doubles++;
+            FrameLoop.Step();
+
+            Vector2 at = new Vector2(400f, 300f);
+            Tap(at, at);
+            FrameLoop.Run(1f);
+            Tap(at, at);
+            FrameLoop.Run(1f);
+            Assert.Equal(2, taps);
+            Assert.Equal(0, doubles);
+            Tap(at, at);
+            Tap(at, at);
+            Assert.Equal(1, doubles);
+        }
+
+        [Fact]
         public void TouchCasterSendsDownHoldAndUpToTheCatcherItFirstHit()
         {
             Camera cam = MainCamera();
