@@ -11,16 +11,16 @@ public class AR_TileInfo : ScriptableObject
     public AR_TileElement.Info TileInfo;
 
     /// <summary>
-    /// Builds a new Info and copies four flags into it from the AR_TileInfo on Tile.
+    /// Builds a new Info and copies four flags into it from the ARTileBuilder on Tile.
     /// </summary>
     public AR_TileInfo(GameObject Tile)
     {
         tilePrefab = Tile;
         TileInfo = new AR_TileElement.Info();
-        TileInfo.DataTapesActive = Tile.GetComponent<AR_TileInfo>().TileInfo.DataTapesActive;
-        TileInfo.IDActive = Tile.GetComponent<AR_TileInfo>().TileInfo.IDActive;
-        TileInfo.ObjectiveIdentified = Tile.GetComponent<AR_TileInfo>().TileInfo.ObjectiveIdentified;
-        TileInfo.ObjectiveComplete = Tile.GetComponent<AR_TileInfo>().TileInfo.ObjectiveComplete;
+        TileInfo.DataTapesActive = Tile.GetComponent<ARTileBuilder>().TileInfo.DataTapesActive;
+        TileInfo.IDActive = Tile.GetComponent<ARTileBuilder>().TileInfo.IDActive;
+        TileInfo.ObjectiveIdentified = Tile.GetComponent<ARTileBuilder>().TileInfo.ObjectiveIdentified;
+        TileInfo.ObjectiveComplete = Tile.GetComponent<ARTileBuilder>().TileInfo.ObjectiveComplete;
     }
 
 }

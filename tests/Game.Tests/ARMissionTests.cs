@@ -100,6 +100,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void TileInfoMadeFromATileCopiesItsBuildersProgress()
+        {
+            GameObject tile = TileContainer("Hangar").GetComponent<AR_TileContainer>().Tile;
+            ARTileBuilder builder = tile.GetComponent<ARTileBuilder>();
+            builder.TileInfo.ObjectiveComplete = true;
+            builder.TileInfo.DataTapesActive = new[] { false, true };
+            AR_TileInfo info = new AR_TileInfo(tile);
+            Assert.True(info.TileInfo.ObjectiveComplete);
+            Assert.Equal(new[] { false, true }, info.TileInfo.DataTapesActive);
+        }
+
+        [Fact]
         public void TileARSceneShowsOnTrackingFlysByAndKeepsTheCollectedTape()
         {
             ARMissionContainer container = Asset<ARMissionContainer>();
