@@ -858,8 +858,8 @@ public class TileGridInputHandler : MonoBehaviour {
 
 	/// <summary>
 	/// This is the no-gyro counterpart of the function above, using turningStepCountNoGyro. When
-	/// the robot is not walking, it returns 1.0, and the caller divides that by the step count. For
-	/// example, 10 steps gives 0.1.
+	/// the robot is not walking, it returns the whole step count, so the caller's division by the
+	/// step count gives 1.0.
 	/// </summary>
 	public float WalkTurnNoGYROStepAmount(){
 		if (VideoService.Walking) {
@@ -874,7 +874,7 @@ public class TileGridInputHandler : MonoBehaviour {
 			StepCount = turningStepCountNoGyro - LastStep;
 			Debug.Log ("Step Count = " + ss.steps + " walksteps = " + turningStepCountNoGyro + " LastStep = " + LastStep);
 		} else {
-			return 1.0f;
+			return turningStepCountNoGyro;
 		}
 		return StepCount + turnTimer;
 	}
