@@ -141,8 +141,8 @@ namespace ZalleRia {
         static void ConnectCallback(IAsyncResult ar) {
             ClientService p = (ClientService)ar.AsyncState;
             try {
-                p.connected();
                 p.socket.EndConnect(ar);
+                p.connected();
             } catch (Exception ex) {
                 Debug.Log(ex);
                 p.connect_failed();

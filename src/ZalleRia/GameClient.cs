@@ -100,8 +100,8 @@ namespace ZalleRia {
         static void ConnectCallback(IAsyncResult ar) {
             GameClient p = (GameClient)ar.AsyncState;
             try {
-                p.connected();
                 p.socket.EndConnect(ar);
+                p.connected();
             } catch (Exception ex) {
                 Debug.Log(ex);
                 p.connect_failed();
