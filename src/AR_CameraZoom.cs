@@ -20,7 +20,8 @@ public class AR_CameraZoom : MonoBehaviour
     void Update()
     {
 
-        // StartPos is read in the same frame, so Offset is always zero here.
+        // StartPos is read before this frame's scale is applied, so Offset is the move that the
+        // new scale gives the cube, and the object moves back by it.
         StartPos = Cube.position;
 
         transform.localScale = Vector3.one * ZoomFactor;

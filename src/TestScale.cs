@@ -20,7 +20,8 @@ public class TestScale : MonoBehaviour {
     void Update()
     {
 
-        // Same pattern as AR_CameraZoom: StartPos is read in the same frame, so Offset is zero.
+        // Same pattern as AR_CameraZoom: StartPos is read before the scale is applied, so Offset
+        // is the move that the new scale gives the cube.
         StartPos = Cube.position;
 
         transform.localScale = Vector3.one * ScaleFactor;
